@@ -1,0 +1,125 @@
+using DravaNia.Helpers;
+using System;
+using System.ComponentModel;
+using System.Net.Http;
+using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
+using Xamarin.Forms;
+using static DravaNia.Models.Packet;
+
+namespace DravaNia.Models
+{
+    /// <summary>
+    /// Countdown text for the live quiz, driven by the remaining time the server returns. Reaching
+    /// zero fetches fresh time and starts a new countdown, so the cycle repeats.
+    /// </summary>
+    public class QuizTiming : INotifyPropertyChanged
+    {
+        private string timing;
+
+        public string Timing
+        {
+            get { return timing; }
+            set { timing = value; NotifyPropertyChanged(); }
+        }
+        int time { get; set; }
+
+        TimeResponse timeResponse { get; set; }
+
+
+        /// <summary>
+        /// The fetch starts without being awaited. Timing stays empty until the first tick after
+        /// the response arrives.
+        /// </summary>
+        public QuizTiming()
+        {
+            Timing = "";
+            GetTimeData();
+        }
+
+        public async Task GetTimeData()
+        {
+            var response = await StaticApi.ApiClient.CallAPI("/Home/GetRemainingTimeForLiveQuiz", new
+            {
+
+            });
+
+            var data = await response.Content.ReadAsAsync<TimeResponse>();
+
+            timeResponse = data;
+
+            QuizTimer();
+        }
+
+        public async Task QuizTimer()
+        {
+            try
+            {
+
+                // Convert.ToInt16 accepts at most 32767. Larger or non-numeric values throw, the
+                // catch below takes them, and no countdown starts.
+                var timeSpan = TimeSpan.FromSeconds(Convert.ToInt16(timeResponse.RemainingTime));
+
+                Xamarin.Forms.Device.StartTimer(System.TimeSpan.FromSeconds(1), () =>
+                {
+                    // Subtracted before display, so 90 seconds first shows "01:29".
+                    timeSpan = timeSpan.Subtract(TimeSpan.FromSeconds(1));
+                    string str;
+                    // Case-sensitive string compare. Any other value, including "True", selects
+                    // "Ends in: ".
+                    if (timeResponse.Flag == "true")
+                    {
+                        str = "Starts in: ";
+
+                    }
+                    else
+                    {
+                        str = "Ends in: ";
+
+                    }
+                    if (timeSpan.Minutes == 0 && timeSpan.Seconds == 0)
+                    {
+                        GetTimeData();
+                        return false;
+                    }
+                    else
+                    {
+
+                        // Pads each part to two digits. For example, 9 minutes and 5 seconds gives
+                        // "Starts in: 09:05".
+                        if (timeSpan.Minutes < 10 && timeSpan.Seconds < 10)
+                        {
+                            Timing = string.Format(str + "0{0}:0{1}", timeSpan.Minutes, timeSpan.Seconds);
+                        }
+                        else if (timeSpan.Minutes < 10)
+                        {
+                            Timing = string.Format(str + "0{0}:{1}", timeSpan.Minutes, timeSpan.Seconds);
+                        }
+                        else if (timeSpan.Seconds < 10)
+                        {
+                            Timing = string.Format(str + "{0}:0{1}", timeSpan.Minutes, timeSpan.Seconds);
+                        }
+                        else
+                        {
+                            Timing = string.Format(str + "{0}:{1}", timeSpan.Minutes, timeSpan.Seconds);
+                        }
+
+                        return true;
+                    }
+                });
+            }
+            catch (Exception)
+            {
+
+
+            }
+        }
+
+
+        public event PropertyChangedEventHandler PropertyChanged;
+        protected virtual void NotifyPropertyChanged([CallerMemberName] string propertyName = "")
+        {
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+        }
+    }
+}

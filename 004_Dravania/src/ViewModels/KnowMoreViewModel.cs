@@ -1,0 +1,61 @@
+using System;
+using System.Collections.Generic;
+using DravaNia.Helpers;
+using DravaNia.Helpers.StaticApi;
+using DravaNia.Models;
+using Newtonsoft.Json;
+using System.Net.Http;
+using CommunityToolkit.Mvvm.ComponentModel;
+using Xamarin.CommunityToolkit.UI.Views;
+
+namespace DravaNia.ViewModels
+{
+    public partial class KnowMoreViewModel : ObservableObject
+    {
+        /// <summary>
+        /// GetData is async void, so the constructor returns before the data arrives and any
+        /// exception from it is not caught here.
+        /// </summary>
+        public KnowMoreViewModel()
+        {
+            GetData();
+        }
+
+        private async void GetData()
+        {
+            CurrentState = LayoutState.Loading;
+            var response = await StaticApi.ApiClient.CallAPI("HomePage/KnowMoreReferralInfo",
+                new { });
+
+            if(response.IsSuccessStatusCode)
+            {
+                var strResponse = await response.Content.ReadAsStringAsync();
+                MoreInfo = await response.Content.ReadAsAsync<KnowMoreInfo>();
+                CurrentState = LayoutState.None;
+            }
+            else
+            {
+                // Only a non-success status sets Fail; an exception thrown by the call is not
+                // handled.
+                CurrentState = LayoutState.Fail;
+            }
+        }
+
+        [ObservableProperty]
+        LayoutState currentState;
+
+
+        [ObservableProperty]
+        KnowMoreInfo moreInfo;
+
+    }
+
+    /// <summary>
+    /// Holds the same referral content in two languages; the view picks which list to show.
+    /// </summary>
+    public class KnowMoreInfo
+    {
+        public List<WelcomeModel> English { get; set; }
+        public List<WelcomeModel> Hindi { get; set; }
+    }
+}

@@ -1,0 +1,65 @@
+using System;
+using System.Collections.Generic;
+using System.Net;
+using System.Net.Http;
+using System.Threading.Tasks;
+using DravaNia.Helpers;
+using DravaNia.Helpers.StaticApi;
+using DravaNia.Models;
+using Xamarin.CommunityToolkit.UI.Views;
+
+namespace DravaNia.ViewModels
+{
+    public class LeaderBoardOfUserRankViewModel : BaseViewModel
+    {
+        List<LeaderBoardRankDetails> leaderBoardData;
+        public List<LeaderBoardRankDetails> LeaderBoardData
+        {
+            get
+            {
+                return leaderBoardData;
+            }
+            set
+            {
+                leaderBoardData = value;
+                NotifyPropertyChanged(@"LeaderBoardData");
+            }
+        }
+        /// <summary>
+        /// The leaderboard type is sent unchanged as the "param" of ListLeaderBoard.
+        /// </summary>
+        string LeaderBoardName { get; set; }
+
+        public LeaderBoardOfUserRankViewModel(string leaderboardtype)
+        {
+            CurrentState = LayoutState.Loading;
+            LeaderBoardData = new List<LeaderBoardRankDetails>();
+            LeaderBoardName = leaderboardtype;
+            // Not awaited: the list starts empty and is replaced once the response arrives.
+            GetData();
+
+        }
+
+        public async Task GetData()
+        {
+            try
+            {
+                var reqResponse = await StaticApi.ApiClient.CallAPI("HomePage/ListLeaderBoard",
+                   new { param = LeaderBoardName });
+                // Only an OK response clears Loading; any other status or an exception leaves the
+                // loader showing, and the exception is only written to the console.
+                if (reqResponse.StatusCode == HttpStatusCode.OK)
+                {
+                    LeaderBoardData = await reqResponse.Content.ReadAsAsync<List<LeaderBoardRankDetails>>();
+
+                    CurrentState = LayoutState.None;
+                }
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine(e.Message);
+            }
+
+        }
+    }
+}
