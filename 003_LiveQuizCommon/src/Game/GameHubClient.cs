@@ -1,5 +1,6 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using LiveQuiz.Common.Game.CutomEventArgs;
+using LiveQuiz.Common.Game.DTO;
 using LiveQuiz.Common.Models;
 using Microsoft.AspNetCore.SignalR.Client;
 using System;

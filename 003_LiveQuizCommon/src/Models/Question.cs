@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace DravaNia.Models
+namespace LiveQuiz.Common.Models
 {
     /// <summary>
     /// A question holding its options and the correct answer text.

@@ -1,0 +1,29 @@
+using System;
+using System.Collections.Generic;
+
+namespace LiveQuiz.Common.Game.CutomEventArgs
+{
+    public class MatchEndEventArgs : EventArgs
+    {
+        public MatchEndEventArgs(SingleGame game) { Game = game; }
+        public SingleGame Game { get; }
+    }
+
+    public class FiftyFiftyEventArgs : EventArgs
+    {
+        public FiftyFiftyEventArgs(List<string> wrongOptions) { WrongOptions = wrongOptions; }
+        public List<string> WrongOptions { get; }
+    }
+
+    public class GoldenEventArgs : EventArgs
+    {
+        public GoldenEventArgs(string answer) { Answer = answer; }
+        public string Answer { get; }
+    }
+
+    public class OppossitePlayerUsedCardEventArgs : EventArgs
+    {
+        public OppossitePlayerUsedCardEventArgs(string cardName) { CardName = cardName; }
+        public string CardName { get; }
+    }
+}
