@@ -8,7 +8,6 @@ using Xamarin.Forms.Xaml;
 
 namespace DravaNia
 {
-    [XamlFilePath("App.xaml")]
     public partial class App : Xamarin.Forms.Application
     {
         public App(string deeplink)

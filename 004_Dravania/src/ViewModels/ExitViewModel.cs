@@ -51,7 +51,7 @@ namespace DravaNia.ViewModels
         {
             if (!IsForfiet)
             {             
-                gameHubClient.EndGame();
+                gameHubClient.EndGame(null);
             }
             else
             {

@@ -3,7 +3,7 @@ using System.Net;
 using System.Net.Http;
 using System.Threading.Tasks;
 using DravaNia.Helpers;
-using DravaNia.Helpers.StaticApi;
+using static DravaNia.Helpers.StaticApi;
 using DravaNia.Installs.Interfaces;
 using DravaNia.Models;
 using DravaNia.Models.RequestModels;

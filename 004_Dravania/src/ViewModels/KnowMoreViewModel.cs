@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using DravaNia.Helpers;
-using DravaNia.Helpers.StaticApi;
+using static DravaNia.Helpers.StaticApi;
 using DravaNia.Models;
 using Newtonsoft.Json;
 using System.Net.Http;

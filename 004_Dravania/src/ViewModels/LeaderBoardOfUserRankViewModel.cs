@@ -4,7 +4,7 @@ using System.Net;
 using System.Net.Http;
 using System.Threading.Tasks;
 using DravaNia.Helpers;
-using DravaNia.Helpers.StaticApi;
+using static DravaNia.Helpers.StaticApi;
 using DravaNia.Models;
 using Xamarin.CommunityToolkit.UI.Views;
 

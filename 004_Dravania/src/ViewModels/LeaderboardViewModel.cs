@@ -1,5 +1,5 @@
 using System.Collections.ObjectModel;
-using DravaNia.Helpers.StaticApi;
+using static DravaNia.Helpers.StaticApi;
 using DravaNia.Models;
 using Newtonsoft.Json;
 

@@ -4,12 +4,12 @@ using System.Net;
 using System.Net.Http;
 using System.Threading.Tasks;
 using FFImageLoading.Forms;
-using DravaNia.Helpers.StaticApi;
+using static DravaNia.Helpers.StaticApi;
 using DravaNia.Models;
 using Xamarin.CommunityToolkit.ObjectModel;
 using Xamarin.CommunityToolkit.UI.Views;
 using Xamarin.Forms;
-using DravaNia.UnityFiles.UnityAdsHelper;
+using static DravaNia.UnityFiles.UnityAdsHelper;
 using DravaNia.Views.Popups;
 using DravaNia.Helpers;
 

@@ -6,7 +6,7 @@ using System.Net.Http;
 using System.Threading.Tasks;
 using Rg.Plugins.Popup.Services;
 using DravaNia.Helpers;
-using DravaNia.Helpers.StaticApi;
+using static DravaNia.Helpers.StaticApi;
 using DravaNia.Models;
 using Xamarin.CommunityToolkit.ObjectModel;
 using Xamarin.CommunityToolkit.UI.Views;

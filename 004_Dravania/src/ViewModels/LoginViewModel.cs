@@ -205,7 +205,7 @@ namespace DravaNia.ViewModels
             {
                 IsRefApiRunning = true;
 
-                HttpResponseMessage channelResult = await StaticApi.ApiClient.CallAPI("/Profile/CheckReferral", new Data<string>(User.ReferralCode));
+                HttpResponseMessage channelResult = await StaticApi.ApiClient.CallAPI("/Profile/CheckReferral", new SingleItem<string>(User.ReferralCode));
                 // On a non-OK status IsRefereeValid keeps its previous value. The first time this
                 // runs, that value is the true set in the constructor.
                 if (channelResult.StatusCode == HttpStatusCode.OK)

@@ -1,6 +1,6 @@
 using DravaNia.Helpers;
 using DravaNia.Models;
-using DravaNia.UnityFiles.UnityAdsHelper;
+using static DravaNia.UnityFiles.UnityAdsHelper;
 using DravaNia.Views.Popups;
 using System;
 using System.Collections.ObjectModel;

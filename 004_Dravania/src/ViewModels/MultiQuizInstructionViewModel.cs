@@ -2,7 +2,7 @@ using LiveQuiz.Common.Models;
 using Plugin.FirebaseAuth;
 using DravaNia.Helpers;
 using DravaNia.Models;
-using DravaNia.UnityFiles.UnityAdsHelper;
+using static DravaNia.UnityFiles.UnityAdsHelper;
 using DravaNia.Views;
 using System;
 using System.Collections.Generic;

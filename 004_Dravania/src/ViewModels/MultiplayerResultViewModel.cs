@@ -2,7 +2,7 @@ using LiveQuiz.Common.Game;
 using Newtonsoft.Json;
 using DravaNia.Helpers;
 using DravaNia.Models;
-using DravaNia.UnityFiles.UnityAdsHelper;
+using static DravaNia.UnityFiles.UnityAdsHelper;
 using DravaNia.Views.Popups;
 using System;
 using System.Net.Http;

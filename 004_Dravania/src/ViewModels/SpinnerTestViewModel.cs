@@ -4,7 +4,7 @@ using System.Threading.Tasks;
 using Newtonsoft.Json;
 using DravaNia.Helpers;
 using DravaNia.Models;
-using DravaNia.UnityFiles.UnityAdsHelper;
+using static DravaNia.UnityFiles.UnityAdsHelper;
 using DravaNia.Views.Popups;
 using DravaNia.Views.Spinner;
 using Xamarin.CommunityToolkit.ObjectModel;

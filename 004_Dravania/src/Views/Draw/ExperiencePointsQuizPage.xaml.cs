@@ -12,9 +12,18 @@ namespace DravaNia.Views.Draw
 		public LuckyDrawItem luckyDrawItem { get; set; }
 		public ExperiencePointsQuizPage(Slot slot, LuckyDrawItem luckyDrawItem)
 		{
-			InitializeComponent();
-			BindingContext = new ExperiencePointsQuizViewModel(slot, luckyDrawItem);
 			this.luckyDrawItem = luckyDrawItem;
+			// Construction errors are reported, not rethrown, so the page can still open without a
+			// binding context.
+			try
+			{
+				InitializeComponent();
+				BindingContext = new ExperiencePointsQuizViewModel(slot, luckyDrawItem);
+			}
+			catch (Exception ex)
+			{
+				Console.WriteLine(ex.ToString());
+			}
 		}
 
 		/// <summary>

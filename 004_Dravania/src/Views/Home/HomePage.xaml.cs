@@ -11,6 +11,7 @@ using System;
 using System.Collections.Generic;
 using System.Net;
 using System.Net.Http;
+using Xamarin.CommunityToolkit.Effects;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -29,6 +30,8 @@ namespace DravaNia.Views.Home
             StaticApi.profileService.GetProfileData();
             CheckVersion();
             InitializeComponent();
+            // Must follow InitializeComponent, which creates MainCV.
+            MainCV.ItemTemplate = CreateBannerTemplate();
             viewModel = new HomeViewModel();
             BindingContext = viewModel;
             // The timer returns true, so it repeats every 3 seconds for as long as the app runs.
@@ -146,6 +149,34 @@ namespace DravaNia.Views.Home
                 viewModel.CurrentState = Xamarin.CommunityToolkit.UI.Views.LayoutState.Empty;
                 viewModel.CurrentStateOfMainContent = Xamarin.CommunityToolkit.UI.Views.LayoutState.Error;
             }
+        }
+
+        private DataTemplate CreateBannerTemplate()
+        {
+            return new DataTemplate(() =>
+            {
+                var image = new Image
+                {
+                    Aspect = Aspect.AspectFill,
+                    BackgroundColor = Color.White
+                };
+                image.SetBinding(Image.SourceProperty, nameof(Banner.Image));
+
+                var frame = new Frame
+                {
+                    CornerRadius = 10f,
+                    Content = image
+                };
+                // Each item's BindingContext is a Banner, so the command comes from HomeObject's
+                // BindingContext while the banner's Url is passed as its parameter.
+                frame.SetBinding(TouchEffect.CommandProperty, new Binding("BindingContext.OpenSiteCommand", source: HomeObject));
+                frame.SetBinding(TouchEffect.CommandParameterProperty, nameof(Banner.Url));
+                // Pressed banners shrink to 98% of their size.
+                frame.SetValue(TouchEffect.PressedScaleProperty, 0.98);
+                frame.Effects.Add(new TouchEffect());
+
+                return frame;
+            });
         }
     }
 }

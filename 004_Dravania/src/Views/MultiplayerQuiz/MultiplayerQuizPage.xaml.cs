@@ -1,7 +1,7 @@
 using LiveQuiz.Common.Game;
 using Rg.Plugins.Popup.Extensions;
 using DravaNia.Helpers;
-using DravaNia.UnityFiles.UnityAdsHelper;
+using static DravaNia.UnityFiles.UnityAdsHelper;
 using DravaNia.ViewModels;
 using DravaNia.Views.Popups;
 using System;

@@ -10,6 +10,7 @@ namespace DravaNia.Views.Profile
     {
         public EditProfilePage()
         {
+            // Builds the page from its compiled XAML; named controls stay null until this runs.
             InitializeComponent();
             // The parameterless constructor opens the view model with true; the other constructor
             // passes false.
@@ -30,6 +31,9 @@ namespace DravaNia.Views.Profile
             {
                 (BindingContext as EditProfileViewModel).FieldOfStudyVisible = false;
                 (BindingContext as EditProfileViewModel).SelectedFieldOfStudy = "Select";
+                // The field-of-study picker forgets its choice too, so picking the same field
+                // again is seen as a change.
+                FieldOfStudyPicker.SelectedIndex = -1;
                 (BindingContext as EditProfileViewModel).SelectedEducation = (string)eduStringdata;
                
                  // Exact, case-sensitive match on the picker's item text; any other level leaves
@@ -49,6 +53,15 @@ namespace DravaNia.Views.Profile
 
             }
 
+        }
+        private void GenderPicker_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            var genderStringdata = (sender as Picker).SelectedItem;
+            // Nothing picked leaves the "Select" placeholder, which Submit refuses.
+            if (genderStringdata != null)
+            {
+                (BindingContext as EditProfileViewModel).SelectedGender = (string)genderStringdata;
+            }
         }
       
     }

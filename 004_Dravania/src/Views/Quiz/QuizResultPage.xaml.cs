@@ -4,7 +4,7 @@ using DravaNia.Helpers;
 using DravaNia.ViewModels;
 using DravaNia.Views.Draw;
 using DravaNia.Views.Popups;
-using DravaNia.UnityFiles.UnityAdsHelper;
+using static DravaNia.UnityFiles.UnityAdsHelper;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -77,7 +77,7 @@ namespace DravaNia.Views.Quiz
             {
                 // On a non-OK status the shown count stays as won, but the page still moves to
                 // Success.
-                var response = await StaticApi.ApiClient.CallAPI("/NormalQuiz/DoubleDiamonds", new RequestModel<string>(QuizId));
+                var response = await StaticApi.ApiClient.CallAPI("/NormalQuiz/DoubleDiamonds", new SingleItem<string>(QuizId));
                 if (response.StatusCode == System.Net.HttpStatusCode.OK)
                 {
                     StaticApi.profileService.GetProfileData();
