@@ -6,6 +6,8 @@ using Plugin.CurrentActivity;
 using DravaNia.Services;
 using Xamarin.Forms;
 
+[assembly: Dependency(typeof(DravaNia.Droid.CustomRenderers.CCT))]
+
 namespace DravaNia.Droid.CustomRenderers
 {
     public class CCT : ICCT

@@ -5,6 +5,8 @@ using System.ComponentModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(CustomFrame), typeof(DravaNia.Droid.CustomRenderers.CustomFrameRenderer))]
+
 namespace DravaNia.Droid.CustomRenderers
 {
     public class CustomFrameRenderer : Xamarin.Forms.Platform.Android.AppCompat.FrameRenderer

@@ -5,6 +5,8 @@ using DravaNia.UnityFiles;
 using Xamarin.Essentials;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(UnityBannerAdView), typeof(DravaNia.Droid.UnityFiles.UnityBannerAdViewRenderer))]
+
 namespace DravaNia.Droid.UnityFiles
 {
     public class UnityBannerAdViewRenderer : ViewRenderer<UnityBannerAdView, BannerView>

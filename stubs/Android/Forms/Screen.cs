@@ -1,0 +1,574 @@
+// Stands in for what the Android platform draws and how it takes touches, as text: after each change the top page
+// (or the popup over it, and any open dialog) is printed, one line per visible element, and the launcher's
+// commands tap, type into and pick on the elements it shows. It also sends pages their appearing and
+// disappearing as they come onto and leave the screen, as a platform does.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using System.Text;
+using System.Text.RegularExpressions;
+using Android.OS;
+using Xamarin.CommunityToolkit.Extensions;
+using Rg.Plugins.Popup.Services;
+
+namespace Xamarin.Forms.Platform.Android
+{
+    public static class Screen
+    {
+        /// <summary>One shown element: its line on the screen, what a command may call it, and what a tap does.</summary>
+        sealed class Node
+        {
+            public Element Element;
+            public string Line;
+            public List<string> Keys = new List<string>();
+            public Action Tap;
+        }
+
+        sealed class Row
+        {
+            public object Item;
+            public View View;
+        }
+
+        static readonly ConditionalWeakTable<ItemsView, List<Row>> realized = new ConditionalWeakTable<ItemsView, List<Row>>();
+        static readonly ConditionalWeakTable<View, Tuple<ItemsView, object>> rowOf = new ConditionalWeakTable<View, Tuple<ItemsView, object>>();
+        static List<Page> shown = new List<Page>();
+        static Application application;
+        static string lastPrinted;
+        static bool printedSinceCommand;
+
+        internal static void Show(Application app)
+        {
+            application = app;
+            Looper.MainLooper.Idle -= OnIdle;
+            Looper.MainLooper.Idle += OnIdle;
+            UpdateAppearing();
+        }
+
+        /// <summary>When the UI thread goes idle: pages come and go, and the screen is printed if it changed.</summary>
+        static void OnIdle()
+        {
+            if (application == null)
+                return;
+            UpdateAppearing();
+            var text = Render(out _);
+            if (text != lastPrinted)
+                Write(text);
+        }
+
+        /// <summary>A command begins: the screen is printed once more when it is done (see PrintAfterCommand).</summary>
+        public static void BeginCommand()
+        {
+            printedSinceCommand = false;
+        }
+
+        /// <summary>Prints the screen as it is now (on the UI thread), unless it was printed so since the command.</summary>
+        public static void PrintAfterCommand()
+        {
+            if (application == null)
+            {
+                Write("== (no app on screen) ==\n== end ==");
+                return;
+            }
+            UpdateAppearing();
+            var text = Render(out _);
+            if (!printedSinceCommand || text != lastPrinted)
+                Write(text);
+        }
+
+        static void Write(string text)
+        {
+            lastPrinted = text;
+            printedSinceCommand = true;
+            Console.WriteLine(text);
+        }
+
+        // The pages on screen, outermost first: the top modal page or the main page, and the current page of each
+        // container down to the one shown.
+        static void UpdateAppearing()
+        {
+            var chain = new List<Page>();
+            var page = application.NavigationProxy.ModalStack.LastOrDefault() ?? application.MainPage;
+            while (page != null)
+            {
+                chain.Add(page);
+                page = page is NavigationPage navigation ? navigation.CurrentPage
+                    : page is Shell shell ? ShellPage(shell)
+                    : page is TabbedPage tabbed ? tabbed.CurrentPage
+                    : page is FlyoutPage flyout ? flyout.Detail
+                    : null;
+            }
+            var gone = shown.Where(p => !chain.Contains(p)).Reverse().ToList();
+            var come = chain.Where(p => !shown.Contains(p)).ToList();
+            shown = chain;
+            foreach (var p in chain)
+                p.IsPlatformEnabled = true;
+            foreach (var p in gone)
+                p.SendDisappearing();
+            foreach (var p in come)
+                p.SendAppearing();
+        }
+
+        // The page the shell shows; a page given by a ContentTemplate is made when its content is first shown.
+        static Page ShellPage(Shell shell)
+        {
+            var content = shell.CurrentItem?.CurrentItem?.CurrentItem;
+            if (shell.CurrentPage == null && content != null)
+                ((IShellContentController)content).GetOrCreateContent();
+            return shell.CurrentPage;
+        }
+
+        static Page ShownPage => shown.LastOrDefault();
+
+        // ---------------------------------------------------------------- drawing
+
+        static string Render(out List<Node> touchable)
+        {
+            var nodes = new List<Node>();
+            var page = ShownPage;
+            var toolkitPopup = PopupExtensions.Shown.LastOrDefault();
+            var popup = PopupNavigation.Instance.PopupStack.LastOrDefault();
+            if (page == null)
+                nodes.Add(new Node { Line = "== (no page) ==" });
+            else if (toolkitPopup != null)
+            {
+                nodes.Add(new Node { Line = "== popup " + toolkitPopup.GetType().Name + " over " + page.GetType().Name + " ==" });
+                Walk(toolkitPopup, "", nodes);
+            }
+            else if (popup != null)
+            {
+                nodes.Add(new Node { Line = "== popup " + popup.GetType().Name + " over " + page.GetType().Name + " ==" });
+                Walk(popup, "", nodes);
+            }
+            else
+            {
+                nodes.Add(new Node { Line = "== " + page.GetType().Name + (string.IsNullOrEmpty(page.Title) ? "" : " " + Quote(page.Title)) + " ==" });
+                AddTabs(nodes);
+                foreach (var item in page.ToolbarItems)
+                    nodes.Add(new Node { Line = "toolbar " + Quote(item.Text), Keys = { Clean(item.Text) }, Tap = () => ((IMenuItemController)item).Activate() });
+                Walk(page, "", nodes);
+            }
+            var dialog = Dialogs.Top;
+            if (dialog != null)
+            {
+                nodes = nodes.Select(n => new Node { Line = n.Line }).ToList();
+                nodes.Add(new Node { Line = "== alert" + (string.IsNullOrEmpty(dialog.Title) ? "" : " " + Quote(dialog.Title)) + " ==" });
+                if (!string.IsNullOrEmpty(dialog.Message))
+                    nodes.Add(new Node { Line = "label " + Quote(dialog.Message) });
+                foreach (var button in dialog.Buttons)
+                    nodes.Add(new Node { Line = "button " + Quote(button.Text), Keys = { Clean(button.Text) }, Tap = () => Dialogs.Close(dialog, button.Answer) });
+            }
+            nodes.Add(new Node { Line = "== end ==" });
+            touchable = nodes;
+            return string.Join("\n", nodes.Where(n => n.Line != null).Select(n => n.Line));
+        }
+
+        static void AddTabs(List<Node> nodes)
+        {
+            var line = new StringBuilder("tabs");
+            var tabs = new List<Node>();
+            foreach (var page in shown)
+            {
+                if (page is Shell shell && shell.CurrentItem != null)
+                {
+                    foreach (var section in shell.CurrentItem.Items.Where(s => s.IsVisible))
+                    {
+                        var s = section;
+                        line.Append(s == shell.CurrentItem.CurrentItem ? " [" + Clean(s.Title) + "]" : " " + Clean(s.Title));
+                        tabs.Add(new Node { Keys = { Clean(s.Title) }, Tap = () => ((IShellItemController)shell.CurrentItem).ProposeSection(s) });
+                    }
+                }
+                else if (page is TabbedPage tabbed)
+                {
+                    foreach (var child in tabbed.Children)
+                    {
+                        var c = child;
+                        line.Append(c == tabbed.CurrentPage ? " [" + Clean(c.Title) + "]" : " " + Clean(c.Title));
+                        tabs.Add(new Node { Keys = { Clean(c.Title) }, Tap = () => tabbed.CurrentPage = c });
+                    }
+                }
+            }
+            if (tabs.Count == 0)
+                return;
+            tabs[0].Line = line.ToString();
+            nodes.AddRange(tabs);
+        }
+
+        static void Walk(Element element, string indent, List<Node> nodes)
+        {
+            if (element is VisualElement visual)
+            {
+                if (!visual.IsVisible || visual.Opacity <= 0)
+                    return;
+                if (visual is Page)
+                    visual.IsPlatformEnabled = true;
+                Renderers.Ensure(visual);
+            }
+            var node = new Node { Element = element };
+            AddName(node, element);
+            switch (element)
+            {
+                case Label label:
+                    var text = label.FormattedText != null ? string.Concat(label.FormattedText.Spans.Select(s => s.Text)) : label.Text;
+                    if (!string.IsNullOrWhiteSpace(text))
+                        Add(nodes, node, indent + "label " + Quote(text), Clean(text));
+                    return;
+                case Button button:
+                    var image = ImageName(button.ImageSource);
+                    Add(nodes, node, indent + "button " + Quote(button.Text ?? "") + (image == null ? "" : " " + image), Clean(button.Text), image);
+                    return;
+                case ImageButton imageButton:
+                    Add(nodes, node, indent + "imagebutton " + ImageName(imageButton.Source), ImageName(imageButton.Source));
+                    return;
+                case Image img:
+                    var name = ImageName(img.Source);
+                    if (name != null)
+                        Add(nodes, node, indent + "image " + name, name);
+                    return;
+                case InputView input:
+                    var placeholder = (input as Entry)?.Placeholder ?? (input as Editor)?.Placeholder ?? (input as SearchBar)?.Placeholder ?? "";
+                    var typed = (input as Entry)?.Text ?? (input as Editor)?.Text ?? (input as SearchBar)?.Text ?? "";
+                    if ((input as Entry)?.IsPassword == true)
+                        typed = new string('*', typed.Length);
+                    Add(nodes, node, indent + "entry " + Quote(placeholder) + " = " + Quote(typed), Clean(placeholder));
+                    return;
+                case Switch toggle:
+                    node.Tap = () => toggle.IsToggled = !toggle.IsToggled;
+                    Add(nodes, node, indent + "switch " + (toggle.IsToggled ? "on" : "off"));
+                    return;
+                case CheckBox check:
+                    node.Tap = () => check.IsChecked = !check.IsChecked;
+                    Add(nodes, node, indent + "checkbox " + (check.IsChecked ? "on" : "off"));
+                    return;
+                case Picker picker:
+                    var selected = picker.SelectedIndex >= 0 && picker.SelectedIndex < picker.Items.Count ? picker.Items[picker.SelectedIndex] : "";
+                    Add(nodes, node, indent + "picker " + Quote(picker.Title ?? "") + " = " + Quote(selected), Clean(picker.Title));
+                    return;
+                case ActivityIndicator busy:
+                    if (busy.IsRunning)
+                        Add(nodes, node, indent + "busy");
+                    return;
+                case Lottie.Forms.AnimationView animation:
+                    Add(nodes, node, indent + "animation " + animation.Animation);
+                    return;
+                case Xamarin.CommunityToolkit.UI.Views.Popup toolkitPopup:
+                    if (toolkitPopup.Content != null)
+                        Walk(toolkitPopup.Content, indent, nodes);
+                    return;
+                case CarouselView carousel:
+                    WalkCarousel(carousel, indent, nodes);
+                    return;
+                case ItemsView items:
+                    WalkItems(items, indent, nodes);
+                    return;
+                case ListView list:
+                    WalkList(list, indent, nodes);
+                    return;
+                case Page page when !(page is ContentPage):
+                    return;
+            }
+            foreach (var child in ((IElementController)element).LogicalChildren)
+                Walk(child, indent, nodes);
+        }
+
+        static void WalkCarousel(CarouselView carousel, string indent, List<Node> nodes)
+        {
+            var rows = Realize(carousel);
+            if (rows.Count == 0)
+                return;
+            int position = Math.Max(0, Math.Min(carousel.Position, rows.Count - 1));
+            nodes.Add(new Node { Element = carousel, Line = indent + "carousel " + (position + 1) + "/" + rows.Count });
+            Walk(rows[position].View, indent + "  ", nodes);
+        }
+
+        static void WalkItems(ItemsView items, string indent, List<Node> nodes)
+        {
+            var structured = items as StructuredItemsView;
+            WalkHeader(structured?.Header, indent, nodes);
+            var rows = Realize(items);
+            if (rows.Count == 0)
+                WalkHeader(items.EmptyView, indent, nodes);
+            for (int i = 0; i < rows.Count; i++)
+            {
+                nodes.Add(new Node { Element = rows[i].View, Line = indent + "row " + (i + 1) });
+                Walk(rows[i].View, indent + "  ", nodes);
+            }
+            WalkHeader(structured?.Footer, indent, nodes);
+        }
+
+        static void WalkHeader(object content, string indent, List<Node> nodes)
+        {
+            if (content is View view)
+                Walk(view, indent, nodes);
+            else if (content is string text && !string.IsNullOrWhiteSpace(text))
+                nodes.Add(new Node { Line = indent + "label " + Quote(text), Keys = { Clean(text) } });
+        }
+
+        // The views of an items view's rows, made from its template as the rows come, kept while their items stay.
+        static List<Row> Realize(ItemsView items)
+        {
+            var rows = realized.GetOrCreateValue(items);
+            var source = items.ItemsSource?.Cast<object>().ToList() ?? new List<object>();
+            int keep = 0;
+            while (keep < rows.Count && keep < source.Count && ReferenceEquals(rows[keep].Item, source[keep]))
+                keep++;
+            foreach (var gone in rows.Skip(keep))
+                items.RemoveLogicalChild(gone.View);
+            rows.RemoveRange(keep, rows.Count - keep);
+            for (int i = keep; i < source.Count; i++)
+            {
+                var item = source[i];
+                var template = items.ItemTemplate is DataTemplateSelector selector ? selector.SelectTemplate(item, items) : items.ItemTemplate;
+                var content = template?.CreateContent();
+                var view = content as View ?? (content as ViewCell)?.View ?? new Label { Text = item?.ToString() };
+                view.BindingContext = item;
+                items.AddLogicalChild(view);
+                rowOf.AddOrUpdate(view, Tuple.Create(items, item));
+                rows.Add(new Row { Item = item, View = view });
+            }
+            return rows;
+        }
+
+        static void WalkList(ListView list, string indent, List<Node> nodes)
+        {
+            WalkHeader(list.Header, indent, nodes);
+            var cells = list.TemplatedItems.Cast<Cell>().ToList();
+            for (int i = 0; i < cells.Count; i++)
+            {
+                var cell = cells[i];
+                int index = i;
+                nodes.Add(new Node { Line = indent + "row " + (i + 1), Tap = () => list.NotifyRowTapped(index, cell) });
+                if (cell is ViewCell viewCell && viewCell.View != null)
+                    Walk(viewCell.View, indent + "  ", nodes);
+                else if (cell is TextCell textCell)
+                {
+                    nodes.Add(new Node { Line = indent + "  label " + Quote(textCell.Text ?? ""), Keys = { Clean(textCell.Text) }, Tap = () => list.NotifyRowTapped(index, cell) });
+                    if (!string.IsNullOrEmpty(textCell.Detail))
+                        nodes.Add(new Node { Line = indent + "  label " + Quote(textCell.Detail), Keys = { Clean(textCell.Detail) }, Tap = () => list.NotifyRowTapped(index, cell) });
+                }
+            }
+            WalkHeader(list.Footer, indent, nodes);
+        }
+
+        static void AddName(Node node, Element element)
+        {
+            if (!string.IsNullOrEmpty(element.StyleId))
+                node.Keys.Add(element.StyleId);
+            if (!string.IsNullOrEmpty(element.AutomationId))
+                node.Keys.Add(element.AutomationId);
+        }
+
+        static void Add(List<Node> nodes, Node node, string line, params string[] keys)
+        {
+            node.Line = line;
+            node.Keys.InsertRange(0, keys.Where(k => !string.IsNullOrEmpty(k)));
+            nodes.Add(node);
+        }
+
+        static string ImageName(ImageSource source)
+        {
+            switch (source)
+            {
+                case FileImageSource file:
+                    return string.IsNullOrEmpty(file.File) ? null : Path.GetFileName(file.File);
+                case UriImageSource uri:
+                    return uri.Uri == null ? null : Path.GetFileName(uri.Uri.AbsolutePath);
+                case FontImageSource font:
+                    return font.Glyph;
+                case null:
+                    return null;
+                default:
+                    return "(" + source.GetType().Name + ")";
+            }
+        }
+
+        static string Clean(string text) => text == null ? null : Regex.Replace(text, @"\s+", " ").Trim();
+
+        static string Quote(string text) => "\"" + Clean(text) + "\"";
+
+        // ---------------------------------------------------------------- touch
+
+        static List<Node> Touchable()
+        {
+            UpdateAppearing();
+            Render(out var nodes);
+            return nodes;
+        }
+
+        static Node Find(string name, Func<Node, bool> filter)
+        {
+            var nodes = Touchable().Where(n => n.Keys.Count > 0 && filter(n)).ToList();
+            return nodes.FirstOrDefault(n => n.Keys.Contains(name))
+                ?? nodes.FirstOrDefault(n => n.Keys.Any(k => string.Equals(k, name, StringComparison.OrdinalIgnoreCase)))
+                ?? nodes.FirstOrDefault(n => n.Keys.Any(k => string.Equals(Path.GetFileNameWithoutExtension(k), name, StringComparison.OrdinalIgnoreCase)));
+        }
+
+        /// <summary>Taps the shown element with that text, image file name or name. Returns what went wrong, or null.</summary>
+        public static string Tap(string name)
+        {
+            if (application == null)
+                return "no app on screen";
+            var node = Find(name, n => true);
+            if (node == null)
+                return "nothing on screen called " + Quote(name);
+            if (node.Tap != null && node.Element == null)
+            {
+                node.Tap();
+                return null;
+            }
+            var target = Covering(node.Element);
+            if (target != node.Element)
+                node = new Node { Element = target };
+            for (var element = node.Element; element != null && !(element is Page && element != node.Element); element = element.Parent)
+            {
+                if (element is VisualElement visual && !visual.IsEnabled)
+                    return Quote(name) + " is disabled";
+                if (element == node.Element && node.Tap != null)
+                {
+                    node.Tap();
+                    return null;
+                }
+                if (TapOne(element))
+                    return null;
+            }
+            return null;
+        }
+
+        // What one element does with a tap: true when it took it.
+        static bool TapOne(Element element)
+        {
+            switch (element)
+            {
+                case IButtonController button when element is Button || element is ImageButton:
+                    button.SendPressed();
+                    button.SendReleased();
+                    button.SendClicked();
+                    return true;
+                case View view when view.GestureRecognizers.OfType<TapGestureRecognizer>().Any():
+                    foreach (var tap in view.GestureRecognizers.OfType<TapGestureRecognizer>().ToList())
+                        tap.SendTapped(view);
+                    return true;
+                case View view when rowOf.TryGetValue(view, out var row):
+                    var items = row.Item1 as SelectableItemsView;
+                    if (items == null || items.SelectionMode == SelectionMode.None)
+                        return false;
+                    if (items.SelectionMode == SelectionMode.Single)
+                        items.SelectedItem = row.Item2;
+                    else if (items.SelectedItems.Contains(row.Item2))
+                        items.SelectedItems.Remove(row.Item2);
+                    else
+                        items.SelectedItems.Add(row.Item2);
+                    return true;
+            }
+            return false;
+        }
+
+        // A view drawn later in the same grid cell lies on top and takes the tap when it takes taps itself.
+        static Element Covering(Element element)
+        {
+            for (var e = element; e?.Parent is Grid grid; e = grid)
+            {
+                if (!(e is View view))
+                    break;
+                var row = Grid.GetRow(view);
+                var column = Grid.GetColumn(view);
+                foreach (var later in grid.Children.Skip(grid.Children.IndexOf(view) + 1))
+                {
+                    if (later.IsVisible && later.Opacity > 0 && Grid.GetRow(later) == row && Grid.GetColumn(later) == column
+                        && (later is Button || later is ImageButton || later.GestureRecognizers.OfType<TapGestureRecognizer>().Any()))
+                        return later;
+                }
+            }
+            return element;
+        }
+
+        /// <summary>Types the text into the entry with that name or placeholder ("type Phone number 98765").</summary>
+        public static string Type(string nameAndText)
+        {
+            var (node, text) = FindByPrefix(nameAndText, n => n.Element is InputView);
+            if (node == null)
+                return "no entry for " + Quote(nameAndText);
+            var input = (InputView)node.Element;
+            if (!input.IsEnabled || input.IsReadOnly)
+                return "the entry does not take text";
+            input.Focus();
+            switch (input)
+            {
+                case Entry entry: entry.Text = text; break;
+                case Editor editor: editor.Text = text; break;
+                case SearchBar search: search.Text = text; break;
+            }
+            return null;
+        }
+
+        /// <summary>Picks the item in the picker with that name or title ("pick Country India").</summary>
+        public static string Pick(string nameAndItem)
+        {
+            var (node, item) = FindByPrefix(nameAndItem, n => n.Element is Picker);
+            if (node == null)
+                return "no picker for " + Quote(nameAndItem);
+            var picker = (Picker)node.Element;
+            if (!picker.IsEnabled)
+                return "the picker is disabled";
+            int index = picker.Items.IndexOf(item);
+            if (index < 0)
+                index = picker.Items.ToList().FindIndex(i => string.Equals(Clean(i), item, StringComparison.OrdinalIgnoreCase));
+            if (index < 0)
+                return "the picker has no item " + Quote(item);
+            picker.SelectedIndex = index;
+            return null;
+        }
+
+        static (Node, string) FindByPrefix(string line, Func<Node, bool> filter)
+        {
+            var nodes = Touchable().Where(filter).ToList();
+            foreach (var ignoreCase in new[] { false, true })
+            {
+                var comparison = ignoreCase ? StringComparison.OrdinalIgnoreCase : StringComparison.Ordinal;
+                var best = nodes.SelectMany(n => n.Keys.Select(k => (Node: n, Key: k)))
+                    .Where(p => line.StartsWith(p.Key + " ", comparison) || string.Equals(line, p.Key, comparison))
+                    .OrderByDescending(p => p.Key.Length)
+                    .FirstOrDefault();
+                if (best.Node != null)
+                    return (best.Node, line.Length > best.Key.Length ? line.Substring(best.Key.Length + 1) : "");
+            }
+            return (null, null);
+        }
+
+        /// <summary>
+        /// The hardware back button inside the app: an open dialog is dismissed, then the top popup takes it, then
+        /// the top modal page (popped unless it handles back), then the main page (a navigation stack pops).
+        /// False: nothing took it, and the activity finishes.
+        /// </summary>
+        internal static bool BackPressed()
+        {
+            var dialog = Dialogs.Top;
+            if (dialog != null)
+            {
+                Dialogs.Close(dialog, dialog.Dismiss);
+                return true;
+            }
+            var toolkitPopup = PopupExtensions.Shown.LastOrDefault();
+            if (toolkitPopup != null)
+            {
+                toolkitPopup.Dismiss(null);
+                return true;
+            }
+            if (PopupNavigation.Instance.HandleBackButton())
+                return true;
+            if (application == null)
+                return false;
+            var modal = application.NavigationProxy.ModalStack.LastOrDefault();
+            if (modal != null)
+            {
+                if (!modal.SendBackButtonPressed())
+                    application.MainPage.Navigation.PopModalAsync();
+                return true;
+            }
+            return application.MainPage?.SendBackButtonPressed() == true;
+        }
+    }
+}
