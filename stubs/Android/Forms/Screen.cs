@@ -215,6 +215,10 @@ namespace Xamarin.Forms.Platform.Android
                     var text = label.FormattedText != null ? string.Concat(label.FormattedText.Spans.Select(s => s.Text)) : label.Text;
                     if (!string.IsNullOrWhiteSpace(text))
                         Add(nodes, node, indent + "label " + Quote(text), Clean(text));
+                    // A tap may name one span of a formatted text, as a finger touches one word of it.
+                    foreach (var span in label.FormattedText?.Spans ?? Enumerable.Empty<Span>())
+                        if (!string.IsNullOrWhiteSpace(span.Text))
+                            node.Keys.Add(Clean(span.Text));
                     return;
                 case Button button:
                     var image = ImageName(button.ImageSource);

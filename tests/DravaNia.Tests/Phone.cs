@@ -1,0 +1,133 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using Xunit;
+
+namespace DravaNia.Tests
+{
+    /// <summary>
+    /// A job run as a user runs it: the server stand-in on a port of its own, and the launcher on a fresh device,
+    /// driven by the launcher's commands while the test reads its screen.
+    /// </summary>
+    public sealed class Phone : IDisposable
+    {
+        static readonly string Root = FindRoot();
+        static readonly string Configuration = new DirectoryInfo(AppContext.BaseDirectory).Parent.Name;
+
+        readonly StringBuilder output = new StringBuilder();
+        Process server, launcher;
+        int mark;
+
+        public string DeviceDir { get; } = Path.Combine(Path.GetTempPath(), "dravania-test-" + Guid.NewGuid().ToString("N"));
+        public string ServerAddress { get; private set; }
+
+        /// <summary>Starts the server stand-in (with settings as "--Settings:Key=value" arguments).</summary>
+        public Phone(params string[] serverSettings)
+        {
+            int port;
+            using (var listener = new TcpListener(System.Net.IPAddress.Loopback, 0))
+            {
+                listener.Start();
+                port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
+            }
+            ServerAddress = $"http://127.0.0.1:{port}/";
+            server = Start(Program("stubs/Server", "DravaNia.Server"), string.Join(" ", serverSettings), null);
+            for (int i = 0; i < 300; i++)
+            {
+                try { using (new TcpClient("127.0.0.1", port)) return; }
+                catch (SocketException) { Thread.Sleep(100); }
+            }
+            throw new TimeoutException("the server stand-in did not start");
+        }
+
+        /// <summary>Starts the app from the launcher, with a deep link when one is given.</summary>
+        public Phone Launch(string link = null)
+        {
+            mark = output.Length;
+            launcher = Start(Program("stubs/Launcher", "Launcher"), link, line => { lock (output) output.AppendLine(line); });
+            return this;
+        }
+
+        /// <summary>Sends one launcher command.</summary>
+        public Phone Do(string command)
+        {
+            lock (output) mark = output.Length;
+            launcher.StandardInput.WriteLine(command);
+            launcher.StandardInput.Flush();
+            return this;
+        }
+
+        /// <summary>Waits until the screen, since the last command, shows the text; returns what it showed.</summary>
+        public string See(string text, int seconds = 30)
+        {
+            var until = DateTime.UtcNow.AddSeconds(seconds);
+            while (DateTime.UtcNow < until)
+            {
+                lock (output)
+                {
+                    var since = output.ToString(mark, output.Length - mark);
+                    if (since.Contains(text))
+                        return since;
+                }
+                if (launcher.HasExited)
+                    break;
+                Thread.Sleep(100);
+            }
+            Assert.Fail($"The screen did not show \"{text}\". It showed:\n{Screen}");
+            return null;
+        }
+
+        /// <summary>All that the launcher printed.</summary>
+        public string Screen { get { lock (output) return output.ToString(); } }
+
+        /// <summary>Quits the app and waits for the launcher to end (a later Launch starts it again on the same device).</summary>
+        public void Quit()
+        {
+            Do("quit");
+            launcher.WaitForExit(20000);
+        }
+
+        static string Program(string folder, string name) => Path.Combine(Root, folder, "bin", Configuration, "net10.0", name + ".dll");
+
+        Process Start(string dll, string arguments, Action<string> onLine)
+        {
+            var info = new ProcessStartInfo("dotnet", $"\"{dll}\" {arguments}")
+            {
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+                UseShellExecute = false,
+            };
+            info.Environment["DRAVANIA_SERVER"] = ServerAddress;
+            info.Environment["DRAVANIA_DEVICE_DIR"] = DeviceDir;
+            var process = new Process { StartInfo = info };
+            process.OutputDataReceived += (s, e) => { if (e.Data != null) onLine?.Invoke(e.Data); };
+            process.ErrorDataReceived += (s, e) => { if (e.Data != null) onLine?.Invoke("[stderr] " + e.Data); };
+            process.Start();
+            process.BeginOutputReadLine();
+            process.BeginErrorReadLine();
+            return process;
+        }
+
+        static string FindRoot()
+        {
+            var dir = new DirectoryInfo(AppContext.BaseDirectory);
+            while (!File.Exists(Path.Combine(dir.FullName, "DravaNia.sln")))
+                dir = dir.Parent;
+            return dir.FullName;
+        }
+
+        public void Dispose()
+        {
+            foreach (var process in new[] { launcher, server })
+            {
+                try { if (process != null && !process.HasExited) process.Kill(true); } catch (InvalidOperationException) { }
+                process?.Dispose();
+            }
+            try { Directory.Delete(DeviceDir, true); } catch (IOException) { } catch (UnauthorizedAccessException) { }
+        }
+    }
+}
