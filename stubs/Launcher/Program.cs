@@ -1,7 +1,8 @@
 // The phone's launcher (part of the device stand-in): starts the head's MainLauncher activity, with the deep link
 // given as the first argument in the launching intent's data, runs the UI loop on the main thread, and reads
 // commands from standard input, one a line: tap <text|image|name>, type <name or placeholder> <text>,
-// pick <picker name or title> <item>, back, wait <seconds>, quit. The screen is printed after each command.
+// pick <picker name or title> <item>, scroll (the shown lists to their ends), refresh (pull to refresh), back,
+// wait <seconds>, quit. The screen is printed after each command.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -86,6 +87,12 @@ namespace Launcher
                     case "pick":
                         error = OnUi(() => Screen.Pick(rest));
                         break;
+                    case "scroll":
+                        error = OnUi(Screen.Scroll);
+                        break;
+                    case "refresh":
+                        error = OnUi(Screen.Refresh);
+                        break;
                     case "back":
                         error = OnUi(() =>
                         {
@@ -103,7 +110,7 @@ namespace Launcher
                         Quit();
                         return;
                     default:
-                        error = "unknown command " + verb + " (tap, type, pick, back, wait, quit)";
+                        error = "unknown command " + verb + " (tap, type, pick, scroll, refresh, back, wait, quit)";
                         break;
                 }
                 if (error != null)

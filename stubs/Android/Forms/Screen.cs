@@ -509,6 +509,34 @@ namespace Xamarin.Forms.Platform.Android
         }
 
         /// <summary>Picks the item in the picker with that name or title ("pick Country India").</summary>
+        /// <summary>Scrolls the shown lists to their ends, as a finger does: each asks for its remaining items.</summary>
+        public static string Scroll()
+        {
+            var lists = Touchable().Select(n => n.Element is View view && rowOf.TryGetValue(view, out var row) ? row.Item1 : null)
+                .Where(list => list != null && !(list is CarouselView)).Distinct().ToList();
+            if (lists.Count == 0)
+                return "no list on screen to scroll";
+            foreach (var list in lists)
+                list.SendRemainingItemsThresholdReached();
+            return null;
+        }
+
+        /// <summary>Pulls the shown content down, as a finger does: a RefreshView around it refreshes.</summary>
+        public static string Refresh()
+        {
+            var refresh = Touchable().SelectMany(n => Ancestors(n.Element)).OfType<RefreshView>().FirstOrDefault(r => r.IsEnabled);
+            if (refresh == null)
+                return "nothing on screen to pull to refresh";
+            refresh.IsRefreshing = true;
+            return null;
+        }
+
+        static IEnumerable<Element> Ancestors(Element element)
+        {
+            for (; element != null; element = element.Parent)
+                yield return element;
+        }
+
         public static string Pick(string nameAndItem)
         {
             var (node, item) = FindByPrefix(nameAndItem, n => n.Element is Picker);
