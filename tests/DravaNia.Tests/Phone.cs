@@ -43,6 +43,15 @@ namespace DravaNia.Tests
             throw new TimeoutException("the server stand-in did not start");
         }
 
+        /// <summary>The device starts with this Firebase user signed in (Asha, the server's seeded phone user, by default).</summary>
+        public Phone SignedIn(string uid = "p-919876543210", string phone = "+919876543210", string name = "Asha", string email = null)
+        {
+            Directory.CreateDirectory(DeviceDir);
+            File.WriteAllText(Path.Combine(DeviceDir, "firebase-user.json"),
+                System.Text.Json.JsonSerializer.Serialize(new { Uid = uid, Email = email, DisplayName = name, PhoneNumber = phone }));
+            return this;
+        }
+
         /// <summary>Starts the app from the launcher, with a deep link when one is given.</summary>
         public Phone Launch(string link = null)
         {

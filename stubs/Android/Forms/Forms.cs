@@ -84,8 +84,23 @@ namespace Xamarin.Forms.Platform.Android
 
         public Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken) => http.GetStreamAsync(uri, cancellationToken);
 
-        public IIsolatedStorageFile GetUserStoreForApplication() =>
-            throw new NotSupportedException("The headless screen draws no images, so it keeps no image cache.");
+        public IIsolatedStorageFile GetUserStoreForApplication() => new FolderStore();
+
+        /// <summary>The app's isolated storage (Forms keeps its image cache there): a folder in the device's storage.</summary>
+        sealed class FolderStore : IIsolatedStorageFile
+        {
+            static readonly string root = Path.Combine(Xamarin.Essentials.FileSystem.AppDataDirectory, "isolated");
+
+            static string Full(string path) => Path.Combine(root, path);
+
+            public Task CreateDirectoryAsync(string path) => Task.FromResult(Directory.CreateDirectory(Full(path)));
+            public Task<bool> GetDirectoryExistsAsync(string path) => Task.FromResult(Directory.Exists(Full(path)));
+            public Task<bool> GetFileExistsAsync(string path) => Task.FromResult(File.Exists(Full(path)));
+            public Task<DateTimeOffset> GetLastWriteTimeAsync(string path) => Task.FromResult(new DateTimeOffset(File.GetLastWriteTimeUtc(Full(path))));
+            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access) => OpenFileAsync(path, mode, access, FileShare.Read);
+            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, FileShare share) =>
+                Task.FromResult<Stream>(new FileStream(Full(path), mode, access, share));
+        }
 
         public void OpenUriAction(Uri uri) => Console.WriteLine("[log] browser: " + uri);
 
