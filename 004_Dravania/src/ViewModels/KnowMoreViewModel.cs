@@ -31,7 +31,7 @@ namespace DravaNia.ViewModels
             {
                 var strResponse = await response.Content.ReadAsStringAsync();
                 MoreInfo = await response.Content.ReadAsAsync<KnowMoreInfo>();
-                CurrentState = LayoutState.None;
+                CurrentState = LayoutState.Success;
             }
             else
             {

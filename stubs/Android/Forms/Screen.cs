@@ -161,6 +161,8 @@ namespace Xamarin.Forms.Platform.Android
                 foreach (var button in dialog.Buttons)
                     nodes.Add(new Node { Line = "button " + Quote(button.Text), Keys = { Clean(button.Text) }, Tap = () => Dialogs.Close(dialog, button.Answer) });
             }
+            if (VisualElementExtensions.SnackBar != null)
+                nodes.Add(new Node { Line = "snackbar " + Quote(VisualElementExtensions.SnackBar) });
             nodes.Add(new Node { Line = "== end ==" });
             touchable = nodes;
             return string.Join("\n", nodes.Where(n => n.Line != null).Select(n => n.Line));
@@ -291,6 +293,9 @@ namespace Xamarin.Forms.Platform.Android
         static void WalkItems(ItemsView items, string indent, List<Node> nodes)
         {
             var structured = items as StructuredItemsView;
+            // As the device's adapter does, a header view joins the list so that it takes the list's BindingContext.
+            if (structured?.Header is View header && header.Parent == null)
+                items.AddLogicalChild(header);
             WalkHeader(structured?.Header, indent, nodes);
             var rows = Realize(items);
             if (rows.Count == 0)
