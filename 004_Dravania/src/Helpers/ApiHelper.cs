@@ -23,7 +23,8 @@ namespace DravaNia.Helpers
         }
 
         /// <summary>
-        /// Until a token is set, each call takes the ID token of Firebase's current user.
+        /// Each call takes the ID token of Firebase's current user; a set token is sent only while
+        /// nobody is signed in (after logout's placeholder, a later sign-in is not held back by it).
         /// </summary>
         public void SetToken(string token)
         {
@@ -52,7 +53,7 @@ namespace DravaNia.Helpers
         private async Task<HttpResponseMessage> Send(HttpRequestMessage request)
         {
             string bearer = token;
-            if (bearer == null && CrossFirebaseAuth.Current.Instance.CurrentUser != null)
+            if (CrossFirebaseAuth.Current.Instance.CurrentUser != null)
             {
                 bearer = await CrossFirebaseAuth.Current.Instance.CurrentUser.GetIdTokenAsync(false);
             }

@@ -243,7 +243,7 @@ namespace Xamarin.Forms.Platform.Android
                     return;
                 case Switch toggle:
                     node.Tap = () => toggle.IsToggled = !toggle.IsToggled;
-                    Add(nodes, node, indent + "switch " + (toggle.IsToggled ? "on" : "off"));
+                    Add(nodes, node, indent + "switch " + (toggle.IsToggled ? "on" : "off"), "switch");
                     return;
                 case CheckBox check:
                     node.Tap = () => check.IsChecked = !check.IsChecked;
