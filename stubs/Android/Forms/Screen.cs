@@ -201,7 +201,8 @@ namespace Xamarin.Forms.Platform.Android
         {
             if (element is VisualElement visual)
             {
-                if (!visual.IsVisible || visual.Opacity <= 0)
+                // A see-through picker laid over a label still takes the finger, as on the phone.
+                if (!visual.IsVisible || visual.Opacity <= 0 && !(visual is Picker))
                     return;
                 if (visual is Page)
                     visual.IsPlatformEnabled = true;
@@ -291,6 +292,9 @@ namespace Xamarin.Forms.Platform.Android
         static void WalkItems(ItemsView items, string indent, List<Node> nodes)
         {
             var structured = items as StructuredItemsView;
+            // As the phone's adapter does, the header, footer and empty view join the list and bind to its context.
+            foreach (var part in new[] { structured?.Header, structured?.Footer, items.EmptyView }.OfType<View>().Where(v => v.Parent == null))
+                items.AddLogicalChild(part);
             WalkHeader(structured?.Header, indent, nodes);
             var rows = Realize(items);
             if (rows.Count == 0)
