@@ -129,6 +129,27 @@ namespace DravaNia.Tests
             return dir.FullName;
         }
 
+        /// <summary>Stops the server stand-in: the device loses its server.</summary>
+        public void StopServer()
+        {
+            server.Kill(true);
+            server.WaitForExit();
+            server.Dispose();
+        }
+
+        /// <summary>Starts the server stand-in again on the same address (seeded afresh, default settings).</summary>
+        public void StartServer()
+        {
+            server = Start(Program("stubs/Server", "DravaNia.Server"), "", null);
+            var port = new Uri(ServerAddress).Port;
+            for (int i = 0; i < 300; i++)
+            {
+                try { using (new TcpClient("127.0.0.1", port)) return; }
+                catch (SocketException) { Thread.Sleep(100); }
+            }
+            throw new TimeoutException("the server stand-in did not start");
+        }
+
         public void Dispose()
         {
             foreach (var process in new[] { launcher, server })
