@@ -87,9 +87,9 @@ namespace DravaNia.Server
                 return "All slots of today are entered";
             if (SecondsToNextSlot(u, d, now) > 0)
                 return "The next slot is not open yet";
-            if (u.SaltCoin < d.SlotCost)
-                return "Not enough coins";
-            u.SaltCoin -= d.SlotCost;
+            if (u.Diamond < d.SlotCost)
+                return "Not enough diamonds";
+            u.Diamond -= d.SlotCost;
             u.DrawEntries[d.SlotType] = used + 1;
             wait = used + 1 < 10 ? d.SlotWaitSeconds : 0;
             u.DrawNextAt[d.SlotType] = now.AddSeconds(wait);

@@ -63,7 +63,7 @@ namespace DravaNia.ViewModels
             Button2Command = new AsyncCommand(() => Button2Action());
 
 
-            CurrentState = LayoutState.None;
+            CurrentState = LayoutState.Success;
 
             // For the partner game types the content comes from the server, so the view starts in
             // Loading and GetData runs without being awaited.
