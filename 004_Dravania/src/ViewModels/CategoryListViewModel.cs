@@ -134,7 +134,7 @@ namespace DravaNia.ViewModels
             // handlers, which open the same category.
             SelectedCategory = (Category)parameter;
             IsEnabled = false;
-            await NavigationHelper.PushAsync(new QuizPage(SelectedCategory));
+            UnityAdsHelper.CrossUnityAds.ShowInterstitialAd();
             CurrentState = LayoutState.Success;
         }
 

@@ -59,13 +59,13 @@ namespace DravaNia.ViewModels
             DateModel = dateModel;
             GetFriendsDataCommand = new AsyncCommand(() => GetFriendsData());
             GetWinnersDataCommand = new AsyncCommand(() => GetWinnersData());
-            GetDates();
             Winners = new ObservableCollection<Winner>();
             Friends = new ObservableCollection<Winner>();
             Dates = new ObservableCollection<string>();
             // An empty date makes Refresh skip loading until GetDates picks a real date.
             SelectedDate = "";
             IsEnabled = true;
+            GetDates();
         }
 
         public async Task GetFriendsData()

@@ -201,7 +201,8 @@ namespace Xamarin.Forms.Platform.Android
         {
             if (element is VisualElement visual)
             {
-                if (!visual.IsVisible || visual.Opacity <= 0)
+                // A transparent picker laid over a label still takes the finger, as on a phone.
+                if (!visual.IsVisible || (visual.Opacity <= 0 && !(visual is Picker)))
                     return;
                 if (visual is Page)
                     visual.IsPlatformEnabled = true;
@@ -222,7 +223,9 @@ namespace Xamarin.Forms.Platform.Android
                     return;
                 case Button button:
                     var image = ImageName(button.ImageSource);
-                    Add(nodes, node, indent + "button " + Quote(button.Text ?? "") + (image == null ? "" : " " + image), Clean(button.Text), image);
+                    // A button whose look changes by triggers (e.g. a marked answer) shows its colour.
+                    var colour = button.Triggers.Count > 0 ? " " + button.BackgroundColor.ToHex() : "";
+                    Add(nodes, node, indent + "button " + Quote(button.Text ?? "") + (image == null ? "" : " " + image) + colour, Clean(button.Text), image);
                     return;
                 case ImageButton imageButton:
                     Add(nodes, node, indent + "imagebutton " + ImageName(imageButton.Source), ImageName(imageButton.Source));
