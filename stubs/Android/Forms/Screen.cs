@@ -225,7 +225,9 @@ namespace Xamarin.Forms.Platform.Android
                     return;
                 case Button button:
                     var image = ImageName(button.ImageSource);
-                    Add(nodes, node, indent + "button " + Quote(button.Text ?? "") + (image == null ? "" : " " + image), Clean(button.Text), image);
+                    // A button whose look changes by triggers (e.g. a marked answer) shows its colour.
+                    var colour = button.Triggers.Count > 0 ? " " + button.BackgroundColor.ToHex() : "";
+                    Add(nodes, node, indent + "button " + Quote(button.Text ?? "") + (image == null ? "" : " " + image) + colour, Clean(button.Text), image);
                     return;
                 case ImageButton imageButton:
                     Add(nodes, node, indent + "imagebutton " + ImageName(imageButton.Source), ImageName(imageButton.Source));
