@@ -51,6 +51,9 @@ namespace DravaNia.Helpers
 
         private async Task<HttpResponseMessage> Send(HttpRequestMessage request)
         {
+            // A server on this machine can answer before the caller reaches its await; the caller
+            // resumes later, as it does over a real network.
+            await Task.Yield();
             string bearer = token;
             if (bearer == null && CrossFirebaseAuth.Current.Instance.CurrentUser != null)
             {

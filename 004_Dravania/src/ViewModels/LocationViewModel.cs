@@ -159,7 +159,7 @@ namespace DravaNia.ViewModels
             }
             else
             {
-                CurrentState = LayoutState.None;
+                CurrentState = LayoutState.Success;
             }
         }
 
@@ -191,7 +191,7 @@ namespace DravaNia.ViewModels
                     }
                     else
                     {
-                        CurrentState = LayoutState.None;
+                        CurrentState = LayoutState.Success;
                     }
                 }
             }
@@ -228,7 +228,7 @@ namespace DravaNia.ViewModels
                     }
                     else
                     {
-                        CurrentState = LayoutState.None;
+                        CurrentState = LayoutState.Success;
                     }
                 }
             }
@@ -266,7 +266,7 @@ namespace DravaNia.ViewModels
                     }
                     else
                     {
-                        CurrentState = LayoutState.None;
+                        CurrentState = LayoutState.Success;
                     }
                 }
             }

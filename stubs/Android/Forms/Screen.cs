@@ -201,7 +201,8 @@ namespace Xamarin.Forms.Platform.Android
         {
             if (element is VisualElement visual)
             {
-                if (!visual.IsVisible || visual.Opacity <= 0)
+                // A see-through picker laid over a row still takes the finger, as on the device.
+                if (!visual.IsVisible || (visual.Opacity <= 0 && !(visual is Picker)))
                     return;
                 if (visual is Page)
                     visual.IsPlatformEnabled = true;
