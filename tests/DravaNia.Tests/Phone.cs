@@ -63,10 +63,29 @@ namespace DravaNia.Tests
         /// <summary>Sends one launcher command.</summary>
         public Phone Do(string command)
         {
-            lock (output) mark = output.Length;
-            launcher.StandardInput.WriteLine(command);
-            launcher.StandardInput.Flush();
-            return this;
+            // As a user waits for what to touch to show, a touch on what is not on screen yet is tried again.
+            var until = DateTime.UtcNow.AddSeconds(30);
+            while (true)
+            {
+                int start;
+                lock (output) start = mark = output.Length;
+                launcher.StandardInput.WriteLine(command);
+                launcher.StandardInput.Flush();
+                if (!System.Text.RegularExpressions.Regex.IsMatch(command, "^((tap|type|pick) |scroll$|refresh$)"))
+                    return this;
+                string answer = null;
+                while (DateTime.UtcNow < until && !launcher.HasExited)
+                {
+                    lock (output) answer = output.ToString(start, output.Length - start);
+                    if (answer.Contains("== end =="))
+                        break;
+                    Thread.Sleep(50);
+                }
+                if (answer == null || !System.Text.RegularExpressions.Regex.IsMatch(answer, @"^! (nothing on screen|no (entry|picker|list)|the picker has no item)", System.Text.RegularExpressions.RegexOptions.Multiline)
+                    || DateTime.UtcNow >= until)
+                    return this;
+                Thread.Sleep(300);
+            }
         }
 
         /// <summary>Waits until the screen, since the last command, shows the text; returns what it showed.</summary>
