@@ -40,6 +40,7 @@ namespace DravaNia.Tests
             Refused(phone, "Please select state name");
             phone.Do("tap Select").See("label \"Karnataka\"");
             phone.Do("tap Karnataka").See("label \"City\"");
+            Assert.Contains("label \"Karnataka\"", phone.See("== EditProfilePage"));
             Refused(phone, "Please select city name");
             phone.Do("tap Select").See("label \"Mysuru\"");
             phone.Do("tap Mysuru").See("label \"Mysuru\"");
