@@ -138,5 +138,11 @@ namespace DravaNia.Tests
             }
             try { Directory.Delete(DeviceDir, true); } catch (IOException) { } catch (UnauthorizedAccessException) { }
         }
+
+        /// <summary>A second device on the first one's server stand-in (the first one owns the server).</summary>
+        public Phone(Phone first)
+        {
+            ServerAddress = first.ServerAddress;
+        }
     }
 }

@@ -437,7 +437,7 @@ namespace LiveQuiz.Common.Game
             EndGame(null);
         }
 
-        private void RemoveAllEvents(EventHandler eventHandler)
+        private void RemoveAllEvents(ref EventHandler eventHandler)
         {
             if (eventHandler != null)
             {
@@ -450,22 +450,22 @@ namespace LiveQuiz.Common.Game
 
         public async void EndGame(SingleGame game)
         {
-            RemoveAllEvents(OppossitePlayerUsedCardEvent);
-            RemoveAllEvents(EnteredPoolEvent);
-            RemoveAllEvents(MatchMadeEvent);
-            RemoveAllEvents(AllPlayerReadyEvent);
-            RemoveAllEvents(CurrentAnswerUpdated);
-            RemoveAllEvents(QuestionUpdated);
-            RemoveAllEvents(MatchNotFoundEvent);
-            RemoveAllEvents(MatchResumedEvent);
-            RemoveAllEvents(DisconnectedEvent);
-            RemoveAllEvents(ConnectedEvent);
-            RemoveAllEvents(GoldenCardUsedEvent);
-            RemoveAllEvents(FiftyFiftyCardUsedEvent);
-            RemoveAllEvents(NoMinusCardUsedEvent);
-            RemoveAllEvents(CardNotUsedEvent);
-            RemoveAllEvents(CardUsedEvent);
-            RemoveAllEvents(MaxcardsUsedEvent);
+            RemoveAllEvents(ref OppossitePlayerUsedCardEvent);
+            RemoveAllEvents(ref EnteredPoolEvent);
+            RemoveAllEvents(ref MatchMadeEvent);
+            RemoveAllEvents(ref AllPlayerReadyEvent);
+            RemoveAllEvents(ref CurrentAnswerUpdated);
+            RemoveAllEvents(ref QuestionUpdated);
+            RemoveAllEvents(ref MatchNotFoundEvent);
+            RemoveAllEvents(ref MatchResumedEvent);
+            RemoveAllEvents(ref DisconnectedEvent);
+            RemoveAllEvents(ref ConnectedEvent);
+            RemoveAllEvents(ref GoldenCardUsedEvent);
+            RemoveAllEvents(ref FiftyFiftyCardUsedEvent);
+            RemoveAllEvents(ref NoMinusCardUsedEvent);
+            RemoveAllEvents(ref CardNotUsedEvent);
+            RemoveAllEvents(ref CardUsedEvent);
+            RemoveAllEvents(ref MaxcardsUsedEvent);
 
             await hubConnection.StopAsync();
             await hubConnection.DisposeAsync();
@@ -474,7 +474,7 @@ namespace LiveQuiz.Common.Game
             {
                 MatchEndEvent?.Invoke(this, new MatchEndEventArgs(game));
             }
-            RemoveAllEvents(MatchEndEvent);
+            RemoveAllEvents(ref MatchEndEvent);
             Console.WriteLine("All events unregistered");
         }
 

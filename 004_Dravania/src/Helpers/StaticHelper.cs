@@ -37,8 +37,10 @@ namespace DravaNia.Helpers
         public static async Task Init(Player player)
         {
             GameHubClient client = new GameHubClient(player, StaticApi.ServerAddress + "gamepoint");
+            // The page's handlers are attached before the hub can answer EnterGame.
+            QuizMatchingPage page = new QuizMatchingPage(client);
             await NavigationHelper.PopAllPopupAsync();
-            await NavigationHelper.PushAsync(new QuizMatchingPage(client));
+            await NavigationHelper.PushAsync(page);
         }
     }
 }

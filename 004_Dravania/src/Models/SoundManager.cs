@@ -23,6 +23,7 @@ namespace DravaNia.Models
             if (CheckAudioEnabled()==true)
             {
                 Sound.Load(AudioFileName);
+                Sound.Loop = false;
                 Sound.Play();
             }
 
@@ -38,8 +39,7 @@ namespace DravaNia.Models
         }
 
         /// <summary>
-        /// Sets Loop and never clears it, so later plays on this instance keep looping until
-        /// StopSound.
+        /// Plays until StopSound or the next sound.
         /// </summary>
         public void PlaySoundOnLoop(string AudioFileName)
         {

@@ -59,7 +59,7 @@ namespace DravaNia.ViewModels
             {
                 var strResponse = await response.Content.ReadAsStringAsync();
                 LifeLineCards = await response.Content.ReadAsAsync<List<LifeLineCard>>();
-                CurrentState = LayoutState.None;
+                CurrentState = LayoutState.Success;
 
                 for (int i = 0; i < LifeLineCards.Count; i++)
                 {

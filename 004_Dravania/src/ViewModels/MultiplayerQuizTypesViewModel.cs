@@ -141,7 +141,8 @@ namespace DravaNia.ViewModels
         {
             // Kept on the view model because the ad event handlers read it later to run the
             // balance check.
-            SelectedQuiz = data as LiveQuizTypeDetailItem;
+            var type = (MultiQuizTypes)data;
+            SelectedQuiz = new LiveQuizTypeDetailItem { Type = type.Type, Value = type.Value, WinValue = type.WinValue, WinType = type.Type };
             IsAdLoading = true;
 
             await LoadAd();

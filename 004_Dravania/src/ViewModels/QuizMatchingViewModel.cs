@@ -4,10 +4,12 @@ using DravaNia.Models;
 using DravaNia.Views.MultiplayerQuiz;
 using DravaNia.Views.Popups;
 using System;
+using System.ComponentModel;
 using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.CommunityToolkit.ObjectModel;
 using Xamarin.CommunityToolkit.UI.Views;
+using Xamarin.Forms;
 
 namespace DravaNia.ViewModels
 {
@@ -65,9 +67,10 @@ namespace DravaNia.ViewModels
 			CancelCommand = new AsyncCommand(NavPop, allowsMultipleExecutions: false);
 			BackPopupCommand = new AsyncCommand(NavBack, allowsMultipleExecutions: false);
 			StartCommand = new AsyncCommand(NavMultiQuiz, allowsMultipleExecutions: false);
-			// The handler stays attached to the hub client for the life of that client, since
-			// nothing here removes it.
-			gameClient.MatchMadeEvent += MatchMade;
+			// Hub events arrive on SignalR threads; the handlers run on the UI thread.
+			gameClient.MatchMadeEvent += (s, e) => Device.BeginInvokeOnMainThread(() => MatchMade(s, e));
+			gameClient.MatchNotFoundEvent += (s, e) => Device.BeginInvokeOnMainThread(async () => await NavigationHelper.PushPopupAsync(new SorryQuizPopup(gameClient)));
+			gameClient.NotEnteredPoolEvent += (s, e) => Device.BeginInvokeOnMainThread(async () => await NavigationHelper.PushPopupAsync(new NotEnterPoolPopup()));
 		}
 
 		/// <summary>
@@ -94,10 +97,26 @@ namespace DravaNia.ViewModels
             }
             StaticApi.SoundManagerObj.PlaySoundForLiveUserConnected();
             await NavigationHelper.PushPopupAsync(new MultiplayerCountdownPopup(gameClient));
+            Game.PropertyChanged += CountdownEnded;
+		}
+
+		/// <summary>
+		/// The countdown ends at TotalSeconds 15 (DisplaySeconds 0); then the hub waits for the
+		/// players to be ready, which the quiz page tells it.
+		/// </summary>
+		private void CountdownEnded(object sender, PropertyChangedEventArgs e)
+		{
+			if (e.PropertyName == nameof(SingleGame.TotalSeconds) && ((SingleGame)sender).TotalSeconds >= 15)
+			{
+				((SingleGame)sender).PropertyChanged -= CountdownEnded;
+				Device.BeginInvokeOnMainThread(() => StartCommand.Execute(null));
+			}
 		}
         
 		private async Task NavMultiQuiz()
 		{
+			await NavigationHelper.PopAllPopupAsync();
+			await NavigationHelper.PushAsync(new MultiplayerQuizPage(gameClient));
 		}
 
 		/// <summary>

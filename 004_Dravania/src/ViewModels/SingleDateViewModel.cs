@@ -59,10 +59,10 @@ namespace DravaNia.ViewModels
             DateModel = dateModel;
             GetFriendsDataCommand = new AsyncCommand(() => GetFriendsData());
             GetWinnersDataCommand = new AsyncCommand(() => GetWinnersData());
-            GetDates();
             Winners = new ObservableCollection<Winner>();
             Friends = new ObservableCollection<Winner>();
             Dates = new ObservableCollection<string>();
+            GetDates();
             // An empty date makes Refresh skip loading until GetDates picks a real date.
             SelectedDate = "";
             IsEnabled = true;

@@ -1,0 +1,118 @@
+using Xunit;
+
+namespace DravaNia.Tests
+{
+    /// <summary>
+    /// The live 1v1 quiz, from the home tile through the rooms and the hub's pool to a match and its result.
+    /// </summary>
+    public class LiveQuizTests
+    {
+        // The first live quiz's rooms: r1 (10 Diamond, a bot after 5 s) and r2 (50 SaltCoin, players only).
+        static void OpenRooms(Phone phone, string r2Chances = "Chances left : 3")
+        {
+            phone.See("== HomePage");
+            phone.Do("tap MQuizImage").See("General Knowledge Live");
+            phone.Do("tap General Knowledge Live").See(r2Chances);
+        }
+
+        static void EnterRoom(Phone phone, string room)
+        {
+            phone.Do("tap " + room).See("== popup MultiQuizInstructionPopup");
+            phone.Do("tap Enter").See("[log] ad shown: rewarded");
+            phone.See("== QuizMatchingPage");
+        }
+
+        [Fact]
+        public void ARoomWithABotGivesAMatchAndItsCountdown()
+        {
+            using var phone = new Phone("--Settings:Live:CountdownSeconds=3");
+            phone.SignedIn().Launch();
+            OpenRooms(phone);
+            phone.Do("tap 10").See("A bot joins if nobody does within 5 seconds.");
+            phone.Do("tap Enter").See("== QuizMatchingPage");
+            phone.See("Searching...");
+            phone.See("== popup MultiplayerCountdownPopup", 15);
+            phone.See("The match starts in:");
+        }
+
+        [Fact]
+        public void NoMatchInTimeShowsSorryAndExitGoesHome()
+        {
+            using var phone = new Phone("--Settings:Live:MatchTimeoutSeconds=2");
+            phone.SignedIn().Launch();
+            OpenRooms(phone);
+            EnterRoom(phone, "50");
+            phone.See("Sorry a match can't be found", 15);
+            phone.Do("tap Exit").See("== HomePage");
+        }
+
+        [Fact]
+        public void EnteringTwiceAtOnceIsRefused()
+        {
+            using var first = new Phone();
+            using var second = new Phone(first);
+            first.SignedIn().Launch();
+            OpenRooms(first);
+            EnterRoom(first, "50");
+            first.See("Searching...");
+            second.SignedIn().Launch();
+            OpenRooms(second, "Chances left : 2");
+            EnterRoom(second, "50");
+            second.See("Could not enter the pool");
+        }
+
+        [Fact]
+        public void LeavingWhileMatchingAsksFirstAndGivesTheEntryBack()
+        {
+            using var phone = new Phone();
+            phone.SignedIn().Launch();
+            OpenRooms(phone);
+            EnterRoom(phone, "50");
+            phone.Do("tap Cancel").See("Do you want to exit?");
+            phone.Do("tap No").See("Searching...");
+            phone.Do("back").See("Do you want to exit?");
+            phone.Do("tap Yes").See("== HomePage");
+            // The day's chances of the room count the entry only when it is kept.
+            OpenRooms(phone);
+        }
+
+        [Fact]
+        public void TwoPlayersInTheSameRoomAreMatched()
+        {
+            using var asha = new Phone("--Settings:Live:CountdownSeconds=3");
+            using var ravi = new Phone(asha);
+            asha.SignedIn().Launch();
+            ravi.SignedIn("g-ravi@example.test", null, "Ravi", "ravi@example.test").Launch();
+            OpenRooms(asha);
+            OpenRooms(ravi);
+            EnterRoom(asha, "50");
+            EnterRoom(ravi, "50");
+            ravi.See("The match starts in:", 15);
+            asha.See("The match starts in:", 15);
+        }
+
+        [Fact]
+        public void TheOlderListOpensTheRulesOfTheTappedQuiz()
+        {
+            using var phone = new Phone();
+            phone.SignedIn().Launch().See("== HomePage");
+            phone.Do("tap plus").See("== popup AddCoinPopup");
+            // The button waits for the live quiz's timing, asked of the server on first use.
+            phone.Do("wait 2");
+            phone.Do("tap Live Quiz").See("Watch Ad and use Coin/Diamond to enter");
+            phone.Do("tap Cricket Live").See("[log] ad shown: rewarded");
+            phone.See("Entry: 5 Diamond, taken when you enter the pool.");
+        }
+
+        [Fact]
+        public void ALifelineCardIsClaimedAfterAnAd()
+        {
+            using var phone = new Phone();
+            phone.SignedIn().Launch().See("== HomePage");
+            phone.Do("tap MQuizImage").See("Lifelines");
+            phone.Do("tap Lifelines").See("Claimed Cards : 2 (max 3)");
+            phone.Do("tap Claim Now").See("[log] ad shown: rewarded");
+            phone.See("Claimed Cards : 3 (max 3)");
+        }
+    }
+}
