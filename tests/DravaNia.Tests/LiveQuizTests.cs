@@ -1,3 +1,6 @@
+using System.IO;
+using System.Linq;
+using System.Text.Json;
 using Xunit;
 
 namespace DravaNia.Tests
@@ -20,6 +23,29 @@ namespace DravaNia.Tests
             phone.Do("tap " + room).See("== popup MultiQuizInstructionPopup");
             phone.Do("tap Enter").See("[log] ad shown: rewarded");
             phone.See("== QuizMatchingPage");
+        }
+
+        // Short matches: one question, a tick of 300 ms, a countdown of 2.
+        static readonly string[] Quick = { "--Settings:Live:TickMilliseconds=300", "--Settings:Live:Questions=1", "--Settings:Live:CountdownSeconds=2" };
+
+        /// <summary>Waits for the question and taps its right option, or a wrong one (the answers are in the server's seed).</summary>
+        static void Answer(Phone phone, bool right)
+        {
+            string shown = phone.See("Recieved Question:");
+            string text = shown.Split('\n').Last(l => l.Contains("Recieved Question:")).Split("Recieved Question:")[1].Trim();
+            var seed = JsonDocument.Parse(File.ReadAllText(Path.Combine(Root(), "stubs", "Server", "seed.json")));
+            var question = seed.RootElement.GetProperty("Questions").EnumerateArray().First(q => q.GetProperty("Question").GetString() == text);
+            string answer = question.GetProperty("Answer").GetString();
+            string option = right ? answer : question.GetProperty("Options").EnumerateArray().Select(o => o.GetString()).First(o => o != answer);
+            phone.Do("tap " + option);
+        }
+
+        static string Root()
+        {
+            var dir = new DirectoryInfo(System.AppContext.BaseDirectory);
+            while (!File.Exists(Path.Combine(dir.FullName, "DravaNia.sln")))
+                dir = dir.Parent;
+            return dir.FullName;
         }
 
         [Fact]
@@ -89,6 +115,75 @@ namespace DravaNia.Tests
             EnterRoom(ravi, "50");
             ravi.See("The match starts in:", 15);
             asha.See("The match starts in:", 15);
+        }
+
+        [Fact]
+        public void AWholeMatchAgainstTheBotEndsWithTheResultAndTheWin()
+        {
+            using var phone = new Phone(Quick);
+            phone.SignedIn().Launch();
+            OpenRooms(phone);
+            EnterRoom(phone, "10");
+            phone.See("== MultiplayerQuizPage", 20);
+            Answer(phone, true);
+            phone.See("You win!", 30);
+            phone.Do("tap Game Info").See("== popup MultiplayerResultInfoPopup");
+            phone.See("No. Of Cards Used");
+            phone.Do("tap Close").See("== MultiplayerResultPage");
+            phone.Do("tap Claim Now").See("[log] ad shown: rewarded");
+            phone.See("Card Claimed");
+            // 120 diamonds, 10 for the entry, 18 won.
+            phone.Do("back").See("== HomePage");
+            phone.See("label \"128\"");
+        }
+
+        [Fact]
+        public void ALifelineCardIsUsedInAMatch()
+        {
+            using var phone = new Phone("--Settings:Live:TickMilliseconds=1000", "--Settings:Live:Questions=1", "--Settings:Live:CountdownSeconds=2");
+            phone.SignedIn().Launch();
+            OpenRooms(phone);
+            EnterRoom(phone, "10");
+            phone.See("Recieved Question:", 20);
+            phone.Do("tap Lifelines").See("Remaining usable count : 2");
+            string shown = phone.Do("tap 50-50").See("== MultiplayerQuizPage");
+            Assert.Equal(2, shown.Substring(shown.LastIndexOf("== MultiplayerQuizPage")).Split('\n').Count(l => l.StartsWith("button") && !l.Contains("Lifelines")));
+            phone.Do("tap Lifelines").See("Remaining usable count : 1");
+        }
+
+        [Fact]
+        public void TheLoserOfAMatchIsNotToldTheyWin()
+        {
+            using var asha = new Phone(Quick);
+            using var ravi = new Phone(asha);
+            asha.SignedIn().Launch();
+            ravi.SignedIn("g-ravi@example.test", null, "Ravi", "ravi@example.test").Launch();
+            OpenRooms(asha);
+            OpenRooms(ravi);
+            EnterRoom(asha, "50");
+            EnterRoom(ravi, "50");
+            Answer(asha, false);
+            Answer(ravi, true);
+            ravi.See("You win!", 30);
+            string shown = asha.See("Better luck next time!", 30);
+            Assert.DoesNotContain("label \"You win\"", shown.Substring(shown.LastIndexOf("== MultiplayerResultPage")));
+        }
+
+        [Fact]
+        public void AForfeitGivesTheMatchToTheOtherPlayer()
+        {
+            using var asha = new Phone(Quick);
+            using var ravi = new Phone(asha);
+            asha.SignedIn().Launch();
+            ravi.SignedIn("g-ravi@example.test", null, "Ravi", "ravi@example.test").Launch();
+            OpenRooms(asha);
+            OpenRooms(ravi);
+            EnterRoom(asha, "50");
+            EnterRoom(ravi, "50");
+            asha.See("== MultiplayerQuizPage", 20);
+            asha.Do("back").See("Do you want to exit?");
+            asha.Do("tap Yes").See("== HomePage");
+            ravi.See("Asha Rao left the match. You win!", 30);
         }
 
         [Fact]

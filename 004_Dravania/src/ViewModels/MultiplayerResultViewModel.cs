@@ -21,7 +21,8 @@ namespace DravaNia.ViewModels
         public AsyncCommand AvailGoldenLifelineCardCommand { get; }
         GameHubClient gameHub { get; set; }
         public SingleGame Game { get; set; }
-        public MultiplayerResult Result { get; set; }
+        MultiplayerResult result;
+        public MultiplayerResult Result { get => result; set { result = value; NotifyPropertyChanged(nameof(Result)); } }
 
         public bool IsGoldenCardEnabled
         {
@@ -37,11 +38,8 @@ namespace DravaNia.ViewModels
             CurrentState = Xamarin.CommunityToolkit.UI.Views.LayoutState.Loading;
             gameHub = gameHubClient;
             Game = gameHubClient.Game;
-            // Started before Result is assigned below; if the request finishes before this
-            // constructor returns, the empty MultiplayerResult on the next line overwrites the
-            // loaded one.
-            _ = GetResult();
             Result = new MultiplayerResult();
+            _ = GetResult();
             InfoCommand = new AsyncCommand(GameInfo);
             HomeCommand = new AsyncCommand(GoHome);
             BackCommand = new AsyncCommand(BackTapped);
@@ -152,6 +150,8 @@ namespace DravaNia.ViewModels
                 // content; the string is not used.
                 Result = await response.Content.ReadAsAsync<MultiplayerResult>();
                 CurrentState = Xamarin.CommunityToolkit.UI.Views.LayoutState.Success;
+                // The balances now hold the entry and the win.
+                StaticApi.profileService.GetProfileData();
                 // A result that is not marked as a loser plays the winner sound.
                 if (Result.Loser)
                 {
