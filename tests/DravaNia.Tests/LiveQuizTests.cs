@@ -133,7 +133,7 @@ namespace DravaNia.Tests
             phone.Do("tap Claim Now").See("[log] ad shown: rewarded");
             phone.See("Card Claimed");
             // 120 diamonds, 10 for the entry, 18 won.
-            phone.Do("back").See("== HomePage");
+            phone.Do("tap Home").See("== HomePage");
             phone.See("label \"128\"");
         }
 

@@ -146,10 +146,12 @@ namespace Xamarin.Forms.Platform.Android
             else
             {
                 nodes.Add(new Node { Line = "== " + page.GetType().Name + (string.IsNullOrEmpty(page.Title) ? "" : " " + Quote(page.Title)) + " ==" });
-                AddTabs(nodes);
+                var tabs = AddTabs(nodes);
                 foreach (var item in page.ToolbarItems)
                     nodes.Add(new Node { Line = "toolbar " + Quote(item.Text), Keys = { Clean(item.Text) }, Tap = () => ((IMenuItemController)item).Activate() });
                 Walk(page, "", nodes);
+                // The tab bar is printed first but found last, so a page's own "Home" button comes before the Home tab.
+                nodes.AddRange(tabs);
             }
             var dialog = Dialogs.Top;
             if (dialog != null)
@@ -168,7 +170,7 @@ namespace Xamarin.Forms.Platform.Android
             return string.Join("\n", nodes.Where(n => n.Line != null).Select(n => n.Line));
         }
 
-        static void AddTabs(List<Node> nodes)
+        static List<Node> AddTabs(List<Node> nodes)
         {
             var line = new StringBuilder("tabs");
             var tabs = new List<Node>();
@@ -193,10 +195,9 @@ namespace Xamarin.Forms.Platform.Android
                     }
                 }
             }
-            if (tabs.Count == 0)
-                return;
-            tabs[0].Line = line.ToString();
-            nodes.AddRange(tabs);
+            if (tabs.Count > 0)
+                nodes.Add(new Node { Line = line.ToString() });
+            return tabs;
         }
 
         static void Walk(Element element, string indent, List<Node> nodes)
