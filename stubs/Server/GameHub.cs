@@ -49,7 +49,11 @@ namespace DravaNia.Server
 
         public GameHub(Matchmaker matchmaker) { this.matchmaker = matchmaker; }
 
-        public Task EnterGame(Player player) => matchmaker.Enter(Context.ConnectionId, player);
+        public Task EnterGame(Player player)
+        {
+            DropApi.Connections[player.FirebaseUserId ?? ""] = Context;
+            return matchmaker.Enter(Context.ConnectionId, player);
+        }
 
         public Task PlayerReady(PlayerWithGameCID player) => matchmaker.Ready(player);
 
@@ -59,7 +63,11 @@ namespace DravaNia.Server
 
         public Task ForfietedGame(Player player, string gameId) => matchmaker.Forfeit(player, gameId);
 
-        public Task ClientReConnected(string connectionId, string uid) => matchmaker.Reconnected(Context.ConnectionId, uid);
+        public Task ClientReConnected(string connectionId, string uid)
+        {
+            DropApi.Connections[uid ?? ""] = Context;
+            return matchmaker.Reconnected(Context.ConnectionId, uid);
+        }
 
         public override Task OnDisconnectedAsync(Exception exception)
         {
@@ -253,6 +261,17 @@ namespace DravaNia.Server
 
         async Task Delay(LiveGame g, double ticks) => await Task.Delay(TimeSpan.FromMilliseconds(Live.TickMilliseconds * ticks), g.Stop.Token);
 
+        /// <summary>Sends the seconds and keeps them in the game, so a resumed game shows the timer as it stands.</summary>
+        async Task Seconds(LiveGame g, int t)
+        {
+            lock (Store.Gate)
+            {
+                g.Game.TotalSeconds = t;
+                g.Game.DisplaySeconds = t <= 15 ? 15 - t : 21 - t;
+            }
+            await Group(g).SendAsync("UpdateSecondsClient", t);
+        }
+
         async Task Run(LiveGame g)
         {
             try
@@ -274,7 +293,7 @@ namespace DravaNia.Server
                 // The countdown shows CountdownSeconds..0 (the client shows 15 - t).
                 for (int t = 15 - Live.CountdownSeconds; t <= 15; t++)
                 {
-                    await Group(g).SendAsync("UpdateSecondsClient", t);
+                    await Seconds(g, t);
                     await Delay(g, 1);
                 }
                 var readyBy = DateTime.Now.AddSeconds(Live.ReadyTimeoutSeconds);
@@ -305,7 +324,7 @@ namespace DravaNia.Server
                     await Group(g).SendAsync("UpdateQuestion", new Question { QuestionText = shown.QuestionText, Options = shown.Options });
                     for (int t = 0; t < 15; t++)
                     {
-                        await Group(g).SendAsync("UpdateSecondsClient", t);
+                        await Seconds(g, t);
                         await Delay(g, 1);
                         lock (Store.Gate)
                         {
@@ -318,13 +337,13 @@ namespace DravaNia.Server
                         CloseQuestion(g);
                         snapshot = Snapshot(g);
                     }
-                    await Group(g).SendAsync("UpdateSecondsClient", 15);
+                    await Seconds(g, 15);
                     await Group(g).SendAsync("ShowCurrentAnswer", g.Questions[i].Answer);
                     await Group(g).SendAsync("ScoreUpdate", snapshot);
                     for (int t = 16; t <= 20; t++)
                     {
                         await Delay(g, 1);
-                        await Group(g).SendAsync("UpdateSecondsClient", t);
+                        await Seconds(g, t);
                     }
                 }
                 await Finish(g, null);

@@ -49,6 +49,7 @@ namespace DravaNia.Server
             ProfileApi.Map(app);
             HomeApi.Map(app);
             LiveApi.Map(app);
+            DropApi.Map(app);
             app.MapHub<GameHub>("/gamepoint");
             app.Services.GetRequiredService<Matchmaker>().Start();
 

@@ -152,6 +152,24 @@ namespace DravaNia.Tests
         }
 
         [Fact]
+        public void ADroppedConnectionReconnectsAndTheMatchGoesOn()
+        {
+            using var phone = new Phone("--Settings:Live:TickMilliseconds=600", "--Settings:Live:Questions=1", "--Settings:Live:CountdownSeconds=2");
+            phone.SignedIn().Launch();
+            OpenRooms(phone);
+            EnterRoom(phone, "10");
+            phone.See("Recieved Question:", 20);
+            // The server stand-in's test-only path cuts Asha's hub connection, as a network drop would.
+            using (var http = new System.Net.Http.HttpClient())
+                Assert.True(http.PostAsync(phone.ServerAddress + "Test/DropConnection",
+                    new System.Net.Http.StringContent("{\"Uid\":\"p-919876543210\"}", System.Text.Encoding.UTF8, "application/json")).Result.IsSuccessStatusCode);
+            phone.See("== popup ReconnectingPopup");
+            // An option is tapped only once the popup is gone; the answer scored shows the match went on over the new connection.
+            Answer(phone, true);
+            phone.See("label \"Asha Rao\"\nlabel \"10.", 20);
+        }
+
+        [Fact]
         public void TheLoserOfAMatchIsNotToldTheyWin()
         {
             using var asha = new Phone(Quick);

@@ -49,6 +49,7 @@ namespace LiveQuiz.Common.Game
 
             hubConnection.Reconnected += HubConnection_Reconnected;
             hubConnection.Closed += HubConnection_Closed;
+            hubConnection.Reconnecting += HubConnection_Closed;
             hubConnection.KeepAliveInterval = TimeSpan.FromSeconds(2);
 
             hubConnection.On<SingleGame>(nameof(MatchMade), async (game) =>
@@ -160,6 +161,7 @@ namespace LiveQuiz.Common.Game
 
             hubConnection.Reconnected += HubConnection_Reconnected;
             hubConnection.Closed += HubConnection_Closed;
+            hubConnection.Reconnecting += HubConnection_Closed;
             hubConnection.KeepAliveInterval = TimeSpan.FromSeconds(2);
 
             hubConnection.On<SingleGame>(nameof(MatchMade), async (game) =>
