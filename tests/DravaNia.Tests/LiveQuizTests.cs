@@ -29,15 +29,16 @@ namespace DravaNia.Tests
         static readonly string[] Quick = { "--Settings:Live:TickMilliseconds=300", "--Settings:Live:Questions=1", "--Settings:Live:CountdownSeconds=2" };
 
         /// <summary>Waits for the question and taps its right option, or a wrong one (the answers are in the server's seed).</summary>
-        static void Answer(Phone phone, bool right)
+        static void Answer(Phone phone, bool right) => phone.Do("tap " + Option(phone.See("Recieved Question:"), right));
+
+        /// <summary>The right option, or a wrong one, of the last question in what the screen showed.</summary>
+        static string Option(string shown, bool right)
         {
-            string shown = phone.See("Recieved Question:");
             string text = shown.Split('\n').Last(l => l.Contains("Recieved Question:")).Split("Recieved Question:")[1].Trim();
             var seed = JsonDocument.Parse(File.ReadAllText(Path.Combine(Root(), "stubs", "Server", "seed.json")));
             var question = seed.RootElement.GetProperty("Questions").EnumerateArray().First(q => q.GetProperty("Question").GetString() == text);
             string answer = question.GetProperty("Answer").GetString();
-            string option = right ? answer : question.GetProperty("Options").EnumerateArray().Select(o => o.GetString()).First(o => o != answer);
-            phone.Do("tap " + option);
+            return right ? answer : question.GetProperty("Options").EnumerateArray().Select(o => o.GetString()).First(o => o != answer);
         }
 
         static string Root()
@@ -167,6 +168,40 @@ namespace DravaNia.Tests
             // An option is tapped only once the popup is gone; the answer scored shows the match went on over the new connection.
             Answer(phone, true);
             phone.See("label \"Asha Rao\"\nlabel \"10.", 20);
+        }
+
+        [Fact]
+        public void GoldenAndNoMinusCardsWorkTheOtherPlayerSeesThemAndNoUsesLeftIsRefused()
+        {
+            using var asha = new Phone("--Settings:Live:TickMilliseconds=600", "--Settings:Live:Questions=2", "--Settings:Live:CountdownSeconds=2");
+            using var ravi = new Phone(asha);
+            asha.SignedIn().Launch();
+            ravi.SignedIn("g-ravi@example.test", null, "Ravi", "ravi@example.test").Launch();
+            OpenRooms(asha);
+            OpenRooms(ravi);
+            EnterRoom(asha, "50");
+            EnterRoom(ravi, "50");
+            asha.See("Recieved Question:", 20);
+            // The golden card answers right for a flat 10.
+            asha.Do("tap Lifelines").See("Remaining usable count : 2");
+            asha.Do("tap Golden Card");
+            ravi.See("Asha Rao used Golden Card");
+            asha.See("label \"Asha Rao\"\nlabel \"10.00\"", 20);
+            asha.Do("wait 0");
+            ravi.Do("wait 0");
+            string wrong = Option(asha.See("Recieved Question:", 20), false);
+            asha.Do("tap Lifelines").See("Remaining usable count : 1");
+            asha.Do("tap No Minus").See("No Minus Card: a wrong answer costs you no points");
+            ravi.See("Asha Rao used NoMinus Card");
+            asha.Do("tap Lifelines").See("Remaining usable count : 0");
+            asha.Do("tap 50-50").See("no more cards left in this match");
+            asha.Do("tap ok");
+            // Both answer wrong: only Ravi loses 5.
+            asha.Do("tap " + wrong);
+            Answer(ravi, false);
+            string shown = asha.See("label \"Ravi Kumar\"\nlabel \"-5.00\"", 20);
+            shown = shown.Substring(shown.LastIndexOf("== MultiplayerQuizPage"));
+            Assert.Contains("label \"Asha Rao\"\nlabel \"10.00\"", shown);
         }
 
         [Fact]

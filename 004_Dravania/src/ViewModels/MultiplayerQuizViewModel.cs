@@ -209,6 +209,10 @@ namespace DravaNia.ViewModels
 
         private void SetChoice(int index, int state)
         {
+            // A trigger puts back the colour it found when its value is left; going straight from one mark to
+            // another would keep the first mark's colour for the next question, so the old mark is cleared first.
+            if (state != 0)
+                SetChoice(index, 0);
             switch (index)
             {
                 case 0:
