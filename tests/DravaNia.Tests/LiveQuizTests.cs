@@ -25,6 +25,27 @@ namespace DravaNia.Tests
             phone.See("== QuizMatchingPage");
         }
 
+        /// <summary>Asha (on the given phone) and Ravi (on a second phone) enter the same room and are paired.</summary>
+        static Phone Pair(Phone asha)
+        {
+            var ravi = new Phone(asha);
+            try
+            {
+                asha.SignedIn().Launch();
+                ravi.SignedIn("g-ravi@example.test", null, "Ravi", "ravi@example.test").Launch();
+                OpenRooms(asha);
+                OpenRooms(ravi);
+                EnterRoom(asha, "50");
+                EnterRoom(ravi, "50");
+                return ravi;
+            }
+            catch
+            {
+                ravi.Dispose();
+                throw;
+            }
+        }
+
         // Short matches: one question, a tick of 300 ms, a countdown of 2.
         static readonly string[] Quick = { "--Settings:Live:TickMilliseconds=300", "--Settings:Live:Questions=1", "--Settings:Live:CountdownSeconds=2" };
 
@@ -103,20 +124,6 @@ namespace DravaNia.Tests
             OpenRooms(phone);
         }
 
-        [Fact]
-        public void TwoPlayersInTheSameRoomAreMatched()
-        {
-            using var asha = new Phone("--Settings:Live:CountdownSeconds=3");
-            using var ravi = new Phone(asha);
-            asha.SignedIn().Launch();
-            ravi.SignedIn("g-ravi@example.test", null, "Ravi", "ravi@example.test").Launch();
-            OpenRooms(asha);
-            OpenRooms(ravi);
-            EnterRoom(asha, "50");
-            EnterRoom(ravi, "50");
-            ravi.See("The match starts in:", 15);
-            asha.See("The match starts in:", 15);
-        }
 
         [Fact]
         public void AWholeMatchAgainstTheBotEndsWithTheResultAndTheWin()
@@ -174,13 +181,7 @@ namespace DravaNia.Tests
         public void GoldenAndNoMinusCardsWorkTheOtherPlayerSeesThemAndNoUsesLeftIsRefused()
         {
             using var asha = new Phone("--Settings:Live:TickMilliseconds=600", "--Settings:Live:Questions=2", "--Settings:Live:CountdownSeconds=2");
-            using var ravi = new Phone(asha);
-            asha.SignedIn().Launch();
-            ravi.SignedIn("g-ravi@example.test", null, "Ravi", "ravi@example.test").Launch();
-            OpenRooms(asha);
-            OpenRooms(ravi);
-            EnterRoom(asha, "50");
-            EnterRoom(ravi, "50");
+            using var ravi = Pair(asha);
             asha.See("Recieved Question:", 20);
             // The golden card answers right for a flat 10.
             asha.Do("tap Lifelines").See("Remaining usable count : 2");
@@ -208,13 +209,7 @@ namespace DravaNia.Tests
         public void TheLoserOfAMatchIsNotToldTheyWin()
         {
             using var asha = new Phone(Quick);
-            using var ravi = new Phone(asha);
-            asha.SignedIn().Launch();
-            ravi.SignedIn("g-ravi@example.test", null, "Ravi", "ravi@example.test").Launch();
-            OpenRooms(asha);
-            OpenRooms(ravi);
-            EnterRoom(asha, "50");
-            EnterRoom(ravi, "50");
+            using var ravi = Pair(asha);
             Answer(asha, false);
             Answer(ravi, true);
             ravi.See("You win!", 30);
@@ -226,13 +221,7 @@ namespace DravaNia.Tests
         public void AForfeitGivesTheMatchToTheOtherPlayer()
         {
             using var asha = new Phone(Quick);
-            using var ravi = new Phone(asha);
-            asha.SignedIn().Launch();
-            ravi.SignedIn("g-ravi@example.test", null, "Ravi", "ravi@example.test").Launch();
-            OpenRooms(asha);
-            OpenRooms(ravi);
-            EnterRoom(asha, "50");
-            EnterRoom(ravi, "50");
+            using var ravi = Pair(asha);
             asha.See("== MultiplayerQuizPage", 20);
             asha.Do("back").See("Do you want to exit?");
             asha.Do("tap Yes").See("== HomePage");
