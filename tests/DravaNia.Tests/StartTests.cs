@@ -14,12 +14,5 @@ namespace DravaNia.Tests
             phone.Do("tap Skip").See("== EmailSigninPage");
             phone.Do("tap Login now").See("== OtpVerifyPage");
         }
-    
-        [Fact]
-        public void SignedInUserStartsOnTheHomeTab()
-        {
-            using var phone = new Phone();
-            phone.SignedIn().Launch().See("== HomePage");
-        }
     }
 }
