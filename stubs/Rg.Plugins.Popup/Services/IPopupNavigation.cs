@@ -1,5 +1,4 @@
 // Stands in for Rg.Plugins.Popup's IPopupNavigation: the popup stack shown on top of the main page.
-using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Rg.Plugins.Popup.Pages;
@@ -10,9 +9,6 @@ namespace Rg.Plugins.Popup.Services
     {
         /// <summary>The open popups, bottom first; the last one is on top of the screen.</summary>
         IReadOnlyList<PopupPage> PopupStack { get; }
-
-        /// <summary>Raised on the UI thread after a popup was added to or removed from the stack.</summary>
-        event EventHandler PopupStackChanged;
 
         Task PushAsync(PopupPage page, bool animate = true);
 

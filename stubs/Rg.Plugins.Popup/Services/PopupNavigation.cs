@@ -20,8 +20,6 @@ namespace Rg.Plugins.Popup.Services
 
         public IReadOnlyList<PopupPage> PopupStack => stack.AsReadOnly();
 
-        public event EventHandler PopupStackChanged;
-
         public Task PushAsync(PopupPage page, bool animate = true)
         {
             return OnMainThread(() =>
@@ -35,7 +33,6 @@ namespace Rg.Plugins.Popup.Services
                 // Parented to the main page, so the popup finds the application's resources and navigation.
                 page.Parent = Application.Current?.MainPage;
                 page.SendAppearing();
-                PopupStackChanged?.Invoke(this, EventArgs.Empty);
             });
         }
 
@@ -47,7 +44,6 @@ namespace Rg.Plugins.Popup.Services
                     throw new InvalidOperationException("No popup is open.");
 
                 Remove(stack[stack.Count - 1]);
-                PopupStackChanged?.Invoke(this, EventArgs.Empty);
             });
         }
 
@@ -60,7 +56,6 @@ namespace Rg.Plugins.Popup.Services
 
                 while (stack.Count > 0)
                     Remove(stack[stack.Count - 1]);
-                PopupStackChanged?.Invoke(this, EventArgs.Empty);
             });
         }
 
@@ -74,7 +69,6 @@ namespace Rg.Plugins.Popup.Services
                     throw new InvalidOperationException("The popup has not been pushed or has been removed already.");
 
                 Remove(page);
-                PopupStackChanged?.Invoke(this, EventArgs.Empty);
             });
         }
 
@@ -86,10 +80,7 @@ namespace Rg.Plugins.Popup.Services
             var top = stack[stack.Count - 1];
             // The popup may close itself or open another one in its handler; close it only if it is still there.
             if (!top.SendBackButtonPressed() && stack.Contains(top))
-            {
                 Remove(top);
-                PopupStackChanged?.Invoke(this, EventArgs.Empty);
-            }
             return true;
         }
 

@@ -1,7 +1,6 @@
 // Stands in for Xamarin.CommunityToolkit's ShowPopupAsync. The app calls it on a Page (the real package
 // has it on INavigation only). There is no native window to put a popup in, so the open popups are
-// kept in Shown (the top one last) and ShownChanged tells the device's screen to print them.
-using System;
+// kept in Shown (the top one last), where the device's screen finds them.
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Xamarin.CommunityToolkit.UI.Views;
@@ -16,15 +15,11 @@ namespace Xamarin.CommunityToolkit.Extensions
         // The open popups, oldest first: the last one is on top.
         public static IReadOnlyList<Popup> Shown { get; } = shown.AsReadOnly();
 
-        // Raised after a popup is opened or dismissed.
-        public static event EventHandler ShownChanged;
-
         public static Task<object> ShowPopupAsync(this Page page, Popup popup)
         {
             popup.Parent = page;
             popup.Dismissed += OnDismissed;
             shown.Add(popup);
-            ShownChanged?.Invoke(null, EventArgs.Empty);
             return popup.Result;
         }
 
@@ -34,7 +29,6 @@ namespace Xamarin.CommunityToolkit.Extensions
             popup.Dismissed -= OnDismissed;
             shown.Remove(popup);
             popup.Parent = null;
-            ShownChanged?.Invoke(null, EventArgs.Empty);
         }
     }
 }
