@@ -1,17 +1,9 @@
-using System.Collections.ObjectModel;
-using LiveQuiz.Common.Models;
-
 namespace LiveQuiz.Common.Game
 {
+    /// <summary>
+    /// The game a client plays (SingleGame); nothing calls it through this type.
+    /// </summary>
     public interface ISingleGame
     {
-        string GameId { get; set; }
-        string ConnectionId { get; set; }
-        int PlayersCount { get; set; }
-        ObservableCollection<Player> Players { get; set; }
-        Question CurrentQuestion { get; set; }
-        int TotalSeconds { get; set; }
-        int DisplaySeconds { get; set; }
-        bool IsLoading { get; set; }
     }
 }

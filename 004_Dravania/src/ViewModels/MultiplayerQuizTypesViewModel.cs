@@ -142,7 +142,7 @@ namespace DravaNia.ViewModels
             // Kept on the view model because the ad event handlers read it later to run the
             // balance check.
             var type = (MultiQuizTypes)data;
-            SelectedQuiz = new LiveQuizTypeDetailItem { Type = type.Type, Value = type.Value, WinValue = type.WinValue, WinType = type.Type };
+            SelectedQuiz = new LiveQuizTypeDetailItem { Type = type.Type, Value = type.Value, WinValue = type.WinValue };
             IsAdLoading = true;
 
             await LoadAd();

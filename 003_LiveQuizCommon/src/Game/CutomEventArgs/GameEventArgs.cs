@@ -5,8 +5,7 @@ namespace LiveQuiz.Common.Game.CutomEventArgs
 {
     public class MatchEndEventArgs : EventArgs
     {
-        public MatchEndEventArgs(SingleGame game) { Game = game; }
-        public SingleGame Game { get; }
+        public MatchEndEventArgs(SingleGame game) { }
     }
 
     public class FiftyFiftyEventArgs : EventArgs
