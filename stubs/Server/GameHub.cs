@@ -106,14 +106,15 @@ namespace DravaNia.Server
             Pair();
         }
 
-        /// <summary>Checks the token, the room, today's chances and the balance, then takes the entry fee; null when entered.</summary>
+        /// <summary>Checks the token, the room (by Type and Value when no RoomId comes, as from the older list), today's chances and the balance, then takes the entry fee; null when entered.</summary>
         string TakeEntry(string connectionId, Player player)
         {
             var caller = Caller.FromToken(player.Token);
             if (caller == null || caller.Uid != player.FirebaseUserId)
                 return "bad token";
             var user = Store.Find(caller.Uid);
-            var room = Store.Room(player.RoomId);
+            var room = player.RoomId != null ? Store.Room(player.RoomId)
+                : Store.Data.LiveQuizzes.SelectMany(q => q.Rooms).FirstOrDefault(r => r.Type == player.CoinType && r.Value == player.CoinCount);
             if (user == null || !user.Registered || room == null)
                 return "unknown user or room";
             user.Roll(DateTime.Now);

@@ -229,7 +229,7 @@ namespace DravaNia.Tests
         }
 
         [Fact]
-        public void TheOlderListOpensTheRulesOfTheTappedQuiz()
+        public void TheOlderListOpensTheRulesOfTheTappedQuizAndReachesAMatch()
         {
             using var phone = new Phone();
             phone.SignedIn().Launch().See("== HomePage");
@@ -239,6 +239,9 @@ namespace DravaNia.Tests
             phone.Do("tap Live Quiz").See("Watch Ad and use Coin/Diamond to enter");
             phone.Do("tap Cricket Live").See("[log] ad shown: rewarded");
             phone.See("Entry: 5 Diamond, taken when you enter the pool.");
+            // Its rows carry no room id: the hub finds the room by Type and Value.
+            phone.Do("tap Enter").See("== QuizMatchingPage");
+            phone.See("== popup MultiplayerCountdownPopup", 15);
         }
 
         [Fact]
