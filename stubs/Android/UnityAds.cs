@@ -1,7 +1,9 @@
 // Stands in for the Unity Ads binding (Com.Unity3d.Ads, Com.Unity3d.Services.Banners). An ad is "shown" as a
-// screen-log line; a shown ad is watched to the end, so its show completes with COMPLETED. The placements are
-// those of the app's Unity dashboard; a placement must be loaded before it is shown, and nothing loads or shows
-// before initialisation has completed. Listeners are called on the UI thread.
+// screen-log line. The DRAVANIA_ADS setting (read only here) is the outcome of the ads: "completed" (the default,
+// a shown ad is watched to the end, so its show completes with COMPLETED), "skipped" (closed before its end, so
+// its show completes with SKIPPED) or "not-loaded" (no ad to load: every load, banners too, fails with NO_FILL).
+// The placements are those of the app's Unity dashboard; a placement must be loaded before it is shown, and
+// nothing loads or shows before initialisation has completed. Listeners are called on the UI thread.
 using System;
 using System.Collections.Generic;
 using Android.App;
@@ -47,6 +49,8 @@ namespace Com.Unity3d.Ads
 
         static readonly HashSet<string> loaded = new HashSet<string>();
 
+        internal static readonly string Outcome = Environment.GetEnvironmentVariable("DRAVANIA_ADS");
+
         public static bool IsInitialized { get; private set; }
 
         public static void Initialize(Context context, string gameId, bool testMode, IUnityAdsInitializationListener listener)
@@ -71,6 +75,8 @@ namespace Com.Unity3d.Ads
                     listener?.OnUnityAdsFailedToLoad(placementId, UnityAdsLoadError.Initialize_failed, "Unity Ads is not initialized");
                 else if (placementId == null || !Placements.ContainsKey(placementId) || Placements[placementId] == "banner")
                     listener?.OnUnityAdsFailedToLoad(placementId, UnityAdsLoadError.InvalidArgument, "Placement " + placementId + " is not a full-screen ad placement");
+                else if (Outcome == "not-loaded")
+                    listener?.OnUnityAdsFailedToLoad(placementId, UnityAdsLoadError.NoFill, "No ad to show for " + placementId);
                 else
                 {
                     loaded.Add(placementId);
@@ -94,8 +100,9 @@ namespace Com.Unity3d.Ads
                     return;
                 }
                 listener?.OnUnityAdsShowStart(placementId);
-                Console.WriteLine("[log] ad shown: " + Placements[placementId] + " " + placementId);
-                listener?.OnUnityAdsShowComplete(placementId, UnityAdsShowCompletionState.Completed);
+                bool skipped = Outcome == "skipped";
+                Console.WriteLine("[log] ad shown: " + Placements[placementId] + " " + placementId + (skipped ? " (skipped)" : ""));
+                listener?.OnUnityAdsShowComplete(placementId, skipped ? UnityAdsShowCompletionState.Skipped : UnityAdsShowCompletionState.Completed);
             });
         }
     }
@@ -105,14 +112,6 @@ namespace Com.Unity3d.Services.Banners
 {
     public class BannerErrorInfo
     {
-        public BannerErrorInfo(string errorCode, string errorMessage)
-        {
-            ErrorCode = errorCode;
-            ErrorMessage = errorMessage;
-        }
-
-        public string ErrorCode { get; }
-        public string ErrorMessage { get; }
     }
 
     public class UnityBannerSize
@@ -153,11 +152,9 @@ namespace Com.Unity3d.Services.Banners
         public BannerView(Activity activity, string placementId, UnityBannerSize size) : base(activity)
         {
             PlacementId = placementId;
-            Size = size;
         }
 
         public string PlacementId { get; }
-        public UnityBannerSize Size { get; }
 
         public void SetListener(IListener listener)
         {
@@ -168,10 +165,9 @@ namespace Com.Unity3d.Services.Banners
         {
             Looper.MainLooper.Post(() =>
             {
-                if (!Com.Unity3d.Ads.UnityAds.IsInitialized)
-                    listener?.OnBannerFailedToLoad(this, new BannerErrorInfo("NATIVE_ERROR", "Unity Ads is not initialized"));
-                else if (PlacementId == null || !Com.Unity3d.Ads.UnityAds.Placements.TryGetValue(PlacementId, out var type) || type != "banner")
-                    listener?.OnBannerFailedToLoad(this, new BannerErrorInfo("NO_FILL", "Placement " + PlacementId + " is not a banner placement"));
+                if (!Com.Unity3d.Ads.UnityAds.IsInitialized || PlacementId == null || !Com.Unity3d.Ads.UnityAds.Placements.TryGetValue(PlacementId, out var type)
+                    || type != "banner" || Com.Unity3d.Ads.UnityAds.Outcome == "not-loaded")
+                    listener?.OnBannerFailedToLoad(this, new BannerErrorInfo());
                 else
                 {
                     Console.WriteLine("[log] ad shown: banner " + PlacementId);

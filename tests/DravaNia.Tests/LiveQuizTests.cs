@@ -254,5 +254,16 @@ namespace DravaNia.Tests
             phone.Do("tap Claim Now").See("[log] ad shown: rewarded");
             phone.See("Claimed Cards : 3 (max 3)");
         }
+
+        [Fact]
+        public void AnAdSkippedBeforeItsEndClaimsNoCard()
+        {
+            using var phone = new Phone { Ads = "skipped" };
+            phone.SignedIn().Launch().See("== HomePage");
+            phone.Do("tap MQuizImage").See("Lifelines");
+            phone.Do("tap Lifelines").See("Claimed Cards : 2 (max 3)");
+            phone.Do("tap Claim Now").See("== popup InCompleteAdPopUp");
+            phone.See("Watch Ad completely to claim");
+        }
     }
 }

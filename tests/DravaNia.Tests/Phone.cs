@@ -24,6 +24,9 @@ namespace DravaNia.Tests
         public string DeviceDir { get; } = Path.Combine(Path.GetTempPath(), "dravania-test-" + Guid.NewGuid().ToString("N"));
         public string ServerAddress { get; private set; }
 
+        /// <summary>The outcome of the device's ads (DRAVANIA_ADS: completed, skipped or not-loaded) for a later Launch.</summary>
+        public string Ads { get; set; }
+
         /// <summary>Starts the server stand-in (with settings as "--Settings:Key=value" arguments).</summary>
         public Phone(params string[] serverSettings)
         {
@@ -131,6 +134,8 @@ namespace DravaNia.Tests
             };
             info.Environment["DRAVANIA_SERVER"] = ServerAddress;
             info.Environment["DRAVANIA_DEVICE_DIR"] = DeviceDir;
+            if (Ads != null)
+                info.Environment["DRAVANIA_ADS"] = Ads;
             var process = new Process { StartInfo = info };
             process.OutputDataReceived += (s, e) => { if (e.Data != null) onLine?.Invoke(e.Data); };
             process.ErrorDataReceived += (s, e) => { if (e.Data != null) onLine?.Invoke("[stderr] " + e.Data); };

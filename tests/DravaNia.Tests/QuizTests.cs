@@ -117,5 +117,17 @@ namespace DravaNia.Tests
             phone.See("label \"123\"");
             phone.Do("tap Enter Lucky Draw").See("== LuckyDrawPage");
         }
+
+        [Fact]
+        public void WithNoAdToLoadTheQuizOpensWithoutItAndTheResultSaysSo()
+        {
+            using var phone = QuizOf(new Phone("--Settings:QuestionsPerQuiz=1") { Ads = "not-loaded" }, "Science");
+            var (_, wrong) = Question(phone, 1);
+            phone.Do("tap " + wrong).See($"button \"{wrong}\" {Wrong}");
+            phone.Do("tap Next Question").See("== popup CouldntLoadAdPopup");
+            phone.See("Failed to load Ad. Try again later.");
+            phone.Do("back").See("label \"Try Again\"");
+            Assert.DoesNotContain("[log] ad shown", phone.Screen);
+        }
     }
 }
