@@ -129,15 +129,17 @@ namespace DravaNia.Server
                 return Json(new { card.DocId, Count = count + 1 });
             });
 
-            // The winner's golden card, once per game: the body is "true" when given.
+            // The winner's golden card, once per game and not past the card's MaximumAllowed: the body is "true" when given.
             Post(app, "/UserCards/RedeemGoldAfterLiveQuiz", c =>
             {
                 string gameId = c.Str("gameId");
                 string key = gameId + "/" + c.User.Uid;
+                string card = Store.Settings.GoldenCardId;
+                if (c.User.Cards.GetValueOrDefault(card) >= Store.Data.Cards.First(k => k.DocId == card).MaximumAllowed)
+                    return Bad("Max limit reached");
                 if (!Store.Results.TryGetValue(gameId, out var byUser) || !byUser.TryGetValue(c.User.Uid, out var result)
                     || !(bool)result["GetGoldenCard"] || !Store.GoldenRedeemed.Add(key))
                     return Json(false);
-                string card = Store.Settings.GoldenCardId;
                 c.User.Cards[card] = c.User.Cards.GetValueOrDefault(card) + 1;
                 return Json(true);
             });

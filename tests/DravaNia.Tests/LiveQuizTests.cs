@@ -138,11 +138,13 @@ namespace DravaNia.Tests
             phone.Do("tap Game Info").See("== popup MultiplayerResultInfoPopup");
             phone.See("No. Of Cards Used");
             phone.Do("tap Close").See("== MultiplayerResultPage");
+            // Asha holds the golden card's most (1): the claim is refused.
             phone.Do("tap Claim Now").See("[log] ad shown: rewarded");
-            phone.See("Card Claimed");
             // 120 diamonds, 10 for the entry, 18 won.
             phone.Do("tap Home").See("== HomePage");
             phone.See("label \"128\"");
+            phone.Do("tap MQuizImage").See("Lifelines");
+            phone.Do("tap Lifelines").See("Claimed Cards : 1 (max 1)");
         }
 
         [Fact]
@@ -203,6 +205,9 @@ namespace DravaNia.Tests
             string shown = asha.See("label \"Ravi Kumar\"\nlabel \"-5.00\"", 20);
             shown = shown.Substring(shown.LastIndexOf("== MultiplayerQuizPage"));
             Assert.Contains("label \"Asha Rao\"\nlabel \"10.00\"", shown);
+            // Asha wins, and as her golden card is used she can claim one again.
+            asha.See("You win!", 30);
+            asha.Do("tap Claim Now").See("Card Claimed");
         }
 
         [Fact]
