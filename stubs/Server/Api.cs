@@ -33,7 +33,7 @@ namespace DravaNia.Server
 
         public int Int(string key) => int.TryParse(Str(key), out int v) ? v : 0;
 
-        /// <summary>The one string a wrapper body carries (Data&lt;string&gt;, RequestModel&lt;string&gt;), whatever its member's name.</summary>
+        /// <summary>The one string a wrapper body carries (SingleItem&lt;string&gt;), whatever its member's name.</summary>
         public string Single()
         {
             var node = Body.Select(p => p.Value).FirstOrDefault(v => v != null && v.GetValueKind() == JsonValueKind.String);

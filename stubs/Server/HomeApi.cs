@@ -69,7 +69,7 @@ namespace DravaNia.Server
             d.ImageUrl,
             d.Result,
             Date = now.ToString("dd MMM yyyy"),
-            RemainingSlots = (10 - u.DrawEntries.GetValueOrDefault(d.SlotType)).ToString()
+            RemainingSlots = (d.SlotsPerDay - u.DrawEntries.GetValueOrDefault(d.SlotType)).ToString()
         };
 
         static int SecondsToNextSlot(User u, DrawData d, DateTime now)
@@ -83,7 +83,7 @@ namespace DravaNia.Server
         {
             wait = 0;
             int used = u.DrawEntries.GetValueOrDefault(d.SlotType);
-            if (used >= 10)
+            if (used >= d.SlotsPerDay)
                 return "All slots of today are entered";
             if (SecondsToNextSlot(u, d, now) > 0)
                 return "The next slot is not open yet";
@@ -91,7 +91,7 @@ namespace DravaNia.Server
                 return "Not enough diamonds";
             u.Diamond -= d.SlotCost;
             u.DrawEntries[d.SlotType] = used + 1;
-            wait = used + 1 < 10 ? d.SlotWaitSeconds : 0;
+            wait = used + 1 < d.SlotsPerDay ? d.SlotWaitSeconds : 0;
             u.DrawNextAt[d.SlotType] = now.AddSeconds(wait);
             return null;
         }
@@ -139,7 +139,6 @@ namespace DravaNia.Server
                     SlotCost = (double)Store.Settings.SpinCost,
                     CanSpin = left > 0,
                     PendingSpins = left.ToString(),
-                    Ads = true,
                     RemainingTime = u.NextSpinAt > c.Now ? (int)Math.Ceiling((u.NextSpinAt - c.Now).TotalSeconds) : -1
                 });
             });
@@ -234,7 +233,7 @@ namespace DravaNia.Server
                     RemainingTime = SecondsToNextSlot(c.User, draw, c.Now),
                     draw.PopUpData,
                     ShowPopUp = used == 0 && draw.PopUpData != null,
-                    SlotData = Enumerable.Range(0, 10).Select(i => draw.Slots[i % draw.Slots.Count]),
+                    SlotData = Enumerable.Range(0, draw.SlotsPerDay).Select(i => draw.Slots[i % draw.Slots.Count]),
                     draw.Result
                 });
             });

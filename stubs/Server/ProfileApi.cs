@@ -72,7 +72,6 @@ namespace DravaNia.Server
         {
             o.DocId,
             Date = r != null ? r.ClaimedAt.ToString("dd MMM yyyy") : o.Date,
-            Active = "true",
             ClaimStatus = r != null || u.Rewards.Any(x => x.OfferId == o.DocId),
             o.CountryId,
             o.HeadingOne,

@@ -132,6 +132,7 @@ namespace DravaNia.Server
         public string AdType { get; set; }
         public bool ExperienceType { get; set; }
         public int SlotWaitSeconds { get; set; }
+        public int SlotsPerDay { get; set; }
         public List<SlotData> Slots { get; set; } = new List<SlotData>();
         public JsonObject PopUpData { get; set; }
     }
