@@ -1,8 +1,9 @@
 // The phone's launcher (part of the device stand-in): starts the head's MainLauncher activity, with the deep link
 // given as the first argument in the launching intent's data, runs the UI loop on the main thread, and reads
 // commands from standard input, one a line: tap <text|image|name>, type <name or placeholder> <text>,
-// pick <picker name or title> <item>, scroll (the shown lists to their ends), refresh (pull to refresh), back,
-// wait <seconds>, quit. The screen is printed after each command.
+// pick <picker name or title> <item>, scroll (the shown lists to their ends), scroll <item text> (its list or scroll
+// view until the item sits in the middle), refresh (pull to refresh), back, wait <seconds>, quit. The screen is
+// printed after each command.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -88,7 +89,7 @@ namespace Launcher
                         error = OnUi(() => Screen.Pick(rest));
                         break;
                     case "scroll":
-                        error = OnUi(Screen.Scroll);
+                        error = OnUi(() => rest.Length == 0 ? Screen.Scroll() : Screen.ScrollTo(rest));
                         break;
                     case "refresh":
                         error = OnUi(Screen.Refresh);

@@ -26,7 +26,11 @@ namespace DravaNia.Tests
             phone.Do("type Enter your postal code 570001");
             Refused(phone, "Please choose DOB");
             phone.Do("tap Select").See("== popup DatePicker");
-            phone.Do("tap Choose Date").See("label \"01 Jan 1960\"");
+            // The wheels turn as a finger turns them: day, month, year.
+            phone.Do("scroll 14");
+            phone.Do("scroll March");
+            phone.Do("scroll 1995").See("label \"14/03/1995\"");
+            phone.Do("tap Choose Date").See("label \"14 Mar 1995\"");
             Refused(phone, "Please choose education level");
             phone.Do("pick Education Master's or Equivalent Level").See("picker \"Field of Study\"");
             Refused(phone, "Please choose gender");

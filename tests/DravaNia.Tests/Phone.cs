@@ -71,7 +71,7 @@ namespace DravaNia.Tests
                 lock (output) start = mark = output.Length;
                 launcher.StandardInput.WriteLine(command);
                 launcher.StandardInput.Flush();
-                if (!System.Text.RegularExpressions.Regex.IsMatch(command, "^((tap|type|pick) |scroll$|refresh$)"))
+                if (!System.Text.RegularExpressions.Regex.IsMatch(command, "^((tap|type|pick|scroll) |scroll$|refresh$)"))
                     return this;
                 string answer = null;
                 while (DateTime.UtcNow < until && !launcher.HasExited)

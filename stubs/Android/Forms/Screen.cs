@@ -517,7 +517,6 @@ namespace Xamarin.Forms.Platform.Android
             return null;
         }
 
-        /// <summary>Picks the item in the picker with that name or title ("pick Country India").</summary>
         /// <summary>Scrolls the shown lists to their ends, as a finger does: each asks for its remaining items.</summary>
         public static string Scroll()
         {
@@ -528,6 +527,48 @@ namespace Xamarin.Forms.Platform.Android
             foreach (var list in lists)
                 list.SendRemainingItemsThresholdReached();
             return null;
+        }
+
+        /// <summary>
+        /// Swipes the list or scroll view holding the shown item with that text until the item sits in its middle, as a
+        /// finger turns a wheel: the view scrolls there and raises its Scrolled with that offset. Heights are the
+        /// views' requested ones; the view's own is its fixed grid row's.
+        /// </summary>
+        public static string ScrollTo(string text)
+        {
+            var node = Find(text, n => n.Element != null);
+            if (node == null)
+                return "nothing on screen called " + Quote(text);
+            foreach (var element in Ancestors(node.Element))
+            {
+                if (element is View row && rowOf.TryGetValue(row, out var of) && of.Item1 is StructuredItemsView list)
+                {
+                    var above = realized.GetOrCreateValue(list).TakeWhile(r => r.View != row).Select(r => r.View).Append(list.Header as View);
+                    list.SendScrolled(new ItemsViewScrolledEventArgs { VerticalOffset = Middle(list, above.Sum(Height), row) });
+                    return null;
+                }
+                if (element.Parent is ScrollView scroll)
+                {
+                    double top = 0;
+                    for (var e = node.Element; e != element; e = e.Parent)
+                        if (e.Parent is StackLayout stack)
+                            top += stack.Children.TakeWhile(c => c != e).Sum(c => Height(c) + stack.Spacing);
+                    ((IScrollViewController)scroll).SetScrolledPosition(scroll.ScrollX, Middle(scroll, top, (View)node.Element));
+                    return null;
+                }
+            }
+            return Quote(text) + " is not in a list or scroll view";
+        }
+
+        // The offset at which an item this far down the view's content sits in the view's middle.
+        static double Middle(View view, double top, View item) => Math.Max(0, top + Height(item) / 2 - Height(view) / 2);
+
+        // A view's requested height, or that of the fixed grid row it fills.
+        static double Height(View view)
+        {
+            if (view?.Parent is Grid grid && view.HeightRequest < 0)
+                return grid.RowDefinitions.ElementAtOrDefault(Grid.GetRow(view))?.Height.Value ?? 0;
+            return Math.Max(0, view?.HeightRequest ?? 0);
         }
 
         /// <summary>Pulls the shown content down, as a finger does: a RefreshView around it refreshes.</summary>
@@ -546,6 +587,7 @@ namespace Xamarin.Forms.Platform.Android
                 yield return element;
         }
 
+        /// <summary>Picks the item in the picker with that name or title ("pick Country India").</summary>
         public static string Pick(string nameAndItem)
         {
             var (node, item) = FindByPrefix(nameAndItem, n => n.Element is Picker);
