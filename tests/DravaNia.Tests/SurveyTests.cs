@@ -14,6 +14,9 @@ namespace DravaNia.Tests
             screen = phone.Do("tap Daily habits").See("label \"How often do you exercise?\"");
             Assert.Contains("label \"How many hours do you sleep?\"", screen);
             phone.Do("pick Choose an option 6 to 8").See("picker \"Choose an option\" = \"6 to 8\"");
+            // Both questions' pickers have that title: the one with the item takes it.
+            screen = phone.Do("pick Choose an option Weekly").See("picker \"Choose an option\" = \"Weekly\"");
+            Assert.Contains("picker \"Choose an option\" = \"6 to 8\"", screen);
             phone.Do("back").See("label \"Daily habits\"");
         }
 

@@ -501,7 +501,7 @@ namespace Xamarin.Forms.Platform.Android
         /// <summary>Types the text into the entry with that name or placeholder ("type Phone number 98765").</summary>
         public static string Type(string nameAndText)
         {
-            var (node, text) = FindByPrefix(nameAndText, n => n.Element is InputView);
+            var (node, text) = FindByPrefix(nameAndText, (n, rest) => n.Element is InputView);
             if (node == null)
                 return "no entry for " + Quote(nameAndText);
             var input = (InputView)node.Element;
@@ -590,36 +590,46 @@ namespace Xamarin.Forms.Platform.Android
         /// <summary>Picks the item in the picker with that name or title ("pick Country India").</summary>
         public static string Pick(string nameAndItem)
         {
-            var (node, item) = FindByPrefix(nameAndItem, n => n.Element is Picker);
+            // Pickers may share a title (each survey question's "Choose an option"): the first with the item takes it.
+            var (node, item) = FindByPrefix(nameAndItem, (n, rest) => n.Element is Picker p && IndexOf(p, rest) >= 0);
+            if (node == null)
+                (node, item) = FindByPrefix(nameAndItem, (n, rest) => n.Element is Picker);
             if (node == null)
                 return "no picker for " + Quote(nameAndItem);
             var picker = (Picker)node.Element;
             if (!picker.IsEnabled)
                 return "the picker is disabled";
-            int index = picker.Items.IndexOf(item);
-            if (index < 0)
-                index = picker.Items.ToList().FindIndex(i => string.Equals(Clean(i), item, StringComparison.OrdinalIgnoreCase));
+            int index = IndexOf(picker, item);
             if (index < 0)
                 return "the picker has no item " + Quote(item);
             picker.SelectedIndex = index;
             return null;
         }
 
-        static (Node, string) FindByPrefix(string line, Func<Node, bool> filter)
+        static int IndexOf(Picker picker, string item)
         {
-            var nodes = Touchable().Where(filter).ToList();
+            int index = picker.Items.IndexOf(item);
+            return index >= 0 ? index : picker.Items.ToList().FindIndex(i => string.Equals(Clean(i), item, StringComparison.OrdinalIgnoreCase));
+        }
+
+        // The element whose name starts the line, and the rest of the line; the filter sees both.
+        static (Node, string) FindByPrefix(string line, Func<Node, string, bool> filter)
+        {
+            var nodes = Touchable();
             foreach (var ignoreCase in new[] { false, true })
             {
                 var comparison = ignoreCase ? StringComparison.OrdinalIgnoreCase : StringComparison.Ordinal;
                 var best = nodes.SelectMany(n => n.Keys.Select(k => (Node: n, Key: k)))
-                    .Where(p => line.StartsWith(p.Key + " ", comparison) || string.Equals(line, p.Key, comparison))
+                    .Where(p => (line.StartsWith(p.Key + " ", comparison) || string.Equals(line, p.Key, comparison)) && filter(p.Node, Rest(line, p.Key)))
                     .OrderByDescending(p => p.Key.Length)
                     .FirstOrDefault();
                 if (best.Node != null)
-                    return (best.Node, line.Length > best.Key.Length ? line.Substring(best.Key.Length + 1) : "");
+                    return (best.Node, Rest(line, best.Key));
             }
             return (null, null);
         }
+
+        static string Rest(string line, string key) => line.Length > key.Length ? line.Substring(key.Length + 1) : "";
 
         /// <summary>
         /// The hardware back button inside the app: an open dialog is dismissed, then the top popup takes it, then
