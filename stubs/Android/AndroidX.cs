@@ -8,32 +8,17 @@ namespace AndroidX.Browser.CustomTabs
 {
     public class CustomTabColorSchemeParams
     {
-        public int? ToolbarColor { get; private set; }
-
         public class Builder
         {
-            readonly CustomTabColorSchemeParams built = new CustomTabColorSchemeParams();
+            public Builder SetToolbarColor(int color) => this;
 
-            public Builder SetToolbarColor(int color)
-            {
-                built.ToolbarColor = color;
-                return this;
-            }
-
-            public CustomTabColorSchemeParams Build() => built;
+            public CustomTabColorSchemeParams Build() => new CustomTabColorSchemeParams();
         }
     }
 
     public class CustomTabsIntent
     {
-        CustomTabsIntent(CustomTabColorSchemeParams colors)
-        {
-            DefaultColorSchemeParams = colors;
-        }
-
         public Intent Intent { get; } = new Intent(Intent.ActionView);
-
-        public CustomTabColorSchemeParams DefaultColorSchemeParams { get; }
 
         /// <summary>Opens the URL in a browser tab over the app (Chrome, when the intent is pinned to it).</summary>
         public void LaunchUrl(Context context, Android.Net.Uri url)
@@ -46,15 +31,9 @@ namespace AndroidX.Browser.CustomTabs
 
         public class Builder
         {
-            CustomTabColorSchemeParams colors;
+            public Builder SetDefaultColorSchemeParams(CustomTabColorSchemeParams colorSchemeParams) => this;
 
-            public Builder SetDefaultColorSchemeParams(CustomTabColorSchemeParams colorSchemeParams)
-            {
-                colors = colorSchemeParams;
-                return this;
-            }
-
-            public CustomTabsIntent Build() => new CustomTabsIntent(colors);
+            public CustomTabsIntent Build() => new CustomTabsIntent();
         }
     }
 }

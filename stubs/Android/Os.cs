@@ -1,5 +1,5 @@
-// Stands in for Android.OS (Bundle, Looper): the device's UI thread is one loop that runs posted work,
-// delayed work and timers in order. The launcher runs it on its main thread.
+// Stands in for Android.OS (Bundle, Looper): the device's UI thread is one loop that runs posted work and timers
+// in order. The launcher runs it on its main thread.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -38,8 +38,6 @@ namespace Android.OS
         public bool IsCurrentThread => Thread.CurrentThread == thread;
 
         public void Post(Action action) => Add(action, TimeSpan.Zero, false);
-
-        public void PostDelayed(Action action, TimeSpan delay) => Add(action, delay, false);
 
         /// <summary>Timer and animation ticks: they do not count as work when waiting for the app to settle.</summary>
         public void PostTimer(Action action, TimeSpan delay) => Add(action, delay, true);

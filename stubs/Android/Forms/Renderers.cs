@@ -24,13 +24,10 @@ namespace Xamarin.Forms.Platform.Android
 {
     public class ElementChangedEventArgs<TElement> : EventArgs where TElement : Element
     {
-        public ElementChangedEventArgs(TElement oldElement, TElement newElement)
+        public ElementChangedEventArgs(TElement newElement)
         {
-            OldElement = oldElement;
             NewElement = newElement;
         }
-
-        public TElement OldElement { get; }
 
         public TElement NewElement { get; }
     }
@@ -62,7 +59,7 @@ namespace Xamarin.Forms.Platform.Android
             Element = element;
             if (element != null)
                 element.PropertyChanged += OnElementPropertyChanged;
-            OnElementChanged(new ElementChangedEventArgs<TElement>(old, element));
+            OnElementChanged(new ElementChangedEventArgs<TElement>(element));
         }
 
         protected virtual void OnElementChanged(ElementChangedEventArgs<TElement> e)
@@ -139,7 +136,7 @@ namespace Xamarin.Forms.Platform.Android.AppCompat
             Element = (Frame)element;
             if (Element != null)
                 Element.PropertyChanged += OnElementPropertyChanged;
-            OnElementChanged(new ElementChangedEventArgs<Frame>(old, Element));
+            OnElementChanged(new ElementChangedEventArgs<Frame>(Element));
         }
 
         protected virtual void OnElementChanged(ElementChangedEventArgs<Frame> e)

@@ -34,7 +34,7 @@ namespace Xamarin.Forms.Platform.Android
         }
 
         static readonly ConditionalWeakTable<ItemsView, List<Row>> realized = new ConditionalWeakTable<ItemsView, List<Row>>();
-        static readonly ConditionalWeakTable<View, Tuple<ItemsView, object>> rowOf = new ConditionalWeakTable<View, Tuple<ItemsView, object>>();
+        static readonly ConditionalWeakTable<View, ItemsView> rowOf = new ConditionalWeakTable<View, ItemsView>();
         static List<Page> shown = new List<Page>();
         static Application application;
         static string lastPrinted;
@@ -86,19 +86,17 @@ namespace Xamarin.Forms.Platform.Android
             Console.WriteLine(text);
         }
 
-        // The pages on screen, outermost first: the top modal page or the main page, and the current page of each
-        // container down to the one shown.
+        // The pages on screen, outermost first: the main page, and the current page of each container down to the one
+        // shown.
         static void UpdateAppearing()
         {
             var chain = new List<Page>();
-            var page = application.NavigationProxy.ModalStack.LastOrDefault() ?? application.MainPage;
+            var page = application.MainPage;
             while (page != null)
             {
                 chain.Add(page);
                 page = page is NavigationPage navigation ? navigation.CurrentPage
                     : page is Shell shell ? ShellPage(shell)
-                    : page is TabbedPage tabbed ? tabbed.CurrentPage
-                    : page is FlyoutPage flyout ? flyout.Detail
                     : null;
             }
             var gone = shown.Where(p => !chain.Contains(p)).Reverse().ToList();
@@ -147,8 +145,6 @@ namespace Xamarin.Forms.Platform.Android
             {
                 nodes.Add(new Node { Line = "== " + page.GetType().Name + (string.IsNullOrEmpty(page.Title) ? "" : " " + Quote(page.Title)) + " ==" });
                 var tabs = AddTabs(nodes);
-                foreach (var item in page.ToolbarItems)
-                    nodes.Add(new Node { Line = "toolbar " + Quote(item.Text), Keys = { Clean(item.Text) }, Tap = () => ((IMenuItemController)item).Activate() });
                 Walk(page, "", nodes);
                 // The tab bar is printed first but found last, so a page's own "Home" button comes before the Home tab.
                 nodes.AddRange(tabs);
@@ -183,15 +179,6 @@ namespace Xamarin.Forms.Platform.Android
                         var s = section;
                         line.Append(s == shell.CurrentItem.CurrentItem ? " [" + Clean(s.Title) + "]" : " " + Clean(s.Title));
                         tabs.Add(new Node { Keys = { Clean(s.Title) }, Tap = () => ((IShellItemController)shell.CurrentItem).ProposeSection(s) });
-                    }
-                }
-                else if (page is TabbedPage tabbed)
-                {
-                    foreach (var child in tabbed.Children)
-                    {
-                        var c = child;
-                        line.Append(c == tabbed.CurrentPage ? " [" + Clean(c.Title) + "]" : " " + Clean(c.Title));
-                        tabs.Add(new Node { Keys = { Clean(c.Title) }, Tap = () => tabbed.CurrentPage = c });
                     }
                 }
             }
@@ -238,20 +225,12 @@ namespace Xamarin.Forms.Platform.Android
                     if (name != null)
                         Add(nodes, node, indent + "image " + name, name);
                     return;
-                case InputView input:
-                    var placeholder = (input as Entry)?.Placeholder ?? (input as Editor)?.Placeholder ?? (input as SearchBar)?.Placeholder ?? "";
-                    var typed = (input as Entry)?.Text ?? (input as Editor)?.Text ?? (input as SearchBar)?.Text ?? "";
-                    if ((input as Entry)?.IsPassword == true)
-                        typed = new string('*', typed.Length);
-                    Add(nodes, node, indent + "entry " + Quote(placeholder) + " = " + Quote(typed), Clean(placeholder));
+                case Entry entry:
+                    Add(nodes, node, indent + "entry " + Quote(entry.Placeholder ?? "") + " = " + Quote(entry.Text ?? ""), Clean(entry.Placeholder));
                     return;
                 case Switch toggle:
                     node.Tap = () => toggle.IsToggled = !toggle.IsToggled;
                     Add(nodes, node, indent + "switch " + (toggle.IsToggled ? "on" : "off"), "switch");
-                    return;
-                case CheckBox check:
-                    node.Tap = () => check.IsChecked = !check.IsChecked;
-                    Add(nodes, node, indent + "checkbox " + (check.IsChecked ? "on" : "off"));
                     return;
                 case Picker picker:
                     var selected = picker.SelectedIndex >= 0 && picker.SelectedIndex < picker.Items.Count ? picker.Items[picker.SelectedIndex] : "";
@@ -273,9 +252,6 @@ namespace Xamarin.Forms.Platform.Android
                     return;
                 case ItemsView items:
                     WalkItems(items, indent, nodes);
-                    return;
-                case ListView list:
-                    WalkList(list, indent, nodes);
                     return;
                 case Page page when !(page is ContentPage):
                     return;
@@ -334,36 +310,13 @@ namespace Xamarin.Forms.Platform.Android
             for (int i = keep; i < source.Count; i++)
             {
                 var item = source[i];
-                var template = items.ItemTemplate is DataTemplateSelector selector ? selector.SelectTemplate(item, items) : items.ItemTemplate;
-                var content = template?.CreateContent();
-                var view = content as View ?? (content as ViewCell)?.View ?? new Label { Text = item?.ToString() };
+                var view = items.ItemTemplate?.CreateContent() as View ?? new Label { Text = item?.ToString() };
                 view.BindingContext = item;
                 items.AddLogicalChild(view);
-                rowOf.AddOrUpdate(view, Tuple.Create(items, item));
+                rowOf.AddOrUpdate(view, items);
                 rows.Add(new Row { Item = item, View = view });
             }
             return rows;
-        }
-
-        static void WalkList(ListView list, string indent, List<Node> nodes)
-        {
-            WalkHeader(list.Header, indent, nodes);
-            var cells = list.TemplatedItems.Cast<Cell>().ToList();
-            for (int i = 0; i < cells.Count; i++)
-            {
-                var cell = cells[i];
-                int index = i;
-                nodes.Add(new Node { Line = indent + "row " + (i + 1), Tap = () => list.NotifyRowTapped(index, cell) });
-                if (cell is ViewCell viewCell && viewCell.View != null)
-                    Walk(viewCell.View, indent + "  ", nodes);
-                else if (cell is TextCell textCell)
-                {
-                    nodes.Add(new Node { Line = indent + "  label " + Quote(textCell.Text ?? ""), Keys = { Clean(textCell.Text) }, Tap = () => list.NotifyRowTapped(index, cell) });
-                    if (!string.IsNullOrEmpty(textCell.Detail))
-                        nodes.Add(new Node { Line = indent + "  label " + Quote(textCell.Detail), Keys = { Clean(textCell.Detail) }, Tap = () => list.NotifyRowTapped(index, cell) });
-                }
-            }
-            WalkHeader(list.Footer, indent, nodes);
         }
 
         static void AddName(Node node, Element element)
@@ -464,17 +417,6 @@ namespace Xamarin.Forms.Platform.Android
                     foreach (var tap in view.GestureRecognizers.OfType<TapGestureRecognizer>().ToList())
                         tap.SendTapped(view);
                     return true;
-                case View view when rowOf.TryGetValue(view, out var row):
-                    var items = row.Item1 as SelectableItemsView;
-                    if (items == null || items.SelectionMode == SelectionMode.None)
-                        return false;
-                    if (items.SelectionMode == SelectionMode.Single)
-                        items.SelectedItem = row.Item2;
-                    else if (items.SelectedItems.Contains(row.Item2))
-                        items.SelectedItems.Remove(row.Item2);
-                    else
-                        items.SelectedItems.Add(row.Item2);
-                    return true;
             }
             return false;
         }
@@ -501,26 +443,21 @@ namespace Xamarin.Forms.Platform.Android
         /// <summary>Types the text into the entry with that name or placeholder ("type Phone number 98765").</summary>
         public static string Type(string nameAndText)
         {
-            var (node, text) = FindByPrefix(nameAndText, (n, rest) => n.Element is InputView);
+            var (node, text) = FindByPrefix(nameAndText, (n, rest) => n.Element is Entry);
             if (node == null)
                 return "no entry for " + Quote(nameAndText);
-            var input = (InputView)node.Element;
-            if (!input.IsEnabled || input.IsReadOnly)
+            var entry = (Entry)node.Element;
+            if (!entry.IsEnabled || entry.IsReadOnly)
                 return "the entry does not take text";
-            input.Focus();
-            switch (input)
-            {
-                case Entry entry: entry.Text = text; break;
-                case Editor editor: editor.Text = text; break;
-                case SearchBar search: search.Text = text; break;
-            }
+            entry.Focus();
+            entry.Text = text;
             return null;
         }
 
         /// <summary>Scrolls the shown lists to their ends, as a finger does: each asks for its remaining items.</summary>
         public static string Scroll()
         {
-            var lists = Touchable().Select(n => n.Element is View view && rowOf.TryGetValue(view, out var row) ? row.Item1 : null)
+            var lists = Touchable().Select(n => n.Element is View view && rowOf.TryGetValue(view, out var list) ? list : null)
                 .Where(list => list != null && !(list is CarouselView)).Distinct().ToList();
             if (lists.Count == 0)
                 return "no list on screen to scroll";
@@ -541,7 +478,7 @@ namespace Xamarin.Forms.Platform.Android
                 return "nothing on screen called " + Quote(text);
             foreach (var element in Ancestors(node.Element))
             {
-                if (element is View row && rowOf.TryGetValue(row, out var of) && of.Item1 is StructuredItemsView list)
+                if (element is View row && rowOf.TryGetValue(row, out var of) && of is StructuredItemsView list)
                 {
                     var above = realized.GetOrCreateValue(list).TakeWhile(r => r.View != row).Select(r => r.View).Append(list.Header as View);
                     list.SendScrolled(new ItemsViewScrolledEventArgs { VerticalOffset = Middle(list, above.Sum(Height), row) });
@@ -632,9 +569,8 @@ namespace Xamarin.Forms.Platform.Android
         static string Rest(string line, string key) => line.Length > key.Length ? line.Substring(key.Length + 1) : "";
 
         /// <summary>
-        /// The hardware back button inside the app: an open dialog is dismissed, then the top popup takes it, then
-        /// the top modal page (popped unless it handles back), then the main page (a navigation stack pops).
-        /// False: nothing took it, and the activity finishes.
+        /// The hardware back button inside the app: an open dialog is dismissed, then the top popup takes it, then the
+        /// main page (a navigation stack pops). False: nothing took it, and the activity finishes.
         /// </summary>
         internal static bool BackPressed()
         {
@@ -652,16 +588,7 @@ namespace Xamarin.Forms.Platform.Android
             }
             if (PopupNavigation.Instance.HandleBackButton())
                 return true;
-            if (application == null)
-                return false;
-            var modal = application.NavigationProxy.ModalStack.LastOrDefault();
-            if (modal != null)
-            {
-                if (!modal.SendBackButtonPressed())
-                    application.MainPage.Navigation.PopModalAsync();
-                return true;
-            }
-            return application.MainPage?.SendBackButtonPressed() == true;
+            return application?.MainPage?.SendBackButtonPressed() == true;
         }
     }
 }
