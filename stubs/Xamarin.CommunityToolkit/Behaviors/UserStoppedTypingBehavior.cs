@@ -1,6 +1,5 @@
 // Stands in for Xamarin.CommunityToolkit's UserStoppedTypingBehavior: each change of the text restarts
-// a timer of StoppedTypingTimeThreshold ms; when it runs out, Command runs with CommandParameter (or
-// the text), provided the text has at least MinimumLengthThreshold characters.
+// a timer of StoppedTypingTimeThreshold ms; when it runs out, Command runs with the text.
 using System;
 using System.ComponentModel;
 using System.Windows.Input;
@@ -13,14 +12,8 @@ namespace Xamarin.CommunityToolkit.Behaviors
         public static readonly BindableProperty CommandProperty =
             BindableProperty.Create(nameof(Command), typeof(ICommand), typeof(UserStoppedTypingBehavior), null);
 
-        public static readonly BindableProperty CommandParameterProperty =
-            BindableProperty.Create(nameof(CommandParameter), typeof(object), typeof(UserStoppedTypingBehavior), null);
-
         public static readonly BindableProperty StoppedTypingTimeThresholdProperty =
             BindableProperty.Create(nameof(StoppedTypingTimeThreshold), typeof(int), typeof(UserStoppedTypingBehavior), 1000);
-
-        public static readonly BindableProperty MinimumLengthThresholdProperty =
-            BindableProperty.Create(nameof(MinimumLengthThreshold), typeof(int), typeof(UserStoppedTypingBehavior), 0);
 
         public static readonly BindableProperty ShouldDismissKeyboardAutomaticallyProperty =
             BindableProperty.Create(nameof(ShouldDismissKeyboardAutomatically), typeof(bool), typeof(UserStoppedTypingBehavior), false);
@@ -33,22 +26,10 @@ namespace Xamarin.CommunityToolkit.Behaviors
             set => SetValue(CommandProperty, value);
         }
 
-        public object CommandParameter
-        {
-            get => GetValue(CommandParameterProperty);
-            set => SetValue(CommandParameterProperty, value);
-        }
-
         public int StoppedTypingTimeThreshold
         {
             get => (int)GetValue(StoppedTypingTimeThresholdProperty);
             set => SetValue(StoppedTypingTimeThresholdProperty, value);
-        }
-
-        public int MinimumLengthThreshold
-        {
-            get => (int)GetValue(MinimumLengthThresholdProperty);
-            set => SetValue(MinimumLengthThresholdProperty, value);
         }
 
         public bool ShouldDismissKeyboardAutomatically
@@ -89,14 +70,10 @@ namespace Xamarin.CommunityToolkit.Behaviors
             var view = View;
             if (view == null)
                 return;
-            var text = view.Text;
-            if ((text?.Length ?? 0) < MinimumLengthThreshold)
-                return;
             if (ShouldDismissKeyboardAutomatically)
                 view.Unfocus();
-            var parameter = CommandParameter ?? text;
-            if (Command != null && Command.CanExecute(parameter))
-                Command.Execute(parameter);
+            if (Command != null && Command.CanExecute(view.Text))
+                Command.Execute(view.Text);
         }
     }
 }

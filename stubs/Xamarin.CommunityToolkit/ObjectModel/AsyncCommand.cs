@@ -9,27 +9,18 @@ namespace Xamarin.CommunityToolkit.ObjectModel
     public class AsyncCommand : ICommand
     {
         readonly Func<Task> execute;
-        readonly Func<object, bool> canExecute;
-        readonly Action<Exception> onException;
         readonly bool allowsMultipleExecutions;
         int executionCount;
 
-        public AsyncCommand(Func<Task> execute, Func<object, bool> canExecute = null, Action<Exception> onException = null, bool allowsMultipleExecutions = true)
+        public AsyncCommand(Func<Task> execute, bool allowsMultipleExecutions = true)
         {
             this.execute = execute ?? throw new ArgumentNullException(nameof(execute));
-            this.canExecute = canExecute;
-            this.onException = onException;
             this.allowsMultipleExecutions = allowsMultipleExecutions;
         }
 
         public event EventHandler CanExecuteChanged;
 
-        public bool CanExecute(object parameter)
-        {
-            if (!allowsMultipleExecutions && executionCount > 0)
-                return false;
-            return canExecute?.Invoke(parameter) ?? true;
-        }
+        public bool CanExecute(object parameter) => allowsMultipleExecutions || executionCount == 0;
 
         public async void Execute(object parameter)
         {
@@ -39,10 +30,6 @@ namespace Xamarin.CommunityToolkit.ObjectModel
             try
             {
                 await execute();
-            }
-            catch (Exception ex) when (onException != null)
-            {
-                onException(ex);
             }
             finally
             {

@@ -9,15 +9,12 @@ namespace Xamarin.CommunityToolkit.UI.Views
 {
     public enum TabStripPlacement
     {
-        Top,
-        Bottom
+        Top
     }
 
     public class TabSelectionChangedEventArgs : EventArgs
     {
-        public int NewPosition { get; set; }
-
-        public int OldPosition { get; set; }
+        public int NewPosition { get; }
     }
 
     [ContentProperty(nameof(TabItems))]
@@ -25,11 +22,10 @@ namespace Xamarin.CommunityToolkit.UI.Views
     {
         public static readonly BindableProperty SelectedIndexProperty =
             BindableProperty.Create(nameof(SelectedIndex), typeof(int), typeof(TabView), 0, BindingMode.TwoWay,
-                propertyChanged: (b, o, n) => ((TabView)b).OnSelectedIndexChanged((int)o, (int)n));
+                propertyChanged: (b, o, n) => ((TabView)b).ShowSelected());
 
         public static readonly BindableProperty TabStripPlacementProperty =
-            BindableProperty.Create(nameof(TabStripPlacement), typeof(TabStripPlacement), typeof(TabView), TabStripPlacement.Top,
-                propertyChanged: (b, o, n) => ((TabView)b).Arrange());
+            BindableProperty.Create(nameof(TabStripPlacement), typeof(TabStripPlacement), typeof(TabView), TabStripPlacement.Top);
 
         public static readonly BindableProperty TabStripBackgroundColorProperty =
             BindableProperty.Create(nameof(TabStripBackgroundColor), typeof(Color), typeof(TabView), Color.Default,
@@ -58,11 +54,10 @@ namespace Xamarin.CommunityToolkit.UI.Views
         public TabView()
         {
             TabItems.CollectionChanged += OnTabItemsChanged;
-            Arrange();
+            root.Children.Add(strip);
+            root.Children.Add(body);
             Content = root;
         }
-
-        public event EventHandler<TabSelectionChangedEventArgs> SelectionChanged;
 
         public ObservableCollection<TabViewItem> TabItems { get; } = new ObservableCollection<TabViewItem>();
 
@@ -114,21 +109,6 @@ namespace Xamarin.CommunityToolkit.UI.Views
             set => SetValue(IsSwipeEnabledProperty, value);
         }
 
-        void Arrange()
-        {
-            root.Children.Clear();
-            if (TabStripPlacement == TabStripPlacement.Bottom)
-            {
-                root.Children.Add(body);
-                root.Children.Add(strip);
-            }
-            else
-            {
-                root.Children.Add(strip);
-                root.Children.Add(body);
-            }
-        }
-
         void OnTabItemsChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
             strip.Children.Clear();
@@ -143,12 +123,6 @@ namespace Xamarin.CommunityToolkit.UI.Views
                 body.Children.Add(item);
             }
             ShowSelected();
-        }
-
-        void OnSelectedIndexChanged(int oldIndex, int newIndex)
-        {
-            ShowSelected();
-            SelectionChanged?.Invoke(this, new TabSelectionChangedEventArgs { OldPosition = oldIndex, NewPosition = newIndex });
         }
 
         void ShowSelected()
