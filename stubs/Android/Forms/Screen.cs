@@ -34,7 +34,7 @@ namespace Xamarin.Forms.Platform.Android
         }
 
         static readonly ConditionalWeakTable<ItemsView, List<Row>> realized = new ConditionalWeakTable<ItemsView, List<Row>>();
-        static readonly ConditionalWeakTable<View, Tuple<ItemsView, object>> rowOf = new ConditionalWeakTable<View, Tuple<ItemsView, object>>();
+        static readonly ConditionalWeakTable<View, ItemsView> rowOf = new ConditionalWeakTable<View, ItemsView>();
         static List<Page> shown = new List<Page>();
         static Application application;
         static string lastPrinted;
@@ -86,19 +86,17 @@ namespace Xamarin.Forms.Platform.Android
             Console.WriteLine(text);
         }
 
-        // The pages on screen, outermost first: the top modal page or the main page, and the current page of each
-        // container down to the one shown.
+        // The pages on screen, outermost first: the main page, and the current page of each container down to the one
+        // shown.
         static void UpdateAppearing()
         {
             var chain = new List<Page>();
-            var page = application.NavigationProxy.ModalStack.LastOrDefault() ?? application.MainPage;
+            var page = application.MainPage;
             while (page != null)
             {
                 chain.Add(page);
                 page = page is NavigationPage navigation ? navigation.CurrentPage
                     : page is Shell shell ? ShellPage(shell)
-                    : page is TabbedPage tabbed ? tabbed.CurrentPage
-                    : page is FlyoutPage flyout ? flyout.Detail
                     : null;
             }
             var gone = shown.Where(p => !chain.Contains(p)).Reverse().ToList();
@@ -147,8 +145,6 @@ namespace Xamarin.Forms.Platform.Android
             {
                 nodes.Add(new Node { Line = "== " + page.GetType().Name + (string.IsNullOrEmpty(page.Title) ? "" : " " + Quote(page.Title)) + " ==" });
                 var tabs = AddTabs(nodes);
-                foreach (var item in page.ToolbarItems)
-                    nodes.Add(new Node { Line = "toolbar " + Quote(item.Text), Keys = { Clean(item.Text) }, Tap = () => ((IMenuItemController)item).Activate() });
                 Walk(page, "", nodes);
                 // The tab bar is printed first but found last, so a page's own "Home" button comes before the Home tab.
                 nodes.AddRange(tabs);
@@ -183,15 +179,6 @@ namespace Xamarin.Forms.Platform.Android
                         var s = section;
                         line.Append(s == shell.CurrentItem.CurrentItem ? " [" + Clean(s.Title) + "]" : " " + Clean(s.Title));
                         tabs.Add(new Node { Keys = { Clean(s.Title) }, Tap = () => ((IShellItemController)shell.CurrentItem).ProposeSection(s) });
-                    }
-                }
-                else if (page is TabbedPage tabbed)
-                {
-                    foreach (var child in tabbed.Children)
-                    {
-                        var c = child;
-                        line.Append(c == tabbed.CurrentPage ? " [" + Clean(c.Title) + "]" : " " + Clean(c.Title));
-                        tabs.Add(new Node { Keys = { Clean(c.Title) }, Tap = () => tabbed.CurrentPage = c });
                     }
                 }
             }
@@ -238,20 +225,12 @@ namespace Xamarin.Forms.Platform.Android
                     if (name != null)
                         Add(nodes, node, indent + "image " + name, name);
                     return;
-                case InputView input:
-                    var placeholder = (input as Entry)?.Placeholder ?? (input as Editor)?.Placeholder ?? (input as SearchBar)?.Placeholder ?? "";
-                    var typed = (input as Entry)?.Text ?? (input as Editor)?.Text ?? (input as SearchBar)?.Text ?? "";
-                    if ((input as Entry)?.IsPassword == true)
-                        typed = new string('*', typed.Length);
-                    Add(nodes, node, indent + "entry " + Quote(placeholder) + " = " + Quote(typed), Clean(placeholder));
+                case Entry entry:
+                    Add(nodes, node, indent + "entry " + Quote(entry.Placeholder ?? "") + " = " + Quote(entry.Text ?? ""), Clean(entry.Placeholder));
                     return;
                 case Switch toggle:
                     node.Tap = () => toggle.IsToggled = !toggle.IsToggled;
                     Add(nodes, node, indent + "switch " + (toggle.IsToggled ? "on" : "off"), "switch");
-                    return;
-                case CheckBox check:
-                    node.Tap = () => check.IsChecked = !check.IsChecked;
-                    Add(nodes, node, indent + "checkbox " + (check.IsChecked ? "on" : "off"));
                     return;
                 case Picker picker:
                     var selected = picker.SelectedIndex >= 0 && picker.SelectedIndex < picker.Items.Count ? picker.Items[picker.SelectedIndex] : "";
@@ -273,9 +252,6 @@ namespace Xamarin.Forms.Platform.Android
                     return;
                 case ItemsView items:
                     WalkItems(items, indent, nodes);
-                    return;
-                case ListView list:
-                    WalkList(list, indent, nodes);
                     return;
                 case Page page when !(page is ContentPage):
                     return;
@@ -334,36 +310,13 @@ namespace Xamarin.Forms.Platform.Android
             for (int i = keep; i < source.Count; i++)
             {
                 var item = source[i];
-                var template = items.ItemTemplate is DataTemplateSelector selector ? selector.SelectTemplate(item, items) : items.ItemTemplate;
-                var content = template?.CreateContent();
-                var view = content as View ?? (content as ViewCell)?.View ?? new Label { Text = item?.ToString() };
+                var view = items.ItemTemplate?.CreateContent() as View ?? new Label { Text = item?.ToString() };
                 view.BindingContext = item;
                 items.AddLogicalChild(view);
-                rowOf.AddOrUpdate(view, Tuple.Create(items, item));
+                rowOf.AddOrUpdate(view, items);
                 rows.Add(new Row { Item = item, View = view });
             }
             return rows;
-        }
-
-        static void WalkList(ListView list, string indent, List<Node> nodes)
-        {
-            WalkHeader(list.Header, indent, nodes);
-            var cells = list.TemplatedItems.Cast<Cell>().ToList();
-            for (int i = 0; i < cells.Count; i++)
-            {
-                var cell = cells[i];
-                int index = i;
-                nodes.Add(new Node { Line = indent + "row " + (i + 1), Tap = () => list.NotifyRowTapped(index, cell) });
-                if (cell is ViewCell viewCell && viewCell.View != null)
-                    Walk(viewCell.View, indent + "  ", nodes);
-                else if (cell is TextCell textCell)
-                {
-                    nodes.Add(new Node { Line = indent + "  label " + Quote(textCell.Text ?? ""), Keys = { Clean(textCell.Text) }, Tap = () => list.NotifyRowTapped(index, cell) });
-                    if (!string.IsNullOrEmpty(textCell.Detail))
-                        nodes.Add(new Node { Line = indent + "  label " + Quote(textCell.Detail), Keys = { Clean(textCell.Detail) }, Tap = () => list.NotifyRowTapped(index, cell) });
-                }
-            }
-            WalkHeader(list.Footer, indent, nodes);
         }
 
         static void AddName(Node node, Element element)
@@ -464,17 +417,6 @@ namespace Xamarin.Forms.Platform.Android
                     foreach (var tap in view.GestureRecognizers.OfType<TapGestureRecognizer>().ToList())
                         tap.SendTapped(view);
                     return true;
-                case View view when rowOf.TryGetValue(view, out var row):
-                    var items = row.Item1 as SelectableItemsView;
-                    if (items == null || items.SelectionMode == SelectionMode.None)
-                        return false;
-                    if (items.SelectionMode == SelectionMode.Single)
-                        items.SelectedItem = row.Item2;
-                    else if (items.SelectedItems.Contains(row.Item2))
-                        items.SelectedItems.Remove(row.Item2);
-                    else
-                        items.SelectedItems.Add(row.Item2);
-                    return true;
             }
             return false;
         }
@@ -501,33 +443,69 @@ namespace Xamarin.Forms.Platform.Android
         /// <summary>Types the text into the entry with that name or placeholder ("type Phone number 98765").</summary>
         public static string Type(string nameAndText)
         {
-            var (node, text) = FindByPrefix(nameAndText, n => n.Element is InputView);
+            var (node, text) = FindByPrefix(nameAndText, (n, rest) => n.Element is Entry);
             if (node == null)
                 return "no entry for " + Quote(nameAndText);
-            var input = (InputView)node.Element;
-            if (!input.IsEnabled || input.IsReadOnly)
+            var entry = (Entry)node.Element;
+            if (!entry.IsEnabled || entry.IsReadOnly)
                 return "the entry does not take text";
-            input.Focus();
-            switch (input)
-            {
-                case Entry entry: entry.Text = text; break;
-                case Editor editor: editor.Text = text; break;
-                case SearchBar search: search.Text = text; break;
-            }
+            entry.Focus();
+            entry.Text = text;
             return null;
         }
 
-        /// <summary>Picks the item in the picker with that name or title ("pick Country India").</summary>
         /// <summary>Scrolls the shown lists to their ends, as a finger does: each asks for its remaining items.</summary>
         public static string Scroll()
         {
-            var lists = Touchable().Select(n => n.Element is View view && rowOf.TryGetValue(view, out var row) ? row.Item1 : null)
+            var lists = Touchable().Select(n => n.Element is View view && rowOf.TryGetValue(view, out var list) ? list : null)
                 .Where(list => list != null && !(list is CarouselView)).Distinct().ToList();
             if (lists.Count == 0)
                 return "no list on screen to scroll";
             foreach (var list in lists)
                 list.SendRemainingItemsThresholdReached();
             return null;
+        }
+
+        /// <summary>
+        /// Swipes the list or scroll view holding the shown item with that text until the item sits in its middle, as a
+        /// finger turns a wheel: the view scrolls there and raises its Scrolled with that offset. Heights are the
+        /// views' requested ones; the view's own is its fixed grid row's.
+        /// </summary>
+        public static string ScrollTo(string text)
+        {
+            var node = Find(text, n => n.Element != null);
+            if (node == null)
+                return "nothing on screen called " + Quote(text);
+            foreach (var element in Ancestors(node.Element))
+            {
+                if (element is View row && rowOf.TryGetValue(row, out var of) && of is StructuredItemsView list)
+                {
+                    var above = realized.GetOrCreateValue(list).TakeWhile(r => r.View != row).Select(r => r.View).Append(list.Header as View);
+                    list.SendScrolled(new ItemsViewScrolledEventArgs { VerticalOffset = Middle(list, above.Sum(Height), row) });
+                    return null;
+                }
+                if (element.Parent is ScrollView scroll)
+                {
+                    double top = 0;
+                    for (var e = node.Element; e != element; e = e.Parent)
+                        if (e.Parent is StackLayout stack)
+                            top += stack.Children.TakeWhile(c => c != e).Sum(c => Height(c) + stack.Spacing);
+                    ((IScrollViewController)scroll).SetScrolledPosition(scroll.ScrollX, Middle(scroll, top, (View)node.Element));
+                    return null;
+                }
+            }
+            return Quote(text) + " is not in a list or scroll view";
+        }
+
+        // The offset at which an item this far down the view's content sits in the view's middle.
+        static double Middle(View view, double top, View item) => Math.Max(0, top + Height(item) / 2 - Height(view) / 2);
+
+        // A view's requested height, or that of the fixed grid row it fills.
+        static double Height(View view)
+        {
+            if (view?.Parent is Grid grid && view.HeightRequest < 0)
+                return grid.RowDefinitions.ElementAtOrDefault(Grid.GetRow(view))?.Height.Value ?? 0;
+            return Math.Max(0, view?.HeightRequest ?? 0);
         }
 
         /// <summary>Pulls the shown content down, as a finger does: a RefreshView around it refreshes.</summary>
@@ -546,43 +524,53 @@ namespace Xamarin.Forms.Platform.Android
                 yield return element;
         }
 
+        /// <summary>Picks the item in the picker with that name or title ("pick Country India").</summary>
         public static string Pick(string nameAndItem)
         {
-            var (node, item) = FindByPrefix(nameAndItem, n => n.Element is Picker);
+            // Pickers may share a title (each survey question's "Choose an option"): the first with the item takes it.
+            var (node, item) = FindByPrefix(nameAndItem, (n, rest) => n.Element is Picker p && IndexOf(p, rest) >= 0);
+            if (node == null)
+                (node, item) = FindByPrefix(nameAndItem, (n, rest) => n.Element is Picker);
             if (node == null)
                 return "no picker for " + Quote(nameAndItem);
             var picker = (Picker)node.Element;
             if (!picker.IsEnabled)
                 return "the picker is disabled";
-            int index = picker.Items.IndexOf(item);
-            if (index < 0)
-                index = picker.Items.ToList().FindIndex(i => string.Equals(Clean(i), item, StringComparison.OrdinalIgnoreCase));
+            int index = IndexOf(picker, item);
             if (index < 0)
                 return "the picker has no item " + Quote(item);
             picker.SelectedIndex = index;
             return null;
         }
 
-        static (Node, string) FindByPrefix(string line, Func<Node, bool> filter)
+        static int IndexOf(Picker picker, string item)
         {
-            var nodes = Touchable().Where(filter).ToList();
+            int index = picker.Items.IndexOf(item);
+            return index >= 0 ? index : picker.Items.ToList().FindIndex(i => string.Equals(Clean(i), item, StringComparison.OrdinalIgnoreCase));
+        }
+
+        // The element whose name starts the line, and the rest of the line; the filter sees both.
+        static (Node, string) FindByPrefix(string line, Func<Node, string, bool> filter)
+        {
+            var nodes = Touchable();
             foreach (var ignoreCase in new[] { false, true })
             {
                 var comparison = ignoreCase ? StringComparison.OrdinalIgnoreCase : StringComparison.Ordinal;
                 var best = nodes.SelectMany(n => n.Keys.Select(k => (Node: n, Key: k)))
-                    .Where(p => line.StartsWith(p.Key + " ", comparison) || string.Equals(line, p.Key, comparison))
+                    .Where(p => (line.StartsWith(p.Key + " ", comparison) || string.Equals(line, p.Key, comparison)) && filter(p.Node, Rest(line, p.Key)))
                     .OrderByDescending(p => p.Key.Length)
                     .FirstOrDefault();
                 if (best.Node != null)
-                    return (best.Node, line.Length > best.Key.Length ? line.Substring(best.Key.Length + 1) : "");
+                    return (best.Node, Rest(line, best.Key));
             }
             return (null, null);
         }
 
+        static string Rest(string line, string key) => line.Length > key.Length ? line.Substring(key.Length + 1) : "";
+
         /// <summary>
-        /// The hardware back button inside the app: an open dialog is dismissed, then the top popup takes it, then
-        /// the top modal page (popped unless it handles back), then the main page (a navigation stack pops).
-        /// False: nothing took it, and the activity finishes.
+        /// The hardware back button inside the app: an open dialog is dismissed, then the top popup takes it, then the
+        /// main page (a navigation stack pops). False: nothing took it, and the activity finishes.
         /// </summary>
         internal static bool BackPressed()
         {
@@ -600,16 +588,7 @@ namespace Xamarin.Forms.Platform.Android
             }
             if (PopupNavigation.Instance.HandleBackButton())
                 return true;
-            if (application == null)
-                return false;
-            var modal = application.NavigationProxy.ModalStack.LastOrDefault();
-            if (modal != null)
-            {
-                if (!modal.SendBackButtonPressed())
-                    application.MainPage.Navigation.PopModalAsync();
-                return true;
-            }
-            return application.MainPage?.SendBackButtonPressed() == true;
+            return application?.MainPage?.SendBackButtonPressed() == true;
         }
     }
 }
