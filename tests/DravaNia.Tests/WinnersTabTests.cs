@@ -12,7 +12,8 @@ namespace DravaNia.Tests
             var screen = phone.Do("tap Winners").See("label \"Meera Iyer\"");
             Assert.Contains("label \"2025-01-14\"", screen);
             Assert.DoesNotContain("Dev Patel", screen);
-            phone.Do("scroll").See("label \"Dev Patel\"");
+            screen = phone.Do("scroll").See("label \"Dev Patel\"");
+            Assert.DoesNotContain("row 3", screen.Substring(screen.LastIndexOf("== DailyDrawResultsPage")));
             phone.Do("pick Select 2025-01-13").See("label \"Ravi Kumar\"");
             phone.Do("tap Weekly").See("label \"Asha Rao\"");
             phone.Do("tap Monthly").See("label \"Nisha Verma\"");

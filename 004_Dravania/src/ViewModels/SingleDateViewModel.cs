@@ -62,7 +62,6 @@ namespace DravaNia.ViewModels
             Winners = new ObservableCollection<Winner>();
             Friends = new ObservableCollection<Winner>();
             Dates = new ObservableCollection<string>();
-            GetDates();
             // An empty date makes Refresh skip loading until GetDates picks a real date.
             SelectedDate = "";
             IsEnabled = true;
