@@ -113,23 +113,26 @@ namespace DravaNia.Tests
             }
         }
 
-        // The XP quiz takes the slot's place of the ad: its questions enter the slot, the points go to the result
-        // page, and the next XP slot opens at once (no countdown is shown for it).
+        // The XP quiz takes the slot's place of the ad: its questions enter the slot, each is answered before the next,
+        // the points go to the result page, and the next XP slot opens at once (no countdown is shown for it).
         [Fact]
         public void XpSlotPlaysTheQuizAndShowsItsPoints()
         {
-            using var phone = new Phone("--Settings:QuestionsPerQuiz=1");
+            using var phone = new Phone("--Settings:QuestionsPerQuiz=2");
             OnLuckyDraw(phone.SignedIn());
             phone.Do("tap XP Challenge").See("label \"Book Now\"");
-            var screen = phone.Do("tap Slot 1").See("label \"1/1\"");
+            var screen = phone.Do("tap Slot 1").See("button \"Next Question\"");
+            phone.Do("tap " + RightAnswer(screen)).See("[log] sound: correctanswerfinal.wav");
+            screen = phone.Do("tap Next Question").See("button \"Finish\"");
+            phone.Do("tap Finish").See("! \"Finish\" is disabled", 5);
             phone.Do("tap " + RightAnswer(screen)).See("[log] sound: correctanswerfinal.wav");
             phone.Do("tap Finish").See("== ExperiencePointsQuizResultPage");
             screen = phone.See("label \"your score\"");
-            Assert.Matches("label \"your score\"\\s+label \"10\"", screen);
+            Assert.Matches("label \"your score\"\\s+label \"20\"", screen);
             phone.Do("tap Back").See("label \"Your entry is confirmed\"");
             screen = phone.Do("back").See("== DailyDrawPage");
             Assert.Matches("row 1\\s+label \"Slot 1\"\\s+image tick.png", screen);
-            phone.Do("tap Slot 2").See("label \"1/1\"");
+            phone.Do("tap Slot 2").See("label \"1/2\"");
         }
 
         static string RightAnswer(string screen)

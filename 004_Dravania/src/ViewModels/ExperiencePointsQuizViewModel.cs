@@ -158,7 +158,7 @@ namespace DravaNia.ViewModels
 
             // Started without awaiting; the timer starts when the questions have arrived.
             GetQuestions();
-            NextQuestion = new AsyncCommand(() => GoToNextQuestion(), allowsMultipleExecutions: false);
+            NextQuestion = new AsyncCommand(() => GoToNextQuestion(), allowsMultipleExecutions: true);
             CheckAnswerCommand = new Command((parameter) =>
             {
                 CheckAnswer(parameter);
