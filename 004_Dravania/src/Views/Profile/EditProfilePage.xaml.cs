@@ -54,15 +54,6 @@ namespace DravaNia.Views.Profile
             }
 
         }
-        private void GenderPicker_SelectedIndexChanged(object sender, EventArgs e)
-        {
-            var genderStringdata = (sender as Picker).SelectedItem;
-            // Nothing picked leaves the "Select" placeholder, which Submit refuses.
-            if (genderStringdata != null)
-            {
-                (BindingContext as EditProfileViewModel).SelectedGender = (string)genderStringdata;
-            }
-        }
       
     }
 }
