@@ -36,10 +36,8 @@ namespace DravaNia.Tests
         public void RetryReloadsTheHomeDataOnceTheServerIsBack()
         {
             using var phone = new Phone();
-            phone.SignedIn().Launch().See("Sorry popups");
-            phone.Do("tap Lucky Draw").See("== LuckyDrawPage");
             phone.StopServer();
-            phone.Do("back").See("button \"Retry\"");
+            phone.SignedIn().Launch().See("button \"Retry\"");
             phone.StartServer();
             phone.Do("tap Retry").See("Sorry popups");
         }

@@ -64,7 +64,15 @@ namespace DravaNia.Helpers
             {
                 request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", bearer);
             }
-            return await client.SendAsync(request);
+            try
+            {
+                return await client.SendAsync(request);
+            }
+            catch (HttpRequestException)
+            {
+                // No server to reach: the caller handles it as the non-OK answer it checks for.
+                return new HttpResponseMessage(System.Net.HttpStatusCode.ServiceUnavailable);
+            }
         }
     }
 }
