@@ -121,10 +121,7 @@ namespace DravaNia.Views.Profile
                 VerticalOptions = LayoutOptions.End
             };
             nameLabel.SetBinding(Label.TextProperty, "profileService.User.Name");
-            // Tapping the name opens the profile editor.
-            var nameTap = new TapGestureRecognizer { NumberOfTapsRequired = 1 };
-            nameTap.Tapped += TapGestureRecognizer_Tapped;
-            nameLabel.GestureRecognizers.Add(nameTap);
+            nameLabel.GestureRecognizers.Add(CreateTapGesture("RankDetailsPopUpCommand"));
 
             var summaryLayout = new StackLayout { Spacing = 0 };
             summaryLayout.Children.Add(CreateSummaryLabel("Rank : ", "profileService.User.RankTitle"));
