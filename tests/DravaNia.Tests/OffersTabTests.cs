@@ -29,6 +29,7 @@ namespace DravaNia.Tests
             var screen = phone.Do("back").See("label \"Pin:\"");
             Assert.Matches("label \"SHOP\\d+\"", screen);
             phone.Do("back").See("label \"300\"");
+            Assert.DoesNotContain("Claim Now", phone.Do("tap Shopping voucher").See("label \"Validity\""));
             phone.Do("tap Profile").See("== ProfileDetailPage");
             phone.Do("tap Rewards").See("label \"Shopping voucher\"");
         }

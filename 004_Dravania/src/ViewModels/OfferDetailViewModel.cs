@@ -47,6 +47,8 @@ namespace DravaNia.ViewModels
                 {
                     // The reply is the claimed offer with its coupon code and pin.
                     var claimed = await response.Content.ReadAsAsync<Offer>();
+                    // The offers list's offer opens as claimed from now on.
+                    OfferData.ClaimStatus = true;
                     await profileService.GetProfileData();
                     // This page gives way to the reward's page, which shows the coupon and pin.
                     await NavigationHelper.PopAsync();
