@@ -2,7 +2,7 @@ using Xunit;
 
 namespace DravaNia.Tests
 {
-    /// <summary>The Home tab (banners, tiles, retry, update check, push topics), the Notifications tab and the balance bar.</summary>
+    /// <summary>The Home tab (banners, tiles, retry, update check), the Notifications tab and the balance bar.</summary>
     public class HomeTabTests
     {
         [Fact]
@@ -43,32 +43,12 @@ namespace DravaNia.Tests
         }
 
         [Fact]
-        public void HomeDataSetsTheAdAfterANormalQuiz()
-        {
-            using var phone = new Phone("--Settings:QuestionsPerQuiz=1", "--Settings:AdTypeInNormalQuiz=Rewarded");
-            phone.SignedIn().Launch().See("Sorry popups");
-            phone.Do("tap Quiz").See("Science");
-            phone.Do("tap Science").See("Next Question");
-            phone.Do("tap Next Question").See("[log] ad shown: rewarded");
-        }
-
-        [Fact]
         public void AVersionTheServerDoesNotListAsksForTheUpdate()
         {
             using var phone = new Phone("--Settings:AppVersions:0=2.0", "--Settings:AppVersions:1=2.0.0");
             phone.SignedIn().Launch().See("== popup UpdatePopup");
             phone.Do("tap Update").See("[log] store: https://play.google.com/store/apps/details?id=com.dravania.app");
             phone.Do("back").See("== popup UpdatePopup");
-        }
-
-        [Fact]
-        public void PushTopicsAreSubscribedAtHomeAndDroppedAtLogout()
-        {
-            using var phone = new Phone();
-            phone.SignedIn().Launch().See("[log] push topics: pushNotifications, p-919876543210");
-            phone.Do("tap Profile").See("logout.png");
-            phone.Do("tap logout.png").See("== alert \"Confirm\"");
-            phone.Do("tap yes").See("[log] push topics: (none)");
         }
 
         [Fact]

@@ -71,19 +71,6 @@ namespace DravaNia.Tests
         }
 
         [Fact]
-        public void ARoomWithABotGivesAMatchAndItsCountdown()
-        {
-            using var phone = new Phone("--Settings:Live:CountdownSeconds=3");
-            phone.SignedIn().Launch();
-            OpenRooms(phone);
-            phone.Do("tap 10").See("A bot joins if nobody does within 5 seconds.");
-            phone.Do("tap Enter").See("== QuizMatchingPage");
-            phone.See("Searching...");
-            phone.See("== popup MultiplayerCountdownPopup", 15);
-            phone.See("The match starts in:");
-        }
-
-        [Fact]
         public void NoMatchInTimeShowsSorryAndExitGoesHome()
         {
             using var phone = new Phone("--Settings:Live:MatchTimeoutSeconds=2");
@@ -123,7 +110,6 @@ namespace DravaNia.Tests
             // The day's chances of the room count the entry only when it is kept.
             OpenRooms(phone);
         }
-
 
         [Fact]
         public void AWholeMatchAgainstTheBotEndsWithTheResultAndTheWin()

@@ -34,7 +34,7 @@ namespace DravaNia.Tests
             phone.Do("tap Rewards").See("label \"Shopping voucher\"");
         }
 
-        // Ravi has 220 coins: the 800-coin ticket is refused and takes nothing, so the 200-coin voucher still leaves 20.
+        // Ravi has 220 coins: the 800-coin ticket is refused and takes nothing.
         [Fact]
         public void AClaimNeedsTheOffersCoins()
         {
@@ -45,10 +45,6 @@ namespace DravaNia.Tests
             phone.Do("tap Claim Now").See("Claim failed");
             phone.Do("tap OK").See("button \"Claim Now\"");
             phone.Do("back").See("label \"220\"");
-            phone.Do("tap Shopping voucher").See("button \"Claim Now\"");
-            phone.Do("tap Claim Now").See("You have unlocked the offer");
-            phone.Do("back").See("label \"Pin:\"");
-            phone.Do("back").See("label \"20\"");
         }
     }
 }

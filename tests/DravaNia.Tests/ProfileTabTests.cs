@@ -101,6 +101,7 @@ namespace DravaNia.Tests
         public void LogoutSignsOutAndTheNextStartShowsTheWelcomeCarousel()
         {
             using var phone = OnProfileTab(new Phone());
+            Assert.Contains("[log] push topics: pushNotifications, p-919876543210", phone.Screen);
             phone.Do("tap logout.png").See("Only 4 logouts are available in a day.");
             phone.Do("tap yes").See("== EmailSigninPage");
             Assert.Contains("[log] push topics: (none)", phone.Screen);

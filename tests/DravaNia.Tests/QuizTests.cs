@@ -68,7 +68,7 @@ namespace DravaNia.Tests
             phone.Do("pick CountryPicker International").See("label \"World Geography\"");
             var opened = phone.Do("tap World Geography").See("label \"Que.\"");
             Assert.Contains("[log] ad shown: interstitial", opened.Substring(0, opened.IndexOf("== QuizPage")));
-            Assert.Contains("[log] ad shown: banner", phone.See("[log] ad shown: banner"));
+            phone.See("[log] ad shown: banner");
         }
 
         [Fact]

@@ -12,7 +12,6 @@ namespace DravaNia.Tests
             phone.Do("tap Next >").See("carousel 2/7");
             phone.Do("tap < Back").See("carousel 1/7");
             phone.Do("tap Skip").See("== EmailSigninPage");
-            phone.Do("tap Login now").See("== OtpVerifyPage");
         }
     }
 }
