@@ -1,6 +1,4 @@
-using System.IO;
 using System.Linq;
-using System.Text.Json;
 using Xunit;
 
 namespace DravaNia.Tests
@@ -56,18 +54,9 @@ namespace DravaNia.Tests
         static string Option(string shown, bool right)
         {
             string text = shown.Split('\n').Last(l => l.Contains("Recieved Question:")).Split("Recieved Question:")[1].Trim();
-            var seed = JsonDocument.Parse(File.ReadAllText(Path.Combine(Root(), "stubs", "Server", "seed.json")));
-            var question = seed.RootElement.GetProperty("Questions").EnumerateArray().First(q => q.GetProperty("Question").GetString() == text);
+            var question = Phone.SeededQuestions.First(q => q.GetProperty("Question").GetString() == text);
             string answer = question.GetProperty("Answer").GetString();
             return right ? answer : question.GetProperty("Options").EnumerateArray().Select(o => o.GetString()).First(o => o != answer);
-        }
-
-        static string Root()
-        {
-            var dir = new DirectoryInfo(System.AppContext.BaseDirectory);
-            while (!File.Exists(Path.Combine(dir.FullName, "DravaNia.sln")))
-                dir = dir.Parent;
-            return dir.FullName;
         }
 
         [Fact]

@@ -1,6 +1,4 @@
-using System.IO;
 using System.Linq;
-using System.Text.Json;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -138,12 +136,7 @@ namespace DravaNia.Tests
         static string RightAnswer(string screen)
         {
             var question = Regex.Matches(screen, "label \"([^\"]*\\?)\"").Last().Groups[1].Value;
-            var root = new DirectoryInfo(System.AppContext.BaseDirectory);
-            while (!File.Exists(Path.Combine(root.FullName, "DravaNia.sln")))
-                root = root.Parent;
-            using var seed = JsonDocument.Parse(File.ReadAllText(Path.Combine(root.FullName, "stubs", "Server", "seed.json")));
-            return seed.RootElement.GetProperty("Questions").EnumerateArray()
-                .First(q => q.GetProperty("Question").GetString() == question).GetProperty("Answer").GetString();
+            return Phone.SeededQuestions.First(q => q.GetProperty("Question").GetString() == question).GetProperty("Answer").GetString();
         }
     }
 }

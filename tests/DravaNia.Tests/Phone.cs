@@ -1,8 +1,10 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net.Sockets;
 using System.Text;
+using System.Text.Json;
 using System.Threading;
 using Xunit;
 
@@ -15,6 +17,9 @@ namespace DravaNia.Tests
     public sealed class Phone : IDisposable
     {
         static readonly string Root = FindRoot();
+
+        /// <summary>The server stand-in's seeded questions (stubs/Server/seed.json), whose answers the tests tap.</summary>
+        public static readonly JsonElement[] SeededQuestions = ReadSeededQuestions();
         static readonly string Configuration = new DirectoryInfo(AppContext.BaseDirectory).Parent.Name;
 
         readonly StringBuilder output = new StringBuilder();
@@ -143,6 +148,12 @@ namespace DravaNia.Tests
             process.BeginOutputReadLine();
             process.BeginErrorReadLine();
             return process;
+        }
+
+        static JsonElement[] ReadSeededQuestions()
+        {
+            using var seed = JsonDocument.Parse(File.ReadAllText(Path.Combine(Root, "stubs", "Server", "seed.json")));
+            return seed.RootElement.GetProperty("Questions").EnumerateArray().Select(q => q.Clone()).ToArray();
         }
 
         static string FindRoot()

@@ -1,7 +1,4 @@
-using System;
-using System.IO;
 using System.Linq;
-using System.Text.Json;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -15,18 +12,6 @@ namespace DravaNia.Tests
     {
         const string Right = "#FF00D7AD", Wrong = "#FFFB715E";
 
-        /// <summary>The right answer of each seeded question, by its text.</summary>
-        static readonly JsonElement[] Seeded = SeededQuestions();
-
-        static JsonElement[] SeededQuestions()
-        {
-            var dir = new DirectoryInfo(AppContext.BaseDirectory);
-            while (!File.Exists(Path.Combine(dir.FullName, "DravaNia.sln")))
-                dir = dir.Parent;
-            using var seed = JsonDocument.Parse(File.ReadAllText(Path.Combine(dir.FullName, "stubs", "Server", "seed.json")));
-            return seed.RootElement.GetProperty("Questions").EnumerateArray().Select(q => q.Clone()).ToArray();
-        }
-
         /// <summary>Waits for the quiz's question of that number to be ready for an answer; returns its right answer and a wrong option.</summary>
         static (string right, string wrong) Question(Phone phone, int number)
         {
@@ -36,7 +21,7 @@ namespace DravaNia.Tests
                 var shown = ready.Matches(phone.Screen).Select(m => m.Groups[1].Value).Distinct().ToList();
                 if (shown.Count >= number)
                 {
-                    var question = Seeded.First(q => q.GetProperty("Question").GetString() == shown[number - 1]);
+                    var question = Phone.SeededQuestions.First(q => q.GetProperty("Question").GetString() == shown[number - 1]);
                     var right = question.GetProperty("Answer").GetString();
                     return (right, question.GetProperty("Options").EnumerateArray().Select(o => o.GetString()).First(o => o != right));
                 }
