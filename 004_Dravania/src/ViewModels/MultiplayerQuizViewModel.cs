@@ -357,25 +357,18 @@ namespace DravaNia.ViewModels
         /// Cards are used from the lifelines popup; one message per tap, as the hub client may
         /// report a refusal twice.
         /// </summary>
-        private void GameHub_CardNotUsedEvent(object sender, EventArgs e)
-        {
-            Device.BeginInvokeOnMainThread(async () =>
-            {
-                if (lifeLinesPopup == null)
-                    return;
-                await CloseLifeLines();
-                await Application.Current.MainPage.DisplayAlert("Lifeline", "The card could not be used, please try again", "ok");
-            });
-        }
+        private void GameHub_CardNotUsedEvent(object sender, EventArgs e) => CardRefused("The card could not be used, please try again");
 
-        private void GameHub_MaxcardsUsedEvent(object sender, EventArgs e)
+        private void GameHub_MaxcardsUsedEvent(object sender, EventArgs e) => CardRefused("You can't use this card: no uses of it or no more cards left in this match");
+
+        private void CardRefused(string message)
         {
             Device.BeginInvokeOnMainThread(async () =>
             {
                 if (lifeLinesPopup == null)
                     return;
                 await CloseLifeLines();
-                await Application.Current.MainPage.DisplayAlert("Lifeline", "You can't use this card: no uses of it or no more cards left in this match", "ok");
+                await Application.Current.MainPage.DisplayAlert("Lifeline", message, "ok");
             });
         }
 
