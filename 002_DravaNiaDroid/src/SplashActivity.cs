@@ -38,14 +38,20 @@ namespace DravaNia.Droid
         {
             var manufacturer = DeviceInfo.Manufacturer;
             // On these manufacturers the link lookup is skipped entirely and the main screen opens
-            // with no link stored.
+            // with no link stored; a failed lookup opens it with no link too.
             if (manufacturer != "OPPO" && manufacturer != "Microsoft Corporation")
             {
-                var pendingDynamicLinkData = (await FirebaseDynamicLinks.Instance.GetDynamicLink(this.Intent)) as PendingDynamicLinkData;
-                if (pendingDynamicLinkData != null)
+                try
                 {
-                    var deepLink = pendingDynamicLinkData.Link.ToString();
-                    DeepLink = deepLink;
+                    var pendingDynamicLinkData = (await FirebaseDynamicLinks.Instance.GetDynamicLink(this.Intent)) as PendingDynamicLinkData;
+                    if (pendingDynamicLinkData != null)
+                    {
+                        var deepLink = pendingDynamicLinkData.Link.ToString();
+                        DeepLink = deepLink;
+                    }
+                }
+                catch (System.Exception)
+                {
                 }
             }
 

@@ -26,14 +26,14 @@ namespace DravaNia.Droid.UnityFiles
                 return;
             }
 
-            // A missing id is only logged; loading goes ahead with the fixed bannerUnitId, not
-            // AdUnitId.
+            // A missing id is only logged; loading goes ahead with the fixed bannerUnitId in its
+            // place.
             if (string.IsNullOrEmpty(AdUnitId))
             {
                 Console.WriteLine("You must set the adsID before using it");
             }
             listener = new BannerViewListner(crossView);
-            bannerView = new BannerView(this.Context.GetActivity(), bannerUnitId, UnityBannerSize.GetDynamicSize(Context));
+            bannerView = new BannerView(this.Context.GetActivity(), string.IsNullOrEmpty(AdUnitId) ? bannerUnitId : AdUnitId, UnityBannerSize.GetDynamicSize(Context));
             bannerView.SetListener(listener);
             bannerView.Load();
         }
