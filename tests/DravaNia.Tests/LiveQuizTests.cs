@@ -96,6 +96,9 @@ namespace DravaNia.Tests
             phone.Do("tap No").See("Searching...");
             phone.Do("back").See("Do you want to exit?");
             phone.Do("tap Yes").See("== HomePage");
+            // The searching sound, due some seconds after the page opened, stays off once it is left.
+            phone.Do("wait 4").Do("wait 0").See("> wait 0");
+            Assert.DoesNotContain("sound: liveusersearchloop", phone.Screen.Substring(phone.Screen.LastIndexOf("> tap Yes")));
             // The day's chances of the room count the entry only when it is kept.
             OpenRooms(phone);
         }
@@ -236,7 +239,31 @@ namespace DravaNia.Tests
         }
 
         [Fact]
-        public void AnAdSkippedBeforeItsEndClaimsNoCard()
+        public void WithTheServerGoneTheLifelineCardsStopLoading()
+        {
+            using var phone = new Phone();
+            phone.SignedIn().Launch().See("== HomePage");
+            phone.Do("tap MQuizImage").See("Lifelines");
+            phone.StopServer();
+            phone.Do("tap Lifelines").See("== LifeLineCardsPage");
+            phone.Do("wait 1");
+            Assert.DoesNotContain("Loading.json", phone.Last("LifeLineCardsPage"));
+        }
+
+        [Fact]
+        public void WithTheServerGoneThePoolIsNotEnteredAndNotTriedAgain()
+        {
+            using var phone = new Phone();
+            phone.SignedIn().Launch();
+            OpenRooms(phone);
+            phone.Do("tap 50").See("Entry: 50 SaltCoin");
+            phone.StopServer();
+            phone.Do("tap Enter").See("Could not enter the pool");
+            Assert.Single(System.Text.RegularExpressions.Regex.Matches(phone.Screen, "Client tring connection"));
+        }
+
+        [Fact]
+        public void AnAdSkippedBeforeItsEndClaimsNoCardAndOpensNoQuiz()
         {
             using var phone = new Phone { Ads = "skipped" };
             phone.SignedIn().Launch().See("== HomePage");
@@ -244,6 +271,16 @@ namespace DravaNia.Tests
             phone.Do("tap Lifelines").See("Claimed Cards : 2 (max 3)");
             phone.Do("tap Claim Now").See("== popup InCompleteAdPopUp");
             phone.See("Watch Ad completely to claim");
+            phone.Do("tap OK").See("Claimed Cards : 2 (max 3)");
+            // A skipped ad before a live quiz of the older list leaves its list, not its loader.
+            phone.Do("back").See("== MQuizTypesListPage");
+            phone.Do("back").See("== HomePage");
+            phone.Do("tap plus").See("== popup AddCoinPopup");
+            phone.Do("wait 2");
+            phone.Do("tap Live Quiz").See("Watch Ad and use Coin/Diamond to enter");
+            phone.Do("tap Cricket Live").See("(skipped)");
+            phone.Do("wait 1");
+            Assert.DoesNotContain("Loading1.json", phone.Last("MultiplayerQuizTypesPage"));
         }
     }
 }

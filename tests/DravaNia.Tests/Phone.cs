@@ -116,6 +116,14 @@ namespace DravaNia.Tests
             return null;
         }
 
+        /// <summary>Once the commands sent so far have run, the last that the screen showed of that page.</summary>
+        public string Last(string page)
+        {
+            Do("wait 0").See("> wait 0");
+            var screen = Screen;
+            return screen.Substring(screen.LastIndexOf("== " + page));
+        }
+
         /// <summary>All that the launcher printed.</summary>
         public string Screen { get { lock (output) return output.ToString(); } }
 

@@ -146,7 +146,8 @@ namespace LiveQuiz.Common.Game
                  UseNoMinusCard(id);
              });
 
-            EnterPool();
+            // A pool that can't be entered is told to the caller.
+            EnterPool().ContinueWith(t => NotEnteredPool(CurrentPlayer), TaskContinuationOptions.OnlyOnFaulted);
         }
 
 
@@ -258,7 +259,8 @@ namespace LiveQuiz.Common.Game
                 UseNoMinusCard(id);
             });
 
-            EnterPool();
+            // A pool that can't be entered is told to the caller.
+            EnterPool().ContinueWith(t => NotEnteredPool(CurrentPlayer), TaskContinuationOptions.OnlyOnFaulted);
         }
 
         private void NotEnteredPool(Player player)
@@ -411,10 +413,14 @@ namespace LiveQuiz.Common.Game
                 CurrentPlayer.ConnectionId = hubConnection.ConnectionId;
                 await hubConnection.InvokeAsync("EnterGame", CurrentPlayer);
             }
+            else if (await Connect())
+            {
+                await EnterPool();
+            }
             else
             {
-                await Connect();
-                await EnterPool();
+                // The hub can't be reached: the player is told, and nothing is tried again.
+                NotEnteredPool(CurrentPlayer);
             }
             Console.WriteLine("Enter pool called");
         }

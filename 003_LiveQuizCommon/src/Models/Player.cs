@@ -143,14 +143,17 @@ namespace LiveQuiz.Common.Models
                     Score -= 5;
                 }
 
-                AverageResponseTime += answer.TimeLeft;
+                if (!answer.Skipped)
+                {
+                    AverageResponseTime += answer.TimeLeft;
+                }
                     // This ends as the time left on the last answer in the list.
                     ResponseTime = answer.TimeLeft;
 
                 
             }
             // With no answers, or only skipped ones, the divisor is zero and the division throws;
-            // the catch keeps the score already summed.
+            // the catch keeps the score already summed and an average of zero.
             AverageResponseTime /= TotalAsked;
           }catch (Exception ex)
                 {
