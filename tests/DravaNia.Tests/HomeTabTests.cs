@@ -1,3 +1,4 @@
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace DravaNia.Tests
@@ -87,8 +88,10 @@ namespace DravaNia.Tests
             using var phone = new Phone("--Settings:LiveQuizOpenSeconds=1", "--Settings:LiveQuizClosedSeconds=100000");
             phone.SignedIn().Launch().See("Sorry popups");
             phone.Do("wait 1").Do("tap coin.png").See("== popup AddCoinPopup");
-            phone.Do("tap Live Quiz").See("Quiz Starts in: ");
+            var shown = phone.Do("tap Live Quiz").See("Quiz Starts in: ");
             Assert.DoesNotContain("== MultiplayerQuizTypesPage", phone.Screen);
+            // Hours away (the server's 32767 seconds at most): the minutes count the hours too.
+            Assert.True(int.Parse(Regex.Match(shown, "Quiz Starts in: (\\d+):\\d\\d").Groups[1].Value) >= 60, shown);
         }
 
         [Fact]

@@ -84,6 +84,18 @@ namespace DravaNia.Tests
         }
 
         [Fact]
+        public void AnAdSkippedBeforeItsEndEntersNoSlot()
+        {
+            using var phone = new Phone { Ads = "skipped" };
+            OnLuckyDraw(phone.SignedIn());
+            phone.Do("tap Daily Draw").See("label \"How it works\"");
+            phone.Do("tap Continue").See("label \"Watch Ad to Enter\"");
+            phone.Do("tap Slot 1").See("(skipped)");
+            phone.Do("wait 1").See("label \"Watch Ad to Enter\"");
+            Assert.DoesNotContain("Your entry is confirmed", phone.Screen);
+        }
+
+        [Fact]
         public void PaidSlotTakesItsDiamondsAndAShortBalanceEntersNothing()
         {
             using (var phone = new Phone())

@@ -87,6 +87,32 @@ namespace DravaNia.Tests
         }
 
         [Fact]
+        public void ADoublingAdClosedBeforeItsEndDoublesNothing()
+        {
+            using var phone = QuizOf(new Phone("--Settings:QuestionsPerQuiz=1") { Ads = "skipped" }, "Science");
+            var (right, _) = Question(phone, 1);
+            phone.Do("tap " + right).See($"button \"{right}\" {Right}");
+            phone.Do("tap Next Question").See("label \"CONGRATS\"");
+            phone.Do("tap Watch ad, get 2x diamonds").See("[log] ad shown: rewarded Rewarded_Android (skipped)");
+            phone.Do("wait 2");
+            Assert.Matches("label \"You won\"\nlabel \"2\"", phone.Last("QuizResultPage"));
+            phone.See("label \"122\"");
+        }
+
+        // The server is gone when the answer is given: the question waits for an answer again.
+        [Fact]
+        public void AnAnswerTheServerCouldNotCheckCanBeGivenAgain()
+        {
+            using var phone = QuizOf(new Phone("--Settings:QuestionsPerQuiz=1"), "Science");
+            var (right, _) = Question(phone, 1);
+            phone.StopServer();
+            phone.Do("tap " + right).See("animation Loading.json");
+            phone.Do("wait 1");
+            Assert.DoesNotContain("Loading.json", phone.Last("QuizPage"));
+            phone.See("label \"13\"\nlabel \"Time\"", 5);
+        }
+
+        [Fact]
         public void ScoreSumsTheServersDiamondsForRightAnswersOnlyAndTheRewardedAdTypeOpensTheResult()
         {
             using var phone = QuizOf(new Phone("--Settings:QuestionsPerQuiz=2", "--Settings:DiamondsPerRightAnswer=3",

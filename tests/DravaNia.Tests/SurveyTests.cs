@@ -21,6 +21,17 @@ namespace DravaNia.Tests
         }
 
         [Fact]
+        public void WithTheServerGoneTheSurveyListStopsLoading()
+        {
+            using var phone = new Phone();
+            phone.SignedIn().Launch().See("label \"Survey\"");
+            phone.StopServer();
+            phone.Do("tap Survey").See("== SurveyListingPage");
+            phone.Do("wait 1");
+            Assert.DoesNotContain("Loading.json", phone.Last("SurveyListingPage"));
+        }
+
+        [Fact]
         public void ALockedSurveysPopupLeadsToTheDailyDrawOrTheProfile()
         {
             using var phone = new Phone();

@@ -77,7 +77,7 @@ namespace DravaNia.Models
                         str = "Ends in: ";
 
                     }
-                    if (timeSpan.Minutes == 0 && timeSpan.Seconds == 0)
+                    if (timeSpan <= TimeSpan.Zero)
                     {
                         GetTimeData();
                         return false;
@@ -85,23 +85,25 @@ namespace DravaNia.Models
                     else
                     {
 
-                        // Pads each part to two digits. For example, 9 minutes and 5 seconds gives
-                        // "Starts in: 09:05".
-                        if (timeSpan.Minutes < 10 && timeSpan.Seconds < 10)
+                        // Pads each part to two digits; the minutes count whole hours too. For example,
+                        // 9 minutes and 5 seconds gives "Starts in: 09:05", and 2 hours "Starts in:
+                        // 120:00".
+                        var minutes = (int)timeSpan.TotalMinutes;
+                        if (minutes < 10 && timeSpan.Seconds < 10)
                         {
-                            Timing = string.Format(str + "0{0}:0{1}", timeSpan.Minutes, timeSpan.Seconds);
+                            Timing = string.Format(str + "0{0}:0{1}", minutes, timeSpan.Seconds);
                         }
-                        else if (timeSpan.Minutes < 10)
+                        else if (minutes < 10)
                         {
-                            Timing = string.Format(str + "0{0}:{1}", timeSpan.Minutes, timeSpan.Seconds);
+                            Timing = string.Format(str + "0{0}:{1}", minutes, timeSpan.Seconds);
                         }
                         else if (timeSpan.Seconds < 10)
                         {
-                            Timing = string.Format(str + "{0}:0{1}", timeSpan.Minutes, timeSpan.Seconds);
+                            Timing = string.Format(str + "{0}:0{1}", minutes, timeSpan.Seconds);
                         }
                         else
                         {
-                            Timing = string.Format(str + "{0}:{1}", timeSpan.Minutes, timeSpan.Seconds);
+                            Timing = string.Format(str + "{0}:{1}", minutes, timeSpan.Seconds);
                         }
 
                         return true;

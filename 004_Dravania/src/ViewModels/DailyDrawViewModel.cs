@@ -60,9 +60,15 @@ namespace DravaNia.ViewModels
         {
             UnityAdsHelper.CrossUnityAds.OnAdFailedToLoad += CrossUnityAds_OnAdFailedToLoad;
             UnityAdsHelper.CrossUnityAds.OnAdsShowFailed += CrossUnityAds_OnAdFailedToLoad;
-            // An incomplete show is not subscribed here, so only a completed ad or a failed one
-            // leads to an entry.
+            // Only a completed ad or a failed one leads to an entry; an incomplete show just ends
+            // the loading.
             UnityAdsHelper.CrossUnityAds.OnAdsShowComplete += CrossUnityAds_OnAdsShowComplete;
+            UnityAdsHelper.CrossUnityAds.OnAdsShowInComplete += CrossUnityAds_OnAdsShowInComplete;
+        }
+
+        private void CrossUnityAds_OnAdsShowInComplete(object sender, EventArgs e)
+        {
+            CurrentState = LayoutState.Success;
         }
 
         private void CrossUnityAds_OnAdsShowComplete(object sender, EventArgs e)
@@ -82,6 +88,7 @@ namespace DravaNia.ViewModels
             UnityAdsHelper.CrossUnityAds.OnAdFailedToLoad -= CrossUnityAds_OnAdFailedToLoad;
             UnityAdsHelper.CrossUnityAds.OnAdsShowFailed -= CrossUnityAds_OnAdFailedToLoad;
             UnityAdsHelper.CrossUnityAds.OnAdsShowComplete -= CrossUnityAds_OnAdsShowComplete;
+            UnityAdsHelper.CrossUnityAds.OnAdsShowInComplete -= CrossUnityAds_OnAdsShowInComplete;
         }
 
         public async void WatchAd()
@@ -125,6 +132,8 @@ namespace DravaNia.ViewModels
                 }
                 catch (Exception ex)
                 {
+                    // No slot to enter (none loaded, or no ad type): the slots show again.
+                    CurrentState = LayoutState.Success;
                 }
             }
             

@@ -119,8 +119,8 @@ namespace DravaNia.ViewModels
                 {
 
                     // The daily draw data is loaded before navigating, so the popup is dismissed
-                    // only after the page is pushed. On a non-OK status or an exception the state
-                    // stays Loading.
+                    // only after the page is pushed. On a non-OK status or an exception the popup
+                    // shows its content again.
                     var callbackApi = await StaticApi.ApiClient.CallAPI("/LuckyDraw/GetLuckyDrawDataForDailyDraw",
                    new { });
                     callbackApi.Content.ReadAsStringAsync();
@@ -138,6 +138,7 @@ namespace DravaNia.ViewModels
                 {
                     Console.WriteLine(e.Message);
                 }
+                CurrentState = LayoutState.Success;
             }
         }
 

@@ -13,8 +13,7 @@ namespace DravaNia.ViewModels
     public partial class KnowMoreViewModel : ObservableObject
     {
         /// <summary>
-        /// GetData is async void, so the constructor returns before the data arrives and any
-        /// exception from it is not caught here.
+        /// GetData is async void, so the constructor returns before the data arrives.
         /// </summary>
         public KnowMoreViewModel()
         {
@@ -24,19 +23,25 @@ namespace DravaNia.ViewModels
         private async void GetData()
         {
             CurrentState = LayoutState.Loading;
-            var response = await StaticApi.ApiClient.CallAPI("HomePage/KnowMoreReferralInfo",
-                new { });
+            try
+            {
+                var response = await StaticApi.ApiClient.CallAPI("HomePage/KnowMoreReferralInfo",
+                    new { });
 
-            if(response.IsSuccessStatusCode)
-            {
-                var strResponse = await response.Content.ReadAsStringAsync();
-                MoreInfo = await response.Content.ReadAsAsync<KnowMoreInfo>();
-                CurrentState = LayoutState.Success;
+                if(response.IsSuccessStatusCode)
+                {
+                    var strResponse = await response.Content.ReadAsStringAsync();
+                    MoreInfo = await response.Content.ReadAsAsync<KnowMoreInfo>();
+                    CurrentState = LayoutState.Success;
+                }
+                else
+                {
+                    CurrentState = LayoutState.Fail;
+                }
             }
-            else
+            catch (Exception)
             {
-                // Only a non-success status sets Fail; an exception thrown by the call is not
-                // handled.
+                // A call that throws fails as a non-success status does.
                 CurrentState = LayoutState.Fail;
             }
         }

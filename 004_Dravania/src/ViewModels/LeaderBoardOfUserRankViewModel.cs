@@ -46,18 +46,23 @@ namespace DravaNia.ViewModels
             {
                 var reqResponse = await StaticApi.ApiClient.CallAPI("HomePage/ListLeaderBoard",
                    new { param = LeaderBoardName });
-                // Only an OK response clears Loading; any other status or an exception leaves the
-                // loader showing, and the exception is only written to the console.
+                // Only an OK response fills the board; any other status or an exception ends the
+                // loading in Error, and the exception is only written to the console.
                 if (reqResponse.StatusCode == HttpStatusCode.OK)
                 {
                     LeaderBoardData = await reqResponse.Content.ReadAsAsync<List<LeaderBoardRankDetails>>();
 
                     CurrentState = LayoutState.None;
                 }
+                else
+                {
+                    CurrentState = LayoutState.Error;
+                }
             }
             catch (Exception e)
             {
                 Console.WriteLine(e.Message);
+                CurrentState = LayoutState.Error;
             }
 
         }

@@ -46,47 +46,58 @@ namespace DravaNia.ViewModels
         }
 
         /// <summary>
-        /// async void, so callers cannot await it, and a failed request is not caught. The same
+        /// async void, so callers cannot await it; a failed request ends in Fail. The same
         /// method also refreshes the cards after a claim.
         /// </summary>
         public async void CallApiToGetLifeLineCardsData() {
             CurrentState = LayoutState.Loading;
-            var response = await StaticApi.ApiClient.CallAPI("/UserCards/AvailableCards",
-                new { });
-
-
-            if (response.StatusCode == HttpStatusCode.OK)
+            try
             {
-                var strResponse = await response.Content.ReadAsStringAsync();
-                LifeLineCards = await response.Content.ReadAsAsync<List<LifeLineCard>>();
-                CurrentState = LayoutState.Success;
+                var response = await StaticApi.ApiClient.CallAPI("/UserCards/AvailableCards",
+                    new { });
 
-                for (int i = 0; i < LifeLineCards.Count; i++)
+
+                if (response.StatusCode == HttpStatusCode.OK)
                 {
+                    var strResponse = await response.Content.ReadAsStringAsync();
+                    LifeLineCards = await response.Content.ReadAsAsync<List<LifeLineCard>>();
+                    CurrentState = LayoutState.Success;
 
-                    // A false Limit means the card can't be claimed any more; otherwise a non-zero
-                    // Duration is a cooldown in seconds, counted down on screen.
-                    if (LifeLineCards[i].Limit == false)
+                    for (int i = 0; i < LifeLineCards.Count; i++)
                     {
-                        LifeLineCards[i].LifeLineCardStatus = "Max Limit Reached";
-                        LifeLineCards[i].IsLifelineCardEnabled = false;
-                    }
-                    else
-                    {
-                        if (LifeLineCards[i].Duration == 0)
+
+                        // A false Limit means the card can't be claimed any more; otherwise a non-zero
+                        // Duration is a cooldown in seconds, counted down on screen.
+                        if (LifeLineCards[i].Limit == false)
                         {
-                            LifeLineCards[i].LifeLineCardStatus = "Claim Now";
-                            LifeLineCards[i].IsLifelineCardEnabled = true;
+                            LifeLineCards[i].LifeLineCardStatus = "Max Limit Reached";
+                            LifeLineCards[i].IsLifelineCardEnabled = false;
                         }
                         else
                         {
-                            // Each cooling card gets its own one-second timer that updates the
-                            // card at index i in place.
-                            StartTimer(LifeLineCards[i].Duration, i);
+                            if (LifeLineCards[i].Duration == 0)
+                            {
+                                LifeLineCards[i].LifeLineCardStatus = "Claim Now";
+                                LifeLineCards[i].IsLifelineCardEnabled = true;
+                            }
+                            else
+                            {
+                                // Each cooling card gets its own one-second timer that updates the
+                                // card at index i in place.
+                                StartTimer(LifeLineCards[i].Duration, i);
+                            }
                         }
                     }
-                }
 
+                }
+                else
+                {
+                    CurrentState = LayoutState.Fail;
+                }
+            }
+            catch (Exception)
+            {
+                CurrentState = LayoutState.Fail;
             }
         }
 
@@ -101,16 +112,25 @@ namespace DravaNia.ViewModels
 
         public async Task CallApiToIncLifeLineCard()
         {
-            var apiResponse = await StaticApi.ApiClient.CallAPI("/UserCards/IncrementCard",
-                new
-                {
-                    param = CurrentLifeLineCard.DocId
-                });
-
-            if (apiResponse.StatusCode == HttpStatusCode.OK)
+            try
             {
-                CallApiToGetLifeLineCardsData();
+                var apiResponse = await StaticApi.ApiClient.CallAPI("/UserCards/IncrementCard",
+                    new
+                    {
+                        param = CurrentLifeLineCard.DocId
+                    });
+
+                if (apiResponse.StatusCode == HttpStatusCode.OK)
+                {
+                    CallApiToGetLifeLineCardsData();
+                    return;
+                }
             }
+            catch (Exception)
+            {
+            }
+            // No card was added: the cards show again as they were.
+            CurrentState = LayoutState.Success;
         }
 
         /// <summary>
@@ -126,14 +146,18 @@ namespace DravaNia.ViewModels
         public void StartTimer(int TimeLeft, int pos)
         {
             // Ticks once a second. For example, 3725 seconds shows "Active in 01:02:05". Returning
-            // false at zero stops the timer. If LifeLineCards is replaced by a refresh while the
-            // timer is running, pos refers to the new list.
+            // false at zero stops the timer, as does a refresh that replaces LifeLineCards.
+            var cards = LifeLineCards;
             Device.StartTimer(TimeSpan.FromSeconds(1), () =>
             {
+                if (cards != LifeLineCards)
+                {
+                    return false;
+                }
                 if (TimeLeft != 0)
                 {
                     TimeSpan timeSpan = TimeSpan.FromSeconds(TimeLeft);
-                    string timeRemaining = timeSpan.ToString(@"hh\:mm\:ss");
+                    string timeRemaining = $"{(int)timeSpan.TotalHours:00}:{timeSpan:mm\\:ss}";
                     LifeLineCards[pos].LifeLineCardStatus = $"Active in {timeRemaining}";
                     LifeLineCards[pos].IsLifelineCardEnabled = false;
                     TimeLeft--;
@@ -189,6 +213,7 @@ namespace DravaNia.ViewModels
 
         private async void CrossUnityAds_OnAdsShowInComplete(object sender, EventArgs e)
         {
+            CurrentState = LayoutState.Success;
             await NavigationHelper.PushPopupAsync(new InCompleteAdPopUp());
         }
 

@@ -97,11 +97,12 @@ namespace DravaNia.ViewModels
                 IsCountryEnabled = false;
                 User = new UserCred();
 
-                // Reads the credentials stored under "UserCred" in the application properties. If
-                // the key is absent, the indexer throws and the catch below swallows it, which
-                // leaves the commands that are assigned after this line null.
-                var _tempData1 = ((Application.Current.Properties)["UserCred"]).ToString();
-                User = JsonConvert.DeserializeObject<UserCred>(_tempData1);
+                // Reads the credentials stored under "UserCred" in the application properties; with
+                // none stored, User stays the empty one made above.
+                if ((Application.Current.Properties).TryGetValue("UserCred", out var _tempData1))
+                {
+                    User = JsonConvert.DeserializeObject<UserCred>(_tempData1.ToString());
+                }
                 User.EmailId = CrossFirebaseAuth.Current.Instance.CurrentUser.Email;
                 Country = User.Country;
                 IsRefApiRunning = true;
@@ -153,10 +154,9 @@ namespace DravaNia.ViewModels
         private async Task Continue()
         {
             CurrentState = LayoutState.Loading;
-            // The conditions are evaluated left to right, so an empty name never reaches
-            // Char.IsLetter. A null name passes the first test, and Char.IsLetter then throws on
-            // it.
-            if (User.Name != "" &&  Char.IsLetter(User.Name, 0) && IsRefereeValid)
+            // The conditions are evaluated left to right, so an empty or null name never reaches
+            // Char.IsLetter.
+            if (!string.IsNullOrEmpty(User.Name) &&  Char.IsLetter(User.Name, 0) && IsRefereeValid)
             {
                 HttpResponseMessage channelResult = await StaticApi.ApiClient.CallAPI("/Profile/CreateProfile", User);
                 channelResult.Content.ToString();
@@ -182,7 +182,7 @@ namespace DravaNia.ViewModels
             {
                 await Application.Current.MainPage.DisplayAlert("Alert", "Please enter a refferal code", "OK");
             }
-            else if (User.Name == "")
+            else if (string.IsNullOrEmpty(User.Name))
             {
                 await Application.Current.MainPage.DisplayAlert("Alert", "Please enter a name.", "OK");
             }
@@ -206,8 +206,7 @@ namespace DravaNia.ViewModels
                 IsRefApiRunning = true;
 
                 HttpResponseMessage channelResult = await StaticApi.ApiClient.CallAPI("/Profile/CheckReferral", new SingleItem<string>(User.ReferralCode));
-                // On a non-OK status IsRefereeValid keeps its previous value. The first time this
-                // runs, that value is the true set in the constructor.
+                // A code the server could not check (a non-OK status) counts as unknown.
                 if (channelResult.StatusCode == HttpStatusCode.OK)
                 {
                     var result = await channelResult.Content.ReadAsAsync<string>();
@@ -224,10 +223,15 @@ namespace DravaNia.ViewModels
                     }
 
                 }
+                else
+                {
+                    IsRefereeValid = false;
+                }
                 IsRefApiRunning = false;
             }
             else
             {
+                IsRefApiRunning = false;
                 IsRefereeValid = true;
                 // A single space is used here, so the label keeps a non-empty value when no
                 // referral code is given.
@@ -292,7 +296,7 @@ new Country { Code="+855",Name="Cambodia",  },
 new Country { Code="+237",Name="Cameroon",  },
 new Country { Code="+1",Name="Canada",  },
 new Country { Code="+238",Name="Cape Verde",  },
-new Country { Code="+ 345",Name="Cayman Islands",  },
+new Country { Code="+1 345",Name="Cayman Islands",  },
 new Country { Code="+236",Name="Central African Republic",  },
 new Country { Code="+235",Name="Chad",  },
                 new Country { Code="+56",Name="Chile",  },
@@ -308,7 +312,7 @@ new Country { Code="+506",Name="Costa Rica",  },
 new Country { Code="+385",Name="Croatia",  },
 new Country { Code="+53",Name="Cuba",  },
 new Country { Code="+599",Name="Curacao",  },
-new Country { Code="+537",Name="Cyprus",  },
+new Country { Code="+357",Name="Cyprus",  },
 new Country { Code="+420",Name="Czech Republic",  },
 new Country { Code="+45",Name="Denmark",  },
 new Country { Code="+246",Name="Diego Garcia",  },
@@ -346,7 +350,7 @@ new Country { Code="+1 671",Name="Guam",  },
 new Country { Code="+502",Name="Guatemala",  },
 new Country { Code="+224",Name="Guinea",  },
 new Country { Code="+245",Name="Guinea-Bissau",  },
-new Country { Code="+595",Name="Guyana",  },
+new Country { Code="+592",Name="Guyana",  },
 new Country { Code="+509",Name="Haiti",  },
 new Country { Code="+504",Name="Honduras",  },
 new Country { Code="+852",Name="Hong Kong SAR China",  },

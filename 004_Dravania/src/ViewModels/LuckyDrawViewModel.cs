@@ -17,7 +17,7 @@ namespace DravaNia.ViewModels
 {
     /// <summary>
     /// Lists lucky draws and loads the spin-wheel prize data; both loads start from the constructor
-    /// and start again whenever internet access comes back.
+    /// and start again whenever internet access comes back while the page is shown.
     /// </summary>
     public class LuckyDrawViewModel : BaseViewModel
     {
@@ -25,15 +25,26 @@ namespace DravaNia.ViewModels
         {
             Categories = new ObservableCollection<LuckyDrawItem>();
             CurrentState = Xamarin.CommunityToolkit.UI.Views.LayoutState.Loading;
-            // Subscribed here and never removed, so each instance of this view model keeps
-            // reloading on every connectivity change for as long as it is referenced.
-            Connectivity.ConnectivityChanged += Connectivity_ConnectivityChanged;
             // Not awaited: the constructor returns while both requests are still running, and the
             // page first shows the Loading state set just above.
             GetData();
             GoToDrawCommand = new Command((parameter) => { GoToDraw(parameter); });
             SpinAndWinCommand = new AsyncCommand(NavSW);
             
+        }
+
+        /// <summary>
+        /// The page subscribes while it is shown and unsubscribes when it is left, so a page that
+        /// is gone no longer reloads on connectivity changes.
+        /// </summary>
+        public void Subscribe()
+        {
+            Connectivity.ConnectivityChanged += Connectivity_ConnectivityChanged;
+        }
+
+        public void UnSubscribe()
+        {
+            Connectivity.ConnectivityChanged -= Connectivity_ConnectivityChanged;
         }
 
         private async Task NavSW()
@@ -70,8 +81,7 @@ namespace DravaNia.ViewModels
         {
             var apitask = GetSpinData();
             var drawtask = GetDrawData();
-            // Only GetDrawData catches exceptions; if GetSpinData throws, WhenAll rethrows it to
-            // the caller.
+            // Both catch their exceptions, so nothing is rethrown to the caller.
             await Task.WhenAll(apitask, drawtask);
         }
         public async Task GetDrawData()
@@ -87,8 +97,8 @@ namespace DravaNia.ViewModels
                 {
                     var strdata = await response.Content.ReadAsStringAsync();
                     var requests = await response.Content.ReadAsAsync<List<LuckyDrawItem>>();
-                    // Items are appended and the list is never cleared, so a reload after
-                    // reconnecting adds the same draws again.
+                    // A reload after reconnecting replaces the draws shown.
+                    Categories.Clear();
                     foreach (var item in requests)
                     {
                         Categories.Add(item);
@@ -127,19 +137,26 @@ namespace DravaNia.ViewModels
             CurrentState = Xamarin.CommunityToolkit.UI.Views.LayoutState.Loading;
             // Gives bindings an empty object while the request runs, so they never see null.
             Data = new SpinDialData();
-            var response = await StaticApi.ApiClient.CallAPI("/Home/SpinDialData", new { });
+            try
+            {
+                var response = await StaticApi.ApiClient.CallAPI("/Home/SpinDialData", new { });
 
-            if (response.StatusCode == System.Net.HttpStatusCode.OK)
-            {
-                Data = await response.Content.ReadAsAsync<SpinDialData>();
-                CurrentState = Xamarin.CommunityToolkit.UI.Views.LayoutState.Success;
+                if (response.StatusCode == System.Net.HttpStatusCode.OK)
+                {
+                    Data = await response.Content.ReadAsAsync<SpinDialData>();
+                    CurrentState = Xamarin.CommunityToolkit.UI.Views.LayoutState.Success;
+                }
+                else
+                {
+                    // Any non-OK status is reported as a connection problem and closes every open
+                    // popup.
+                    await Application.Current.MainPage.DisplayAlert("No Internet", "Please check your internet connection and try again", "ok");
+                    await NavigationHelper.PopAllPopupAsync();
+                }
             }
-            else
+            catch (Exception)
             {
-                // Any non-OK status is reported as a connection problem and closes every open
-                // popup.
-                await Application.Current.MainPage.DisplayAlert("No Internet", "Please check your internet connection and try again", "ok");
-                await NavigationHelper.PopAllPopupAsync();
+                CurrentState = Xamarin.CommunityToolkit.UI.Views.LayoutState.Error;
             }
         }
     }

@@ -78,6 +78,7 @@ namespace DravaNia.ViewModels
                 // On a non-success status the list stays empty and the layout state is not set to
                 // Success here.
                 Instructions = await response.Content.ReadAsAsync<List<string>>();
+                NotifyPropertyChanged("Instructions");
                 CurrentState = LayoutState.Success;
             }
         }

@@ -85,10 +85,11 @@ namespace DravaNia.ViewModels
         }
 
         /// <summary>
-        /// An ad the player did not finish leaves IsAdLoading true and the layout unchanged.
+        /// An ad the player did not finish opens no quiz; the list shows again.
         /// </summary>
         private void CrossUnityAds_OnAdsShowInComplete(object sender, EventArgs e)
         {
+            IsAdLoading = false;
         }
 
         /// <summary>
@@ -167,9 +168,8 @@ namespace DravaNia.ViewModels
 
             if (response1.StatusCode == System.Net.HttpStatusCode.OK)
             {
-                // MultiTypes has no change notification, so the bound view only sees this new
-                // collection if it reads the property again.
                 MultiTypes = await response1.Content.ReadAsAsync<ObservableCollection<MultiQuizTypes>>();
+                NotifyPropertyChanged("MultiTypes");
                 CurrentState = Xamarin.CommunityToolkit.UI.Views.LayoutState.Success;
             }
             else

@@ -123,11 +123,11 @@ namespace DravaNia.ViewModels
                         IsGoldenCardEnabled = false;
                     }
 
-                    Console.WriteLine(response.Content.ToString());
+                    Console.WriteLine(responseStr);
                 }
                 else
                 {
-                    Console.WriteLine(response.Content.ToString());
+                    Console.WriteLine(await response.Content.ReadAsStringAsync());
                 }
             }
             catch (Exception ex)
@@ -136,31 +136,43 @@ namespace DravaNia.ViewModels
             }
         }
         /// <summary>
-        /// Only a 200 response moves CurrentState to Success; any other status leaves the screen in
-        /// Loading, and an exception is lost because the task is discarded by the caller.
+        /// Only a 200 response moves CurrentState to Success; any other status, or an exception,
+        /// ends the loading in Error.
         /// </summary>
         async Task GetResult()
         {
-            var values = new { gameId = Game.GameId };
-            var response = await StaticApi.ApiClient.CallAPI($"LiveQuiz/GetLastLiveQuizData", values);
-            if (response.StatusCode == System.Net.HttpStatusCode.OK)
+            try
             {
-                var responseStr = await response.Content.ReadAsStringAsync();
-                // The body is read as a string first and then deserialized again from the same
-                // content; the string is not used.
-                Result = await response.Content.ReadAsAsync<MultiplayerResult>();
-                CurrentState = Xamarin.CommunityToolkit.UI.Views.LayoutState.Success;
-                // The balances now hold the entry and the win.
-                StaticApi.profileService.GetProfileData();
-                // A result that is not marked as a loser plays the winner sound.
-                if (Result.Loser)
+                var values = new { gameId = Game.GameId };
+                var response = await StaticApi.ApiClient.CallAPI($"LiveQuiz/GetLastLiveQuizData", values);
+                if (response.StatusCode == System.Net.HttpStatusCode.OK)
                 {
-                    StaticApi.SoundManagerObj.PlaySoundForLiveQuizLoserAns();
+                    var responseStr = await response.Content.ReadAsStringAsync();
+                    // The body is read as a string first and then deserialized again from the same
+                    // content; the string is not used.
+                    Result = await response.Content.ReadAsAsync<MultiplayerResult>();
+                    CurrentState = Xamarin.CommunityToolkit.UI.Views.LayoutState.Success;
+                    // The balances now hold the entry and the win.
+                    StaticApi.profileService.GetProfileData();
+                    // A result that is not marked as a loser plays the winner sound.
+                    if (Result.Loser)
+                    {
+                        StaticApi.SoundManagerObj.PlaySoundForLiveQuizLoserAns();
+                    }
+                    else
+                    {
+                        StaticApi.SoundManagerObj.PlaySoundForLiveQuizWinnerAns();
+                    }
                 }
                 else
                 {
-                    StaticApi.SoundManagerObj.PlaySoundForLiveQuizWinnerAns();
+                    CurrentState = Xamarin.CommunityToolkit.UI.Views.LayoutState.Error;
                 }
+            }
+            catch (Exception ex)
+            {
+                Console.WriteLine(ex.ToString());
+                CurrentState = Xamarin.CommunityToolkit.UI.Views.LayoutState.Error;
             }
         }
 

@@ -193,10 +193,9 @@ namespace DravaNia.ViewModels
                                 await Continue(verificationResult.Credential);
                             }
 
-                            // This toggles rather than sets the flag, so each successful send
-                            // flips the visible state again. It runs after Continue, so it still
-                            // flips when sign-in already happened.
-                            IsOTPSent = !IsOTPSent;
+                            // Set after every send, a resend too. It runs after Continue, so it is
+                            // still set when sign-in already happened.
+                            IsOTPSent = true;
                         }
                         else
                         {
@@ -281,8 +280,8 @@ namespace DravaNia.ViewModels
                 catch (Exception ex)
                 {
                     // Errors are told apart only by their exact message text, so a change in that
-                    // wording falls through. Any other sign-in error shows no alert, and the
-                    // screen stays as it is.
+                    // wording falls through. Any other sign-in error shows its message, as
+                    // SendOTP does.
                     if (ex.Message == "The sms verification code used to create the phone auth credential is invalid. Please resend the verification code sms and be sure use the verification code provided by the user.")
                     {
                         await Application.Current.MainPage.DisplayAlert("Incorrect OTP", "Please enter correct OTP and try again.", "OK");
@@ -290,6 +289,10 @@ namespace DravaNia.ViewModels
                     else if (ex.Message == "The sms code has expired. Please re-send the verification code to try again.")
                     {
                         await Application.Current.MainPage.DisplayAlert("OTP expired", "Please click resend OTP and try again.", "OK");
+                    }
+                    else
+                    {
+                        await Application.Current.MainPage.DisplayAlert("Error", ex.Message, "ok");
                     }
                 }
             }
@@ -526,7 +529,7 @@ Name = "Cape Verde"
 },
 new Country
 {
-Code = "+ 345",
+Code = "+1 345",
 Name = "Cayman Islands"
 },
 new Country
@@ -606,7 +609,7 @@ Name = "Curacao"
 },
 new Country
 {
-Code = "+537",
+Code = "+357",
 Name = "Cyprus"
 },
 new Country
@@ -796,7 +799,7 @@ Name = "Guinea-Bissau"
 },
 new Country
 {
-Code = "+595",
+Code = "+592",
 Name = "Guyana"
 },
 new Country

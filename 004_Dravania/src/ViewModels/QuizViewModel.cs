@@ -154,8 +154,8 @@ namespace DravaNia.ViewModels
             // Started without awaiting; the first question appears when the download finishes, not
             // when the constructor returns.
             GetQuestions(category);
-            // Multiple executions are allowed, so a quick double tap can advance two questions.
-            NextQuestion = new AsyncCommand(() => GoToNextQuestion(), allowsMultipleExecutions: true);
+            // One execution at a time, so a quick double tap advances one question.
+            NextQuestion = new AsyncCommand(() => GoToNextQuestion(), allowsMultipleExecutions: false);
             CheckAnswerCommand = new Command((parameter) =>
             {
                 CheckAnswer(parameter);
@@ -189,8 +189,11 @@ namespace DravaNia.ViewModels
 
             catch (Exception)
             {
+                // Questions that can't be read are no questions either.
+                await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("Error", "Please try again", "ok");
+                await PopAsync();
             }
-            // Set again after the try so a swallowed exception still clears the loading view.
+            // Set again after the try, however it ended, so the loading view is cleared.
             CurrentState = LayoutState.Success;
         }
 
@@ -313,6 +316,9 @@ namespace DravaNia.ViewModels
                 }
                 catch (Exception)
                 {
+                    // The answer was not checked: the question waits for an answer again.
+                    Answered = false;
+                    CurrentState = LayoutState.Success;
                 }
             }
         }

@@ -35,16 +35,22 @@ namespace DravaNia.ViewModels
             {
                 var response = await StaticApi.ApiClient.CallAPI("/ExperiencePoints/ListRanks", new { });
 
-                // Only a 200 moves to Success; any other status leaves the popup in Loading.
+                // Only a 200 moves to Success; any other status, or an exception, ends the loading
+                // in Error.
                 if (response.StatusCode == System.Net.HttpStatusCode.OK)
                 {
                     RankList = await response.Content.ReadAsAsync<List<Rank>>();
                     CurrentState = LayoutState.Success;
                 }
+                else
+                {
+                    CurrentState = LayoutState.Error;
+                }
             }
             catch (Exception ex)
             {
                 Console.WriteLine(ex.Message);
+                CurrentState = LayoutState.Error;
             }
         }
     }

@@ -66,20 +66,27 @@ namespace DravaNia.ViewModels
             if (CalledDirectIndex != docid)
             {
                 CalledDirectIndex = docid;
-                var response = await Helpers.StaticApi.ApiClient.CallAPI("/HomePage/GetDirectReferrals", new { docid });
-                var result = response.Content.ReadAsStringAsync();
-                if (response.StatusCode == System.Net.HttpStatusCode.OK)
+                try
                 {
-                    var data =await response.Content.ReadAsAsync<List<UserCred>>();
-                    // Items are added one at a time because ObservableCollection has no bulk add;
-                    // each add updates the bound list.
-                    for (var i = 0; i < data.Count; i++)
+                    var response = await Helpers.StaticApi.ApiClient.CallAPI("/HomePage/GetDirectReferrals", new { docid });
+                    var result = response.Content.ReadAsStringAsync();
+                    if (response.StatusCode == System.Net.HttpStatusCode.OK)
                     {
-                        DirectList.Add(data[i]);
+                        var data =await response.Content.ReadAsAsync<List<UserCred>>();
+                        // Items are added one at a time because ObservableCollection has no bulk add;
+                        // each add updates the bound list.
+                        for (var i = 0; i < data.Count; i++)
+                        {
+                            DirectList.Add(data[i]);
+                        }
                     }
+                    else
+                        CalledDirectIndex = "-1";
                 }
-                else
+                catch (System.Exception)
+                {
                     CalledDirectIndex = "-1";
+                }
             }
 
             // Empty is shown only after a load leaves the list with no items, whatever the server
@@ -108,18 +115,25 @@ namespace DravaNia.ViewModels
             if (CalledIndirectIndex != docid)
             {
                 CalledIndirectIndex = docid;
-                var response = await Helpers.StaticApi.ApiClient.CallAPI("/HomePage/GetInDirectReferrals", new { docid });
-
-                if (response.StatusCode == System.Net.HttpStatusCode.OK)
+                try
                 {
-                    var data = await response.Content.ReadAsAsync<List<UserCred>>();
-                    for (var i = 0; i < data.Count; i++)
+                    var response = await Helpers.StaticApi.ApiClient.CallAPI("/HomePage/GetInDirectReferrals", new { docid });
+
+                    if (response.StatusCode == System.Net.HttpStatusCode.OK)
                     {
-                        InDirectList.Add(data[i]);
+                        var data = await response.Content.ReadAsAsync<List<UserCred>>();
+                        for (var i = 0; i < data.Count; i++)
+                        {
+                            InDirectList.Add(data[i]);
+                        }
                     }
+                    else
+                        CalledIndirectIndex = "-1";
                 }
-                else
+                catch (System.Exception)
+                {
                     CalledIndirectIndex = "-1";
+                }
             }
 
             if (InDirectList.Count == 0)

@@ -77,12 +77,14 @@ namespace DravaNia.ViewModels
             {
                 CalledFriendsIndex = indexDocId;
                 IsEnabled = true;
+                var date = SelectedDate;
                 var response = await StaticApi.ApiClient.CallAPI("/Winners/ListWinners", new { SelectedDate, DateModel, IsFriend = true, indexDocId });
                 if (response.IsSuccessStatusCode)
                 {
                     var data = await response.Content.ReadAsStringAsync();
                     var content = await response.Content.ReadAsAsync<List<Winner>>();
-                    foreach (var item in content)
+                    // A reply for a date no longer selected is dropped.
+                    foreach (var item in date == SelectedDate ? content : new List<Winner>())
                     {
                         Friends.Add(item);
                     }
@@ -103,11 +105,12 @@ namespace DravaNia.ViewModels
             {
                 IsEnabled = true;
                 CalledWinnersIndex = indexDocId;
+                var date = SelectedDate;
                 var response = await StaticApi.ApiClient.CallAPI("/Winners/ListWinners", new { SelectedDate, DateModel, IsFriend = false, indexDocId });
                 if (response.IsSuccessStatusCode)
                 {
                     var content = await response.Content.ReadAsAsync<List<Winner>>();
-                    foreach (var item in content)
+                    foreach (var item in date == SelectedDate ? content : new List<Winner>())
                     {
                         Winners.Add(item);
                     }
@@ -121,25 +124,32 @@ namespace DravaNia.ViewModels
         }
         /// <summary>
         /// Selecting the last date triggers Refresh through the SelectedDate setter. An empty list
-        /// throws on index -1, and the catch leaves the selection at "".
+        /// throws on index -1, and the catch leaves the selection at ""; a failed request leaves
+        /// it there too.
         /// </summary>
         public async void GetDates()
         {
-            var response = await StaticApi.ApiClient.CallAPI("/Winners/DatesInWinners", new { DateModel });
-            if (response.IsSuccessStatusCode)
+            try
             {
-                var content = await response.Content.ReadAsAsync<List<string>>();
-                foreach (var item in content)
+                var response = await StaticApi.ApiClient.CallAPI("/Winners/DatesInWinners", new { DateModel });
+                if (response.IsSuccessStatusCode)
                 {
-                    Dates.Add(item);
+                    var content = await response.Content.ReadAsAsync<List<string>>();
+                    foreach (var item in content)
+                    {
+                        Dates.Add(item);
+                    }
+                    try
+                    {
+                        SelectedDate = Dates[Dates.Count - 1];
+                    }
+                    catch (System.Exception)
+                    {
+                    }
                 }
-                try
-                {
-                    SelectedDate = Dates[Dates.Count - 1];
-                }
-                catch (System.Exception)
-                {
-                }
+            }
+            catch (System.Exception)
+            {
             }
         }
         /// <summary>
@@ -157,7 +167,16 @@ namespace DravaNia.ViewModels
                 NotifyPropertyChanged("Friends");
                 CalledFriendsIndex = "-1";
                 CalledWinnersIndex = "-1";
-                await Task.WhenAll(GetFriendsData(), GetWinnersData());
+                try
+                {
+                    await Task.WhenAll(GetFriendsData(), GetWinnersData());
+                }
+                catch (System.Exception)
+                {
+                    // As after a non-OK answer, the same pages can be asked for again.
+                    CalledFriendsIndex = "-1";
+                    CalledWinnersIndex = "-1";
+                }
                 CurrentState = LayoutState.Success;
             }
         }

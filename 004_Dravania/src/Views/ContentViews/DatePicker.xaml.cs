@@ -16,6 +16,7 @@ namespace DravaNia.Views.ContentViews
             InitializeComponent();
             // Must follow InitializeComponent, which creates DateTesterView from the XAML.
             DateTesterView.DateButtonRef.Clicked += Button_Clicked;
+            Dismissed += (s, e) => DateTesterView.Closed = true;
         }
         void Button_Clicked(object sender, EventArgs e)
         {

@@ -16,6 +16,9 @@ namespace DravaNia.Views.ContentViews
 		private ObservableCollection<SingleItem<int>> dates;
         private bool Snap;
 
+        /// <summary>Set when the popup showing this view is dismissed; it stops the snapping timer.</summary>
+        public bool Closed { get; set; }
+
         public Button DateButtonRef { get; set; }
         public DateTime SelectedDate
         {
@@ -79,9 +82,13 @@ namespace DravaNia.Views.ContentViews
 
             // Polls every 50 ms. Any scroll event clears Snap, so snapping only runs after one
             // full tick with no scrolling. That way it does not fight a drag still in progress.
-            // The callback returns true so the timer keeps repeating for the life of the view.
+            // The timer keeps repeating until the view is closed.
             Device.StartTimer(TimeSpan.FromMilliseconds(50), () =>
             {
+                if (Closed)
+                {
+                    return false;
+                }
                 if (Snap)
                 {
                     var ScrollYValue = MainSV.ScrollY;
@@ -115,10 +122,9 @@ namespace DravaNia.Views.ContentViews
             SelectedDate = date;
             YearView.ScrollTo(Years.FirstOrDefault(y => y.Value.Equals(SelectedDate.Year)));
             MonthView.ScrollTo(SelectedDate.Month - 1);
-            // Day d sits d rows below the first day because of the 150-high spacer. Offset 50*d
-            // therefore centres day d in the middle band. On scroll, offset / 50 then gives index
-            // d, which is day d+1.
-            await MainSV.ScrollToAsync(0, 50 * SelectedDate.Day, false);
+            // On scroll, offset / 50 gives the index into Dates, and day d sits at index d-1, so
+            // offset 50*(d-1) selects day d.
+            await MainSV.ScrollToAsync(0, 50 * (SelectedDate.Day - 1), false);
 		}
 
         private void DateView_Scrolled(object sender, ItemsViewScrolledEventArgs e)

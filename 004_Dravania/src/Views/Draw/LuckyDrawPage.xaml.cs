@@ -17,6 +17,18 @@ namespace DravaNia.Views.Draw
             BindingContext = new LuckyDrawViewModel();
         }
 
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            ((LuckyDrawViewModel)BindingContext).Subscribe();
+        }
+
+        protected override void OnDisappearing()
+        {
+            ((LuckyDrawViewModel)BindingContext).UnSubscribe();
+            base.OnDisappearing();
+        }
+
         private async void TapGestureRecognizer_Tapped(object sender, EventArgs e)
         {
 

@@ -28,6 +28,12 @@ namespace DravaNia.Views.MultiplayerQuiz
 
         private GameHubClient GameClient { get; set; }
 
+        /// <summary>
+        /// True from OnAppearing to OnDisappearing: the searching sound starts only while the page
+        /// is still shown.
+        /// </summary>
+        private bool isShown;
+
         public QuizMatchingPage(GameHubClient gameHubClient)
         {
             InitializeComponent();
@@ -52,13 +58,19 @@ namespace DravaNia.Views.MultiplayerQuiz
 
         protected async override void OnAppearing()
         {
+            isShown = true;
             // StartAnimation awaits about 4 seconds of delays, so the searching sound starts only
             // after all rings are running.
             await StartAnimation();
 
+            // Left meanwhile: the rings started after OnDisappearing stop too.
+            if (!isShown)
+            {
+                StopAnimation();
+            }
             // While the match-up is showing (the Success state), the searching sound does not
             // play.
-            if (!((QuizMatchingViewModel)this.BindingContext).CurrentState.Equals(LayoutState.Success))
+            else if (!((QuizMatchingViewModel)this.BindingContext).CurrentState.Equals(LayoutState.Success))
             {
                 StaticApi.SoundManagerObj.PlaySoundForSearchingForLiveUser();
             }
@@ -68,15 +80,27 @@ namespace DravaNia.Views.MultiplayerQuiz
 
         protected override void OnDisappearing()
         {
+            isShown = false;
             StaticApi.SoundManagerObj.StopSound();
+            StopAnimation();
             base.OnDisappearing();
+        }
+
+        /// <summary>
+        /// Aborts the endlessly repeating rings; OnAppearing starts them again.
+        /// </summary>
+        private void StopAnimation()
+        {
+            foreach (var name in new[] { "MainAnimation", "MainAnimation2", "MainAnimation3", "MainAnimation4", "MainAnimation5", "MainAnimation6" })
+            {
+                this.AbortAnimation(name);
+            }
         }
 
         public async Task StartAnimation()
         {
             // Every pulse shares these settings: one tick every 16 ms, a 3000 ms cycle, and a
-            // repeat callback that always returns true, so it loops until the animation is aborted
-            // on this page.
+            // repeat callback that always returns true, so it loops until StopAnimation aborts it.
             ParentAnimation.Commit(this, "MainAnimation", 16, 3000, null, (v, c) => 
             { 
                 // When each cycle finishes, the circle is put back to full size and full opacity,

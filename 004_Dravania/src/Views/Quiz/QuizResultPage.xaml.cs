@@ -49,7 +49,7 @@ namespace DravaNia.Views.Quiz
             CrossUnityAds.OnAdFailedToLoad += CrossUnityAds_OnAdFailedToLoad;
             CrossUnityAds.OnAdsShowFailed += CrossUnityAds_OnAdFailedToLoad;
             CrossUnityAds.OnAdsShowComplete += CrossUnityAds_OnAdsShowComplete;
-            CrossUnityAds.OnAdsShowInComplete += CrossUnityAds_OnAdsShowComplete;
+            CrossUnityAds.OnAdsShowInComplete += CrossUnityAds_OnAdsShowInComplete;
             // Any value other than "Rewarded" plays an interstitial.
             if (StaticApi.AdTypeForNormalQuiz.Equals("Rewarded"))
             {
@@ -63,8 +63,8 @@ namespace DravaNia.Views.Quiz
             base.OnAppearing();
         }
         /// <summary>
-        /// Runs for both complete and incomplete shows. Empty means the opening ad just ended, so
-        /// the results appear; Saving means the doubling ad ended.
+        /// Empty means the opening ad just ended, so the results appear; Saving means the doubling
+        /// ad ended.
         /// </summary>
         private async void CrossUnityAds_OnAdsShowComplete(object sender, EventArgs e)
         {
@@ -91,6 +91,22 @@ namespace DravaNia.Views.Quiz
         }
 
         /// <summary>
+        /// An opening ad closed early still leads to the results; a doubling ad closed early
+        /// doubles nothing and leaves the count as won.
+        /// </summary>
+        private void CrossUnityAds_OnAdsShowInComplete(object sender, EventArgs e)
+        {
+            if (Xamarin.CommunityToolkit.UI.Views.StateLayout.GetCurrentState(MainLayout).Equals(Xamarin.CommunityToolkit.UI.Views.LayoutState.Saving))
+            {
+                Xamarin.CommunityToolkit.UI.Views.StateLayout.SetCurrentState(MainLayout, Xamarin.CommunityToolkit.UI.Views.LayoutState.Success);
+            }
+            else
+            {
+                CrossUnityAds_OnAdsShowComplete(sender, e);
+            }
+        }
+
+        /// <summary>
         /// Makes the same moves as a finished ad, but a failed doubling ad makes no server call and
         /// leaves the count as won.
         /// </summary>
@@ -113,7 +129,7 @@ namespace DravaNia.Views.Quiz
             CrossUnityAds.OnAdFailedToLoad -= CrossUnityAds_OnAdFailedToLoad;
             CrossUnityAds.OnAdsShowFailed -= CrossUnityAds_OnAdFailedToLoad;
             CrossUnityAds.OnAdsShowComplete -= CrossUnityAds_OnAdsShowComplete;
-            CrossUnityAds.OnAdsShowInComplete -= CrossUnityAds_OnAdsShowComplete;
+            CrossUnityAds.OnAdsShowInComplete -= CrossUnityAds_OnAdsShowInComplete;
             base.OnDisappearing();
         }
         private async void Button_Clicked(object sender, EventArgs e)

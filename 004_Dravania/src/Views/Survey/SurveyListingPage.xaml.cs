@@ -35,7 +35,8 @@ namespace DravaNia.Views.Survey
             {
                 var response = await Helpers.StaticApi.ApiClient.CallAPI("Survey/ListActiveSurveys", new { });
 
-                // Only a 200 response moves the layout to Success.
+                // Only a 200 response moves the layout to Success; any other ends the loading in
+                // Error.
                 if (response.StatusCode == HttpStatusCode.OK)
                 {
                     ((SurveyListingViewModel) BindingContext).SurveyList = await response.Content.ReadAsAsync<List<Models.Survey>>();
@@ -49,10 +50,15 @@ namespace DravaNia.Views.Survey
 
                     ((SurveyListingViewModel) BindingContext).CurrentState = LayoutState.Success;
                 }
+                else
+                {
+                    ((SurveyListingViewModel) BindingContext).CurrentState = LayoutState.Error;
+                }
             }
             catch (Exception e)
             {
                 Console.WriteLine(e.Message);
+                ((SurveyListingViewModel) BindingContext).CurrentState = LayoutState.Error;
             }
 
             // This runs only after the request completes or throws.
