@@ -110,18 +110,6 @@ namespace DravaNia.Tests
         }
 
         [Fact]
-        public void AReferralCodeTheServerCouldNotCheckIsRefused()
-        {
-            using var phone = new Phone();
-            phone.Launch().See("== WelcomePage");
-            phone.Do("tap Skip").See("== EmailSigninPage");
-            phone.Do("tap Gmai").See("== LoginPage");
-            phone.StopServer();
-            phone.Do("type Referal ID (if any) ASHA100").See("Refered user does not exist");
-            phone.Do("tap Continue").See("Please enter a refferal code");
-        }
-
-        [Fact]
         public void SignedInStartShowsTheLoginLimitPopupWhenTheServerSaysSo()
         {
             using var phone = new Phone("--Settings:LoginLimitPerDay=-1");

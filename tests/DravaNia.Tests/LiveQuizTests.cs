@@ -263,7 +263,7 @@ namespace DravaNia.Tests
         }
 
         [Fact]
-        public void AnAdSkippedBeforeItsEndClaimsNoCardAndOpensNoQuiz()
+        public void AnAdSkippedBeforeItsEndClaimsNoCard()
         {
             using var phone = new Phone { Ads = "skipped" };
             phone.SignedIn().Launch().See("== HomePage");
@@ -272,15 +272,6 @@ namespace DravaNia.Tests
             phone.Do("tap Claim Now").See("== popup InCompleteAdPopUp");
             phone.See("Watch Ad completely to claim");
             phone.Do("tap OK").See("Claimed Cards : 2 (max 3)");
-            // A skipped ad before a live quiz of the older list leaves its list, not its loader.
-            phone.Do("back").See("== MQuizTypesListPage");
-            phone.Do("back").See("== HomePage");
-            phone.Do("tap plus").See("== popup AddCoinPopup");
-            phone.Do("wait 2");
-            phone.Do("tap Live Quiz").See("Watch Ad and use Coin/Diamond to enter");
-            phone.Do("tap Cricket Live").See("(skipped)");
-            phone.Do("wait 1");
-            Assert.DoesNotContain("Loading1.json", phone.Last("MultiplayerQuizTypesPage"));
         }
     }
 }

@@ -98,6 +98,9 @@ namespace DravaNia.ViewModels
         /// </summary>
         private async void CrossUnityAds_OnAdsShowComplete(object sender, EventArgs e)
         {
+            // Only the ad this page started: the rules popup's own ad reaches these events too.
+            if (!IsAdLoading)
+                return;
             var response1 = await StaticApi.ApiClient.CallAPI("Home/CheckBalance",
                     new
                     {
@@ -115,6 +118,8 @@ namespace DravaNia.ViewModels
 
         private async void CrossUnityAds_OnAdFailedToLoad(object sender, EventArgs e)
         {
+            if (!IsAdLoading)
+                return;
             var response1 = await StaticApi.ApiClient.CallAPI("Home/CheckBalance",
                     new
                     {
