@@ -97,8 +97,8 @@ namespace DravaNia.Tests
             phone.Do("back").See("Do you want to exit?");
             phone.Do("tap Yes").See("== HomePage");
             // The searching sound, due some seconds after the page opened, stays off once it is left.
-            phone.Do("wait 4").Do("wait 0").See("> wait 0");
-            Assert.DoesNotContain("sound: liveusersearchloop", phone.Screen.Substring(phone.Screen.LastIndexOf("> tap Yes")));
+            phone.Do("wait 4");
+            Assert.DoesNotContain("sound: liveusersearchloop", phone.Last("> tap Yes"));
             // The day's chances of the room count the entry only when it is kept.
             OpenRooms(phone);
         }
@@ -247,7 +247,7 @@ namespace DravaNia.Tests
             phone.StopServer();
             phone.Do("tap Lifelines").See("== LifeLineCardsPage");
             phone.Do("wait 1");
-            Assert.DoesNotContain("Loading.json", phone.Last("LifeLineCardsPage"));
+            Assert.DoesNotContain("Loading.json", phone.Last("== LifeLineCardsPage"));
         }
 
         [Fact]

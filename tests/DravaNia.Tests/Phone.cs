@@ -116,12 +116,12 @@ namespace DravaNia.Tests
             return null;
         }
 
-        /// <summary>Once the commands sent so far have run, the last that the screen showed of that page.</summary>
-        public string Last(string page)
+        /// <summary>Once the commands sent so far have run, what the screen showed from the last time it showed the text.</summary>
+        public string Last(string text)
         {
             Do("wait 0").See("> wait 0");
             var screen = Screen;
-            return screen.Substring(screen.LastIndexOf("== " + page));
+            return screen.Substring(screen.LastIndexOf(text));
         }
 
         /// <summary>All that the launcher printed.</summary>

@@ -95,7 +95,7 @@ namespace DravaNia.Tests
             phone.Do("tap Next Question").See("label \"CONGRATS\"");
             phone.Do("tap Watch ad, get 2x diamonds").See("[log] ad shown: rewarded Rewarded_Android (skipped)");
             phone.Do("wait 2");
-            Assert.Matches("label \"You won\"\nlabel \"2\"", phone.Last("QuizResultPage"));
+            Assert.Matches("label \"You won\"\nlabel \"2\"", phone.Last("== QuizResultPage"));
             phone.See("label \"122\"");
         }
 
@@ -108,7 +108,7 @@ namespace DravaNia.Tests
             phone.StopServer();
             phone.Do("tap " + right).See("animation Loading.json");
             phone.Do("wait 1");
-            Assert.DoesNotContain("Loading.json", phone.Last("QuizPage"));
+            Assert.DoesNotContain("Loading.json", phone.Last("== QuizPage"));
             phone.See("label \"13\"\nlabel \"Time\"", 5);
         }
 

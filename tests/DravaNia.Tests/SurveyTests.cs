@@ -28,7 +28,7 @@ namespace DravaNia.Tests
             phone.StopServer();
             phone.Do("tap Survey").See("== SurveyListingPage");
             phone.Do("wait 1");
-            Assert.DoesNotContain("Loading.json", phone.Last("SurveyListingPage"));
+            Assert.DoesNotContain("Loading.json", phone.Last("== SurveyListingPage"));
         }
 
         [Fact]
