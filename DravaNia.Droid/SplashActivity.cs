@@ -46,8 +46,7 @@ namespace DravaNia.Droid
                     var pendingDynamicLinkData = (await FirebaseDynamicLinks.Instance.GetDynamicLink(this.Intent)) as PendingDynamicLinkData;
                     if (pendingDynamicLinkData != null)
                     {
-                        var deepLink = pendingDynamicLinkData.Link.ToString();
-                        DeepLink = deepLink;
+                        DeepLink = pendingDynamicLinkData.Link.ToString();
                     }
                 }
                 catch (System.Exception)
