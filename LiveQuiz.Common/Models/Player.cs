@@ -91,7 +91,6 @@ namespace LiveQuiz.Common.Models
             Name = name;
             PlayersCount = playersCount;
             CoinCount = coinCount;
-            Name = name;
             ImageUrl = imageUrl;
             CoinType = coinType;
             RoomId= roomId;
