@@ -99,8 +99,7 @@ namespace DravaNia.ViewModels
             try
             {
                 // The app version string is sent as the OS value, as on the live quiz list.
-                var plat = VersionTracking.CurrentVersion;
-                var response = await StaticApi.ApiClient.CallAPI("/Profile/ReadBanners", new { OS = plat });
+                var response = await StaticApi.ApiClient.CallAPI("/Profile/ReadBanners", new { OS = VersionTracking.CurrentVersion });
                 if (response.StatusCode == System.Net.HttpStatusCode.OK)
                 {
                     Banners = await response.Content.ReadAsAsync<List<Banner>>();

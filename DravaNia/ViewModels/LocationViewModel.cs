@@ -280,12 +280,12 @@ namespace DravaNia.ViewModels
         /// The country's isoCode is stored as the profile's countryCode. State and city are cleared
         /// because they belong to the previous country.
         /// </summary>
-        async Task CountrySelected(object b)
+        async Task CountrySelected(object parameter)
         {
-            // A parameter that is not a Country makes c null, and the next line throws.
-            Country c = b as Country;
-            Root.SelectedData.countryCode = c.isoCode;
-            Root.SelectedCountry = c.Name;
+            // A parameter that is not a Country makes country null, and the next line throws.
+            Country country = parameter as Country;
+            Root.SelectedData.countryCode = country.isoCode;
+            Root.SelectedCountry = country.Name;
             Root.SelectedState = "";
             Root.SelectedCity = "";
             await NavigationHelper.PopAsync();
@@ -293,15 +293,15 @@ namespace DravaNia.ViewModels
 
         }
 
-        async Task StateSelected(object b)
+        async Task StateSelected(object parameter)
         {
-            Country c = b as Country;
+            Country country = parameter as Country;
             // A state entry carries both codes; they are stored here so the city step can request
             // the matching list.
-            Root.SelectedData.countryCode = c.countryCode;
-            Root.SelectedData.isoCode = c.isoCode;
+            Root.SelectedData.countryCode = country.countryCode;
+            Root.SelectedData.isoCode = country.isoCode;
 
-            Root.SelectedState = c.Name;
+            Root.SelectedState = country.Name;
             Root.SelectedCity = "";
 
             await NavigationHelper.PopAsync();
@@ -313,12 +313,12 @@ namespace DravaNia.ViewModels
         /// The city field shows Loading on the root while navigating back and refreshing, and is
         /// set back to None afterwards.
         /// </summary>
-        async Task CitySelected(object b)
+        async Task CitySelected(object parameter)
         {
-            Country c = b as Country;
+            Country country = parameter as Country;
             Root.CurrentCityState = LayoutState.Loading;
 
-            Root.SelectedCity = c.Name;
+            Root.SelectedCity = country.Name;
 
             await NavigationHelper.PopAsync();
             await Root.Visibility();

@@ -99,9 +99,9 @@ namespace DravaNia.ViewModels
 
                 // Reads the credentials stored under "UserCred" in the application properties; with
                 // none stored, User stays the empty one made above.
-                if ((Application.Current.Properties).TryGetValue("UserCred", out var _tempData1))
+                if ((Application.Current.Properties).TryGetValue("UserCred", out var storedCred))
                 {
-                    User = JsonConvert.DeserializeObject<UserCred>(_tempData1.ToString());
+                    User = JsonConvert.DeserializeObject<UserCred>(storedCred.ToString());
                 }
                 User.EmailId = CrossFirebaseAuth.Current.Instance.CurrentUser.Email;
                 Country = User.Country;
@@ -158,11 +158,11 @@ namespace DravaNia.ViewModels
             // Char.IsLetter.
             if (!string.IsNullOrEmpty(User.Name) &&  Char.IsLetter(User.Name, 0) && IsRefereeValid)
             {
-                HttpResponseMessage channelResult = await StaticApi.ApiClient.CallAPI("/Profile/CreateProfile", User);
-                channelResult.Content.ToString();
+                HttpResponseMessage response = await StaticApi.ApiClient.CallAPI("/Profile/CreateProfile", User);
+                response.Content.ToString();
                 // Only a 200 response completes sign-up. Any other status falls through and just
                 // restores the Success state, with no message shown to the user.
-                if (channelResult.StatusCode == HttpStatusCode.OK)
+                if (response.StatusCode == HttpStatusCode.OK)
                 {
                     // RegStatus is set before User is serialized, so the stored credentials record
                     // that registration finished.
@@ -205,11 +205,11 @@ namespace DravaNia.ViewModels
             {
                 IsRefApiRunning = true;
 
-                HttpResponseMessage channelResult = await StaticApi.ApiClient.CallAPI("/Profile/CheckReferral", new SingleItem<string>(User.ReferralCode));
+                HttpResponseMessage response = await StaticApi.ApiClient.CallAPI("/Profile/CheckReferral", new SingleItem<string>(User.ReferralCode));
                 // A code the server could not check (a non-OK status) counts as unknown.
-                if (channelResult.StatusCode == HttpStatusCode.OK)
+                if (response.StatusCode == HttpStatusCode.OK)
                 {
-                    var result = await channelResult.Content.ReadAsAsync<string>();
+                    var result = await response.Content.ReadAsAsync<string>();
                     // The server replies with the name of the user who owns the code. An empty
                     // reply means the code is unknown.
                     if (result != "")

@@ -124,7 +124,7 @@ namespace DravaNia.ViewModels
                 // Queued to the main thread because the bound layout state has to change on the UI
                 // thread.
                 Device.BeginInvokeOnMainThread(()=> CurrentState = Xamarin.CommunityToolkit.UI.Views.LayoutState.Loading);
-                var response1 = await StaticApi.ApiClient.CallAPI("Home/CheckBalance",
+                var response = await StaticApi.ApiClient.CallAPI("Home/CheckBalance",
                     new
                     {
                         Type = SelectedQuiz.Type, 
@@ -133,7 +133,7 @@ namespace DravaNia.ViewModels
 
                 // A non-OK status only clears the loading state; the player sees no message about
                 // why the popup did not open.
-                if (response1.StatusCode ==System.Net.HttpStatusCode.OK)
+                if (response.StatusCode ==System.Net.HttpStatusCode.OK)
                 {
                     await NavigationHelper.PushPopupAsync(new MultiQuizInstructionPopup(SelectedQuiz));
                 }

@@ -101,14 +101,14 @@ namespace DravaNia.ViewModels
             // Only the ad this page started: the rules popup's own ad reaches these events too.
             if (!IsAdLoading)
                 return;
-            var response1 = await StaticApi.ApiClient.CallAPI("Home/CheckBalance",
+            var response = await StaticApi.ApiClient.CallAPI("Home/CheckBalance",
                     new
                     {
                         Type = SelectedQuiz.Type,
                         Value = SelectedQuiz.Value
                     });
 
-            if (response1.StatusCode == System.Net.HttpStatusCode.OK)
+            if (response.StatusCode == System.Net.HttpStatusCode.OK)
             {
                 await NavigationHelper.PushPopupAsync(new MultiQuizInstructionPopup(SelectedQuiz));
             }
@@ -120,14 +120,14 @@ namespace DravaNia.ViewModels
         {
             if (!IsAdLoading)
                 return;
-            var response1 = await StaticApi.ApiClient.CallAPI("Home/CheckBalance",
+            var response = await StaticApi.ApiClient.CallAPI("Home/CheckBalance",
                     new
                     {
                         Type = SelectedQuiz.Type,
                         Value = SelectedQuiz.Value
                     });
 
-            if (response1.StatusCode == System.Net.HttpStatusCode.OK)
+            if (response.StatusCode == System.Net.HttpStatusCode.OK)
             {
                 await NavigationHelper.PushPopupAsync(new MultiQuizInstructionPopup(SelectedQuiz));
             }
@@ -157,23 +157,21 @@ namespace DravaNia.ViewModels
         async Task GetBanners()
         {
             // The app version string is sent as the OS value.
-            var plat = VersionTracking.CurrentVersion;
-            var response2 = await StaticApi.ApiClient.CallAPI("/Profile/ReadBanners", new { OS = plat });
-            if (response2.StatusCode == System.Net.HttpStatusCode.OK)
+            var bannersResponse = await StaticApi.ApiClient.CallAPI("/Profile/ReadBanners", new { OS = VersionTracking.CurrentVersion });
+            if (bannersResponse.StatusCode == System.Net.HttpStatusCode.OK)
             {
-                var resDt = await response2.Content.ReadAsStringAsync();
+                var resDt = await bannersResponse.Content.ReadAsStringAsync();
 
-                var someObject = await response2.Content.ReadAsAsync<List<Banner>>();
-                Banners = someObject;
+                Banners = await bannersResponse.Content.ReadAsAsync<List<Banner>>();
                 NotifyPropertyChanged("Banners");
             }
             // Runs even when the banner request fails, so the quiz list still loads without
             // banners.
-            var response1 = await StaticApi.ApiClient.CallAPI("Home/LiveQuizList", new { });
+            var quizListResponse = await StaticApi.ApiClient.CallAPI("Home/LiveQuizList", new { });
 
-            if (response1.StatusCode == System.Net.HttpStatusCode.OK)
+            if (quizListResponse.StatusCode == System.Net.HttpStatusCode.OK)
             {
-                MultiTypes = await response1.Content.ReadAsAsync<ObservableCollection<MultiQuizTypes>>();
+                MultiTypes = await quizListResponse.Content.ReadAsAsync<ObservableCollection<MultiQuizTypes>>();
                 NotifyPropertyChanged("MultiTypes");
                 CurrentState = Xamarin.CommunityToolkit.UI.Views.LayoutState.Success;
             }

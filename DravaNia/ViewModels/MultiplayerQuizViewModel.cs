@@ -47,11 +47,11 @@ namespace DravaNia.ViewModels
         /// Set once the current question is closed for the player: answered, skipped, or its
         /// answer shown. The page's timer then stops warning.
         /// </summary>
-        private bool flag;
-        public bool Flag
+        private bool questionClosed;
+        public bool QuestionClosed
         {
-            get { return flag; }
-            set { flag = value; this.NotifyPropertyChanged("Flag"); }
+            get { return questionClosed; }
+            set { questionClosed = value; this.NotifyPropertyChanged("QuestionClosed"); }
         }
 
         private int choiceA = 0;
@@ -166,7 +166,7 @@ namespace DravaNia.ViewModels
             if (option == null || !IsQuestionOpen())
                 return;
             answered = true;
-            Flag = true;
+            QuestionClosed = true;
             choosenAnswer = option;
             SetChoice(Game.CurrentQuestion.Options.IndexOf(option), Chosen);
             GameHub.AnswerChoosed(option, false);
@@ -242,7 +242,7 @@ namespace DravaNia.ViewModels
             int displaySeconds = current.DisplaySeconds;
             if (e.PropertyName == nameof(SingleGame.TotalSeconds) && totalSeconds > 15)
             {
-                Device.BeginInvokeOnMainThread(() => Flag = true);
+                Device.BeginInvokeOnMainThread(() => QuestionClosed = true);
             }
             else if (e.PropertyName == nameof(SingleGame.DisplaySeconds) && displaySeconds == 0 && totalSeconds <= 15)
             {
@@ -251,7 +251,7 @@ namespace DravaNia.ViewModels
                     if (IsQuestionOpen())
                     {
                         answered = true;
-                        Flag = true;
+                        QuestionClosed = true;
                         GameHub.AnswerSkipped();
                     }
                 });
@@ -264,7 +264,7 @@ namespace DravaNia.ViewModels
             {
                 answered = false;
                 choosenAnswer = "";
-                Flag = false;
+                QuestionClosed = false;
                 CardMessage = "";
                 ChoiceA = ChoiceB = ChoiceC = ChoiceD = 0;
                 CurrentState = LayoutState.Success;
@@ -280,7 +280,7 @@ namespace DravaNia.ViewModels
         {
             Device.BeginInvokeOnMainThread(() =>
             {
-                Flag = true;
+                QuestionClosed = true;
                 var question = Game.CurrentQuestion;
                 if (question?.Options == null)
                     return;
@@ -323,7 +323,7 @@ namespace DravaNia.ViewModels
             Device.BeginInvokeOnMainThread(() =>
             {
                 answered = true;
-                Flag = true;
+                QuestionClosed = true;
                 choosenAnswer = answer ?? "";
                 var options = Game.CurrentQuestion?.Options;
                 if (answer != null && options != null)

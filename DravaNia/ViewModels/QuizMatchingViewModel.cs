@@ -77,7 +77,7 @@ namespace DravaNia.ViewModels
 		/// async void because it is an event handler; exceptions after the first await are not
 		/// returned to the caller.
 		/// </summary>
-		public async void MatchMade(object sender, EventArgs k)
+		public async void MatchMade(object sender, EventArgs e)
         {
             Game = gameClient.Game;
             IsTimerVisible = false;

@@ -259,8 +259,8 @@ namespace DravaNia.ViewModels
                     DiamondsCollected = DiamondsCollected + questionResult.PointsAccumulated;
                     // Marks the picked option as 2; if the option text is not in the list, IndexOf
                     // returns -1 and nothing is marked.
-                    var QuestionIndex = CurrentQuestion.Options.IndexOf((string)answer);
-                    switch (QuestionIndex)
+                    var AnswerIndex = CurrentQuestion.Options.IndexOf((string)answer);
+                    switch (AnswerIndex)
                     {
                         case 0:
                             {
@@ -286,9 +286,9 @@ namespace DravaNia.ViewModels
 
                     // The correct option is marked 1 after the pick, so when the user was right
                     // the 1 overwrites the 2 on the same choice.
-                    var RightQuestionIndex = CurrentQuestion.Options.IndexOf(CurrentAnswer);
+                    var RightAnswerIndex = CurrentQuestion.Options.IndexOf(CurrentAnswer);
 
-                    switch (RightQuestionIndex)
+                    switch (RightAnswerIndex)
                     {
                         case 0:
                             {

@@ -6,7 +6,7 @@ using DravaNia.Helpers;
 namespace DravaNia.ViewModels
 {
     /// <summary>
-    /// Backs the screen shown when leaving a live quiz.
+    /// Backs the popup shown when no opponent is found for a live quiz.
     /// </summary>
     public class SorryQuizViewModel : BaseViewModel
     {

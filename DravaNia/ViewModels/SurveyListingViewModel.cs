@@ -80,7 +80,7 @@ namespace DravaNia.ViewModels
                 if(response.StatusCode == System.Net.HttpStatusCode.OK)
                 {
                     SurveyList = await response.Content.ReadAsAsync<List<Survey>>();
-                    // IsViewEmpty is only ever set to true here.
+                    // Nothing sets IsViewEmpty back to false.
                     if (SurveyList.Count == 0)
                     {
                         IsViewEmpty = true;

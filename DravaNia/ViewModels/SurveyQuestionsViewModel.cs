@@ -56,7 +56,7 @@ namespace DravaNia.ViewModels
             }
             catch (Exception ex)
             {
-                Console.WriteLine(ex.Message.ToString());
+                Console.WriteLine(ex.Message);
             }
         }
 

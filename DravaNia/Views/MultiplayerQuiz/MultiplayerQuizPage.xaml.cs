@@ -40,11 +40,11 @@ namespace DravaNia.Views.MultiplayerQuiz
         {
             try
             {
-                var tmpDis = Convert.ToInt64((BindingContext as MultiplayerQuizViewModel).Game.DisplaySeconds);
+                var secondsLeft = Convert.ToInt64((BindingContext as MultiplayerQuizViewModel).Game.DisplaySeconds);
                 // At exactly 4 seconds the warning sound plays along with the pulse. Other values
-                // from 5 down only pulse. Values above 5, or any value while Flag is set, restore
+                // from 5 down only pulse. Values above 5, or any value while QuestionClosed is set, restore
                 // the normal colour.
-                if (tmpDis == 4 && !(BindingContext as MultiplayerQuizViewModel).Flag)
+                if (secondsLeft == 4 && !(BindingContext as MultiplayerQuizViewModel).QuestionClosed)
                 {
                     StaticApi.SoundManagerObj.PlaySoundForQuizLastFiveSeconds();
                     TimeFrame.BackgroundColor = Color.FromHex("#EC1818");
@@ -54,7 +54,7 @@ namespace DravaNia.Views.MultiplayerQuiz
                     await TimeFrame.ScaleTo(_scale, 500);
                 }
 
-                else if (tmpDis <= 5 && !(BindingContext as MultiplayerQuizViewModel).Flag)
+                else if (secondsLeft <= 5 && !(BindingContext as MultiplayerQuizViewModel).QuestionClosed)
                 {
                     TimeFrame.BackgroundColor = Color.FromHex("#EC1818");
                     await TimeFrame.ScaleTo(_scale * 1.5, 500);
