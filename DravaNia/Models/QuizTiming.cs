@@ -44,9 +44,7 @@ namespace DravaNia.Models
 
             });
 
-            var data = await response.Content.ReadAsAsync<TimeResponse>();
-
-            timeResponse = data;
+            timeResponse = await response.Content.ReadAsAsync<TimeResponse>();
 
             QuizTimer();
         }
@@ -64,17 +62,17 @@ namespace DravaNia.Models
                 {
                     // Subtracted before display, so 90 seconds first shows "01:29".
                     timeSpan = timeSpan.Subtract(TimeSpan.FromSeconds(1));
-                    string str;
+                    string prefix;
                     // Case-sensitive string compare. Any other value, including "True", selects
                     // "Ends in: ".
                     if (timeResponse.Flag == "true")
                     {
-                        str = "Starts in: ";
+                        prefix = "Starts in: ";
 
                     }
                     else
                     {
-                        str = "Ends in: ";
+                        prefix = "Ends in: ";
 
                     }
                     if (timeSpan <= TimeSpan.Zero)
@@ -91,19 +89,19 @@ namespace DravaNia.Models
                         var minutes = (int)timeSpan.TotalMinutes;
                         if (minutes < 10 && timeSpan.Seconds < 10)
                         {
-                            Timing = string.Format(str + "0{0}:0{1}", minutes, timeSpan.Seconds);
+                            Timing = string.Format(prefix + "0{0}:0{1}", minutes, timeSpan.Seconds);
                         }
                         else if (minutes < 10)
                         {
-                            Timing = string.Format(str + "0{0}:{1}", minutes, timeSpan.Seconds);
+                            Timing = string.Format(prefix + "0{0}:{1}", minutes, timeSpan.Seconds);
                         }
                         else if (timeSpan.Seconds < 10)
                         {
-                            Timing = string.Format(str + "{0}:0{1}", minutes, timeSpan.Seconds);
+                            Timing = string.Format(prefix + "{0}:0{1}", minutes, timeSpan.Seconds);
                         }
                         else
                         {
-                            Timing = string.Format(str + "{0}:{1}", minutes, timeSpan.Seconds);
+                            Timing = string.Format(prefix + "{0}:{1}", minutes, timeSpan.Seconds);
                         }
 
                         return true;
