@@ -21,13 +21,13 @@ namespace DravaNia.Views
             InitializeComponent();
             RefId = deeplink;
             // Started without awaiting, so the constructor returns before the checks finish.
-            Change();
+            CheckLoginAndProfile();
         }
         public MainShell(bool First)
         {
             InitializeComponent();
             ((HomeViewModel)HomeView.BindingContext).IsWelcome = true;
-            Change();
+            CheckLoginAndProfile();
         }
         protected async override void OnAppearing()
         {
@@ -35,7 +35,7 @@ namespace DravaNia.Views
             base.OnAppearing();
         }
 
-        private async Task Change()
+        private async Task CheckLoginAndProfile()
         {
             if (Connectivity.NetworkAccess == NetworkAccess.Internet)
             {
@@ -55,8 +55,8 @@ namespace DravaNia.Views
                         // Asks the server whether the login limit is reached; a Flag of "false"
                         // shows the limit popup. Any failure here is swallowed so the profile
                         // checks below still run.
-                        var user = await (await StaticApi.ApiClient.CallAPI("Profile/LoginLimiting", new { Login = false })).Content.ReadAsAsync<LoginLimit>();
-                        if (user.Flag == "false")
+                        var loginLimit = await (await StaticApi.ApiClient.CallAPI("Profile/LoginLimiting", new { Login = false })).Content.ReadAsAsync<LoginLimit>();
+                        if (loginLimit.Flag == "false")
                         {
                             await NavigationHelper.PushPopupAsync(new LoginLimitPopup());
                         }
@@ -111,7 +111,7 @@ namespace DravaNia.Views
                 // Offline path: polls once per second until internet access returns, then reruns
                 // the whole check; each retry nests a new awaited call, and nothing stops it if
                 // the device stays offline.
-                await Change();
+                await CheckLoginAndProfile();
             }
         }
     }

@@ -116,7 +116,7 @@ namespace DravaNia.Tests
             phone.SignedIn().Launch().See("== popup LoginLimitPopup");
         }
 
-        // The profile gate (MainShell.Change): Asha's complete profile with the given fields changed on the server.
+        // The profile gate (MainShell.CheckLoginAndProfile): Asha's complete profile with the given fields changed on the server.
         [Theory]
         [InlineData("{\"Gender\":\"\"}", "EditProfilePage")]
         [InlineData("{\"City\":\"\"}", "EditProfilePage")]

@@ -64,8 +64,8 @@ namespace DravaNia.Tests
             OnProfileTab(phone);
             phone.Do("tap Rewards").See("Shopping voucher");
             phone.Do("tap Shopping voucher").See("== OfferDetailPage");
-            phone.Do("tap CopyButton1").See("[log] clipboard: SHOP");
-            phone.Do("tap CopyButton").See("snackbar \"Code Copied");
+            phone.Do("tap CopyCouponButton").See("[log] clipboard: SHOP");
+            phone.Do("tap CopyPinButton").See("snackbar \"Code Copied");
             phone.Do("back").See("== RewardsListPage");
             phone.Do("tap Available offers").See("== OffersPage");
         }

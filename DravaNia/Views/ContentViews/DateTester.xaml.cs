@@ -136,11 +136,11 @@ namespace DravaNia.Views.ContentViews
 			startPos = startPos >= Dates.Count ? Dates.Count - 1 : startPos;
 			startPos = startPos >= 0 ? startPos : 0;
 
-			int x = Dates[startPos].Value;
+			int day = Dates[startPos].Value;
 
 			// This builds the date from the current year and month. It assumes the day list has
 			// already been trimmed to that month's length.
-			SelectedDate = new DateTime(SelectedDate.Year, SelectedDate.Month, x);
+			SelectedDate = new DateTime(SelectedDate.Year, SelectedDate.Month, day);
 		}
 
         private void MonthView_Scrolled(object sender, ItemsViewScrolledEventArgs e)
@@ -151,11 +151,11 @@ namespace DravaNia.Views.ContentViews
 				startPos = startPos >= Months.Count ? Months.Count - 1 : startPos;
 				startPos = startPos >= 0 ? startPos : 0;
 
-				string x = Months[startPos].Value;
+				string month = Months[startPos].Value;
 				// The day list is trimmed before the month changes. This keeps the day valid, so
 				// 31 March becomes 30 April rather than throwing. Any exception here is swallowed
 				// and the previous date stays.
-				switch (x)
+				switch (month)
 				{
 					case "January":
                         LimitToDate(31);
@@ -263,20 +263,20 @@ namespace DravaNia.Views.ContentViews
 			startPos = startPos >= Years.Count ? Years.Count - 1 : startPos;
 			startPos = startPos >= 0 ? startPos : 0;
 
-			int x = Years[startPos].Value;
+			int year = Years[startPos].Value;
 			// Only February's length depends on the year. The day is clamped before the year
 			// changes, so 29 February can become 28 February in a non-leap year.
 			if (SelectedDate.Month == 2)
 			{
 				int lastdate = 28;
-				if (x % 4 == 0)
+				if (year % 4 == 0)
 				{
 					lastdate = 29;
 				}
 				LimitToDate(lastdate);
 			}
 
-			SelectedDate = new DateTime(x, SelectedDate.Month, SelectedDate.Day);
+			SelectedDate = new DateTime(year, SelectedDate.Month, SelectedDate.Day);
 		}
 
         private void ScrollView_Scrolled(object sender, ScrolledEventArgs e)
@@ -287,9 +287,9 @@ namespace DravaNia.Views.ContentViews
 			startPos = startPos >= Dates.Count ? Dates.Count - 1 : startPos;
 			startPos = startPos >= 0 ? startPos : 0;
 
-			int x = Dates[startPos].Value;
+			int day = Dates[startPos].Value;
 
-			SelectedDate = new DateTime(SelectedDate.Year, SelectedDate.Month, x);
+			SelectedDate = new DateTime(SelectedDate.Year, SelectedDate.Month, day);
         }
     }
 }

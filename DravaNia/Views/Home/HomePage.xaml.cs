@@ -69,21 +69,21 @@ namespace DravaNia.Views.Home
                 HttpResponseMessage versionResponse = await StaticApi.ApiClient.CallAPI("/Profile/Verision", HttpMethod.Get);
                 if (versionResponse.StatusCode == HttpStatusCode.OK)
                 {
-                    int notMatch = 0;
-                    List<string> version = await versionResponse.Content.ReadAsAsync<List<string>>();
+                    int matched = 0;
+                    List<string> versions = await versionResponse.Content.ReadAsAsync<List<string>>();
                     string verNo = VersionTracking.CurrentVersion;
 
-                    foreach (string item in version)
+                    foreach (string item in versions)
                     {
                         if (verNo.Equals(item))
                         {
-                            notMatch = 1;
+                            matched = 1;
                         }
                     }
 
                     // The update popup shows only when the installed version exactly matches no
                     // listed entry. An empty list always shows it.
-                    if(notMatch == 0)
+                    if(matched == 0)
                     {
                         await Navigation.PushPopupAsync(new UpdatePopup());
                     }

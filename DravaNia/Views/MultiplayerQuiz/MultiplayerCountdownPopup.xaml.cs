@@ -23,14 +23,14 @@ namespace DravaNia.Views.MultiplayerQuiz
 	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class MultiplayerCountdownPopup : PopupPage
 	{
-		private GameHubClient Game;
+		private GameHubClient GameClient;
 
 		public MultiplayerCountdownPopup(GameHubClient gameHubClient)
 		{
 			InitializeComponent();
 
-			Game = gameHubClient;
-			BindingContext = Game.Game;
+			GameClient = gameHubClient;
+			BindingContext = GameClient.Game;
 		}
 		protected override bool OnBackButtonPressed()
 		{

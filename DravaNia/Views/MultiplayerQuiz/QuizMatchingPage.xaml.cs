@@ -134,8 +134,8 @@ namespace DravaNia.Views.MultiplayerQuiz
                 return true; 
             });
 
-            // Circle33 starts together with Circle1, so the second circle set runs one second
-            // behind the first at every step.
+            // Circle33 starts together with Circle1, so each ring of the second circle set runs
+            // two seconds behind its twin in the first.
             ParentAnimation4.Commit(this, "MainAnimation4", 16, 3000, null, (v, c) => 
             {
                 Circle33.Scale = 1; Circle33.Opacity = 1;

@@ -19,19 +19,19 @@ namespace DravaNia.Views.Offers
         {
             InitializeComponent();
             BindingContext = new OfferDetailViewModel(offer);
-            CopyButton1.IsVisible = false;
+            CopyCouponButton.IsVisible = false;
         }
         public OfferDetailPage(Offer offer,bool isclaimable)
         {
             InitializeComponent();
             // Coupon and pin labels are set directly, not bound, so they keep these values for the
             // page's lifetime.
-            Couponlabel1.Text = offer.Coupon;
+            CouponLabel.Text = offer.Coupon;
             // PinFrame starts hidden in XAML; it shows only when the offer carries a pin.
             if(offer.Pin != null)
             {
                 PinFrame.IsVisible = true;
-                Couponlabel.Text = offer.Pin;
+                PinLabel.Text = offer.Pin;
             }
             BindingContext = new OfferDetailViewModel(offer,isclaimable);
         }
@@ -39,14 +39,14 @@ namespace DravaNia.Views.Offers
         {
            
         }
-        private async void CopyButton1_Clicked(object sender, EventArgs e)
+        private async void CopyCouponButton_Clicked(object sender, EventArgs e)
         {
             // No snackbar here, unlike the pin copy.
-            await Clipboard.SetTextAsync(Couponlabel1.Text);
+            await Clipboard.SetTextAsync(CouponLabel.Text);
         }
-        private async void CopyButton_Clicked(object sender, EventArgs e)
+        private async void CopyPinButton_Clicked(object sender, EventArgs e)
         {
-            await Clipboard.SetTextAsync(Couponlabel.Text);
+            await Clipboard.SetTextAsync(PinLabel.Text);
             await Application.Current.MainPage.DisplaySnackBarAsync(
              "Code Copied",
              "ok",

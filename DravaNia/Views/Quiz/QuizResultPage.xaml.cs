@@ -15,21 +15,21 @@ namespace DravaNia.Views.Quiz
     public partial class QuizResultPage : ContentPage
     {
         public string QuizId { get; set; }
-        public int CoinsCollected { get; set; }
-        public QuizResultPage(int coinsCollected, string quizId)
+        public int DiamondsCollected { get; set; }
+        public QuizResultPage(int diamondsCollected, string quizId)
         {
             InitializeComponent();
             // Empty holds the loading animation until the opening ad ends, and both ad handlers
             // rely on this start state.
             Xamarin.CommunityToolkit.UI.Views.StateLayout.SetCurrentState(MainLayout, Xamarin.CommunityToolkit.UI.Views.LayoutState.Empty);
             QuizId = quizId;
-            CoinsCollected = Convert.ToInt32(coinsCollected);
+            DiamondsCollected = diamondsCollected;
             BindingContext = new BaseViewModel();
             // Each state view has its own copy of the count and heading, so all three are set.
-            DiamondCollectedLabel.Text = coinsCollected.ToString();
-            DiamondCollectedLabel2.Text = coinsCollected.ToString();
-            DiamondCollectedLabel1.Text = coinsCollected.ToString();
-            if (coinsCollected > 0)
+            DiamondCollectedLabel.Text = diamondsCollected.ToString();
+            DiamondCollectedLabel2.Text = diamondsCollected.ToString();
+            DiamondCollectedLabel1.Text = diamondsCollected.ToString();
+            if (diamondsCollected > 0)
             {
                 CLabel2.Text = "CONGRATS";
                 CLabel1.Text = "CONGRATS";
@@ -83,7 +83,7 @@ namespace DravaNia.Views.Quiz
                     StaticApi.profileService.GetProfileData();
                     // Only the Success view's label changes, since that view is shown next; 15 won
                     // shows 30.
-                    DiamondCollectedLabel1.Text = (CoinsCollected * 2).ToString();
+                    DiamondCollectedLabel1.Text = (DiamondsCollected * 2).ToString();
                 }
 
                 Xamarin.CommunityToolkit.UI.Views.StateLayout.SetCurrentState(MainLayout, Xamarin.CommunityToolkit.UI.Views.LayoutState.Success);

@@ -43,7 +43,7 @@ namespace DravaNia.Views.Spinner
         private async void ImageButton_Clicked(object sender, EventArgs e)
         {
 
-            // Targets are absolute angles, so the wheel speeds up across three full turns and ends
+            // Targets are absolute angles, so the wheel slows down across three full turns and ends
             // at 1224°. That is 3 × 360 + 144, which is four 36° segments past the start.
             await RotateGrid.RotateTo(360, 500);
             await RotateGrid.RotateTo(720, 500);

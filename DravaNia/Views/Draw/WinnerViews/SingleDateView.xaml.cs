@@ -22,7 +22,7 @@ namespace DravaNia.Views.Draw.WinnerViews
                 WinnersView.IsVisible = true;
         }
 
-        private void CountryPicker_SelectedIndexChanged(object sender, EventArgs e)
+        private void DrawDatePicker_SelectedIndexChanged(object sender, EventArgs e)
         {
             var selected = ((Picker)sender).SelectedItem as string;
             // SelectedItem is null when the picker index is cleared to -1, so SelectedDate keeps
